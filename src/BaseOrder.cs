@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// 命令基类
+/// </summary>
+public class BaseOrder
+{
+    /// <summary>
+    /// Each order holds the facade it was constructed with.
+    /// </summary>
+    protected GameFacade facade;
+    public BaseOrder(GameFacade facade)
+    {
+        this.facade = facade;
+    }
+    
+    public virtual void OnIint() { }
+    
+    public virtual void Update() { }
+    
+    public virtual void OnDestroy() { }
+}

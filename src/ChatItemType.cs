@@ -1,0 +1,5 @@
+public enum ChatItemType 
+{
+    Left=0,
+    Right=1,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+using static ToolsConfig.Tools;
+
+public class ChatPanel :BasePanel
+{
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// 支付类型
+/// </summary>
+enum payType
+{
+    Default ,
+    WechatPay,
+    AliPay,
+
+
+}
