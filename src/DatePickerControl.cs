@@ -26,3 +26,42 @@ public class time
     public int fontSizeMinute = 1;
     public int fontSizeSecond = 1;
 }
+
+/// <summary>
+/// Holds the date and time fields of the date option; each step of the day picker (DayUI) writes
+/// the picked date (YearUI and MonthUI centre slots, DayUI top slot) into the date fields.
+/// </summary>
+public class DatePickerControl : MonoBehaviour
+{
+    public static DatePickerControl instance;
+    public date date = new date();
+    public time time = new time();
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    /// <summary>
+    /// After a step forward.
+    /// </summary>
+    public void diaMin()
+    {
+        ShowDate();
+    }
+
+    /// <summary>
+    /// After a step back.
+    /// </summary>
+    public void diaMax()
+    {
+        ShowDate();
+    }
+
+    private void ShowDate()
+    {
+        date.year.text = YearUI.instance.t2.ToString();
+        date.month.text = MonthUI.instance.t2.ToString();
+        date.day.text = DayUI.instance.t1.ToString();
+    }
+}

@@ -371,7 +371,7 @@ public class GameFacade : MonoBehaviour
     /// </summary>
     /// <param name="wWWForm"></param>
     /// <param name="VerificationID"></param>
-    public void SendPhoneVerificationCode(WWWForm wWWForm, int VerificationID, Action<bool> action)
+    public void SendPhoneVerificationCode(WWWForm wWWForm, int VerificationID, Action<bool> action = null)
     {
         playManager.SendPhoneVerificationCode(wWWForm, VerificationID,action);
     }

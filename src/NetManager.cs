@@ -10,7 +10,7 @@ using UniRx;
 public class NetManager : BaseManager
 {
     //线上IP
-    private const string IP = "https://nursing-service.example/xh/p/api/";
+    private static readonly string IP = System.Environment.GetEnvironmentVariable("NURSING_API_URL") ?? "https://nursing-service.example/xh/p/api/";
 
     //对于下载图片加载loding转圈的回调函数
     private static System.Action ub;

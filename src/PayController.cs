@@ -36,7 +36,7 @@ public class PayController : MonoBehaviour
     }
     IEnumerator GetAliPay(string remarks, string oid)
     {
-        string url = "https://www.payment-server.example/xh/p/api/alipay/alipay";
+        string url = (System.Environment.GetEnvironmentVariable("NURSING_PAY_URL") ?? "https://www.payment-server.example/xh/p/api/") + "alipay/alipay";
         WWWForm wf = new WWWForm();
 
         wf.AddField("data", InitOrderInfo(remarks,oid));
@@ -88,7 +88,7 @@ public class PayController : MonoBehaviour
     }
     IEnumerator GetWeChatPay(string remarks,string oid)
     {
-        string url= "https://www.payment-server.example/xh/p/api/wxpay/wxpay";
+        string url = (System.Environment.GetEnvironmentVariable("NURSING_PAY_URL") ?? "https://www.payment-server.example/xh/p/api/") + "wxpay/wxpay";
         WWWForm wf = new WWWForm();
         wf.AddField("data", InitOrderInfo(remarks, oid));
         WWW www = new WWW(url,wf);

@@ -172,7 +172,7 @@ namespace User.Yunxin
                     // A login from another device sends the user back to the phone login panel and
                     // then runs the kick-out callback, which must already be registered, because
                     // it is not checked for null here.
-                    Dispatcher.Run(() => { GameFacade.Instance.uIManager.PushPanel(UIPanelType.PhoneLoginPanel, isInvokeClosePanelMethod: true); });
+                    Dispatcher.Run(() => { GameFacade.Instance.uIManager.PushPanel(UIPanelType.PhoneLoginPanel); });
                     Dispatcher.Run(() => { KickedoutCallback(); });
                     break;
                 case NIMMultiSpotNotifyType.kNIMMultiSpotNotifyTypeImOut:
@@ -269,7 +269,7 @@ namespace User.Yunxin
             // Clears the local account and then shows the login panel, in that order, on the main
             // thread.
             Dispatcher.Run(() => { GameFacade.Instance.CancellationAccount(); });
-            Dispatcher.Run(() => { GameFacade.Instance.uIManager.PushPanel(UIPanelType.PhoneLoginPanel, isInvokeClosePanelMethod: true); });
+            Dispatcher.Run(() => { GameFacade.Instance.uIManager.PushPanel(UIPanelType.PhoneLoginPanel); });
 
         }
 
