@@ -61,8 +61,10 @@ namespace Host
 
         public static void Wait(float seconds)
         {
+            // at least half the frames the time holds, as a slow first frame (loading) must not eat the wait
             float end = Time.realtimeSinceStartup + seconds;
-            do Frame(); while (Time.realtimeSinceStartup < end);
+            int frames = Time.frameCount + (int)(seconds / FrameSeconds / 2);
+            do Frame(); while (Time.realtimeSinceStartup < end || Time.frameCount < frames);
         }
 
         /// <summary>Runs frames until the condition holds; false when the time runs out.</summary>
