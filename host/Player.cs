@@ -125,8 +125,8 @@ namespace Host
             return null;
         }
 
-        /// <summary>Slid out of the screen: sideways by a screen's width, or above or below it.</summary>
-        static bool OffScreen(Transform t) =>
+        /// <summary>Shrunk to nothing, or slid out of the screen: sideways by a screen's width, or above or below it.</summary>
+        static bool OffScreen(Transform t) => t.localScale.x == 0 ||
             Mathf.Abs(t.localPosition.x) >= Screen.width || t is RectTransform r && Mathf.Abs(t.localPosition.y) >= (Screen.height + r.rect.height) / 2;
 
         static PointerEventData Pointer(GameObject go) => new PointerEventData(null) { pointerPress = go, position = new Vector2(Screen.width / 2, Screen.height / 2) };

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity): WWW, WWWForm and UnityWebRequest make real HTTP requests
-// (HttpClient); replies and errors reach the app on the main thread; a status of 400 or more is an error.
+// (HttpClient; file:// URLs read the file); replies and errors reach the app on the main thread; a status
+// of 400 or more is an error.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +24,14 @@ namespace UnityEngine
                 var responseHeaders = new Dictionary<string, string>();
                 try
                 {
+                    if (url.StartsWith("file://"))
+                    {
+                        string path = new Uri(url).LocalPath;
+                        if (System.IO.File.Exists(path)) { status = 200; data = System.IO.File.ReadAllBytes(path); }
+                        else error = "Cannot connect to destination host";
+                        Engine.Post(() => done(status, data, responseHeaders, error));
+                        return;
+                    }
                     var request = new HttpRequestMessage(new HttpMethod(method), url);
                     if (body != null)
                     {
