@@ -335,6 +335,7 @@ public class UserInfoPanel:BasePanel
     /// </summary>
     void GetUserHeadImage(string callback)
     {
+        Facade.HideLoading();
         JsonData data = JsonMapper.ToObject(callback);
         if (data["status"].ToString() == "success" && data["data"]["head_portrait"] != null)
         {
@@ -377,6 +378,7 @@ public class UserInfoPanel:BasePanel
         wWWForm.AddField("uid", Facade.playManager.userInfo.Uid);
         Facade.OnNetworkAccess(GetUserDataURL,wWWForm, (str) =>
         {
+            Facade.HideLoading();
             Debug.Log(str);
             JsonData data = JsonMapper.ToObject(str);
             if (Facade.ISReturnValue(str))

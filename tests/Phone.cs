@@ -54,9 +54,15 @@ namespace Tests
         public readonly string DataPath;
         readonly StringBuilder log = new StringBuilder();
 
+        /// <summary>Every text the toast has shown, in order.</summary>
+        public readonly System.Collections.Generic.List<string> Toasts = new System.Collections.Generic.List<string>();
+        readonly Action watchToast;
+        int seen;
+
+        /// <summary>The data folder is "data" in a folder of its own: the app writes some files beside it.</summary>
         public Phone(string dataPath = null, string relay = null)
         {
-            DataPath = dataPath ?? Directory.CreateTempSubdirectory("phone").FullName;
+            DataPath = dataPath ?? Path.Combine(Directory.CreateTempSubdirectory("phone").FullName, "data");
             Environment.SetEnvironmentVariable("NURSING_API_URL", Backend.Url);
             Environment.SetEnvironmentVariable("NURSING_PAY_URL", Backend.Url);
             Environment.SetEnvironmentVariable("APP_DATA_PATH", DataPath);
@@ -64,7 +70,29 @@ namespace Tests
             UnityEngine.Debug.Sink = line => { lock (log) log.AppendLine(line); };
             Player.Out = new StringWriter(log);
             Player.Build();
+            bool showing = false;
+            watchToast = () =>
+            {
+                var bar = Player.Find("MessagePanel/img_Bg");
+                bool now = bar != null && bar.transform.localPosition.y < 1293;
+                if (now && !showing) Toasts.Add(bar.transform.Find("Text").GetComponent<Text>().text);
+                showing = now;
+            };
+            UnityEngine.Engine.Updaters += watchToast;
             Player.Wait(0.3f);
+        }
+
+        public const string Bg = "PhoneLoginPanel/Img_Bg/";
+
+        /// <summary>Through the guide when it shows, then the password form.</summary>
+        public void LogIn(string number = "13800000001", string password = "123456")
+        {
+            if (Top == "LeadPanel") Do("tap LeadPanel/Scroll View/Viewport/Content/three/Btn_skip");
+            Shows("PhoneLoginPanel");
+            if (!Find(Bg + "Password").activeSelf) Do("tap " + Bg + "Phone/Btn_ChangePasswordLogin");
+            Do("type " + Bg + "Password/InputField_PhoneNumber " + number);
+            Do("type " + Bg + "Password/InputField_Password " + password);
+            Do("tap " + Bg + "Password/Btn_Login");
         }
 
         public string Log { get { lock (log) return log.ToString(); } }
@@ -89,10 +117,19 @@ namespace Tests
         public string Top => Player.Canvas.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha > 0 && g.blocksRaycasts)
             .Select(t => t.name.Replace("(Clone)", "")).LastOrDefault();
         public void Shows(string panel, float seconds = 10) => Until(() => Top == panel, seconds, panel + " on top (now " + Top + ")");
-        /// <summary>Waits for a toast with this text.</summary>
-        public void Toast(string text, float seconds = 10) => Until(() => Log.Contains("toast " + text) || Find("MessagePanel/img_Bg/Text").GetComponent<Text>().text == text, seconds, "toast " + text);
-        public bool Errors => UnityEngine.Engine.Exceptions.Count > 0;
+        /// <summary>Waits for a toast with this text, then for the toast to go.</summary>
+        public void Toast(string text, float seconds = 10)
+        {
+            Until(() => Toasts.IndexOf(text, seen) >= 0, seconds, "toast " + text + " (toasts: " + string.Join(", ", Toasts) + ")");
+            seen = Toasts.IndexOf(text, seen) + 1;
+            Until(() => Find("MessagePanel/img_Bg").transform.localPosition.y >= 1293, 5, "toast gone");
+        }
 
-        public void Dispose() => Player.Quit();
+        public void Dispose()
+        {
+            UnityEngine.Engine.Updaters -= watchToast;
+            Player.Quit();
+            Assert.True(UnityEngine.Engine.Exceptions.Count == 0, "a script threw; log:\n" + Log);
+        }
     }
 }

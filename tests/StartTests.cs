@@ -18,7 +18,6 @@ namespace Tests
             phone.Until(() => pages.horizontalNormalizedPosition == 0.5f, 2, "the second page");
             phone.Do("tap " + Guide + "/Viewport/Content/three/Btn_skip");
             phone.Shows("PhoneLoginPanel");
-            Assert.False(phone.Errors, phone.Log);
         }
 
         [Fact]
