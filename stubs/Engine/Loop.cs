@@ -14,22 +14,10 @@ namespace UnityEngine
         internal bool awoken, started, onEnableCalled;
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; }
         public static void print(object message) => Debug.Log(message);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.Start(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = Lifecycle.Method(GetType(), methodName, value == null ? 0 : 1);
-            var routine = (IEnumerator)m.Invoke(this, value == null ? null : new[] { value });
-            return Engine.Start(this, routine, methodName);
-        }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in coroutines) if (c.stack.Count > 0 && c.stack.Last() == routine) c.done = true;
-        }
         public void StopCoroutine(string methodName)
         {
             foreach (var c in coroutines) if (c.methodName == methodName) c.done = true;
@@ -41,7 +29,6 @@ namespace UnityEngine
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
         public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking() => Engine.invokes.Any(i => i.owner == this);
     }
 
     /// <summary>Calls the engine messages (Awake, OnEnable, Start, Update, OnDisable, OnDestroy) by name.</summary>
@@ -148,17 +135,10 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting => Time.realtimeSinceStartup < until;
     }
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -167,22 +147,9 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress => isDone ? 1 : 0;
         public event Action<AsyncOperation> completed;
         internal void Finish() { isDone = true; completed?.Invoke(this); }
     }
@@ -210,7 +177,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> running = new List<Coroutine>();
         internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly ConcurrentQueue<Action> mainThread = new ConcurrentQueue<Action>();
-        static readonly List<(float at, Action action)> timers = new List<(float, Action)>();
         /// <summary>Per-frame updaters of plug-in stand-ins (tweens).</summary>
         public static event Action Updaters;
         /// <summary>Every exception a script threw, as the engine logs and survives it.</summary>
@@ -223,13 +189,12 @@ namespace UnityEngine
 
         /// <summary>Runs an action on the main thread during the next frame; safe from any thread.</summary>
         public static void Post(Action action) => mainThread.Enqueue(action);
-        internal static void After(float seconds, Action action) => timers.Add((Time.time + seconds, action));
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string name)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var co = new Coroutine { owner = owner, methodName = name };
@@ -306,7 +271,6 @@ namespace UnityEngine
         {
             Time.Advance();
             while (mainThread.TryDequeue(out var action)) Safe(action);
-            foreach (var t in timers.Where(t => t.at <= Time.time).ToList()) { timers.Remove(t); Safe(t.action); }
 
             var live = behaviours.ToArray();
             foreach (var mb in live)
@@ -339,7 +303,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var root in Roots.ToArray()) root.DestroyTree();
-            Roots.Clear(); behaviours.Clear(); running.Clear(); invokes.Clear(); timers.Clear();
+            Roots.Clear(); behaviours.Clear(); running.Clear(); invokes.Clear();
             while (mainThread.TryDequeue(out _)) { }
             Exceptions.Clear();
             Resources.Clear();

@@ -24,11 +24,9 @@ namespace UnityEngine
         public static int width => 1125;
         public static int height => 2436;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static float dpi => 458;
-        public static bool fullScreen { get; set; } = true;
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+    public enum RuntimePlatform { WindowsPlayer, WindowsEditor, IPhonePlayer, Android }
 
     public static class Application
     {
@@ -43,17 +41,9 @@ namespace UnityEngine
             }
         }
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Assets");
-        public static string temporaryCachePath => Path.Combine(persistentDataPath, "cache");
-        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isMobilePlatform => true;
-        public static bool isEditor => false;
-        public static string version => "1.0";
-        public static int targetFrameRate { get; set; } = 60;
-        public static bool runInBackground { get; set; }
         /// <summary>There is no browser or dialer: the URL is printed.</summary>
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
-        public static void Quit() => Debug.Log("Application.Quit");
     }
 
     /// <summary>Kept in a file in persistentDataPath, written at each change.</summary>
@@ -67,34 +57,22 @@ namespace UnityEngine
         public static void Save() => File.WriteAllText(File_, JsonSerializer.Serialize(Values));
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void SetString(string key, string value) { Values[key] = value; Save(); }
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetInt(string key, int value) => SetString(key, value.ToString(CultureInfo.InvariantCulture));
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) ? int.Parse(v) : defaultValue;
-        public static void SetFloat(string key, float value) => SetString(key, value.ToString(CultureInfo.InvariantCulture));
-        public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
-    public enum KeyCode { None, Escape, Return, Space, Backspace }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
         public static LocationService location { get; } = new LocationService();
         public static Gyroscope gyro { get; } = new Gyroscope();
-        public static Compass compass { get; } = new Compass();
         public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKey(KeyCode key) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static int touchCount => 0;
-        public static Vector3 mousePosition => Vector3.zero;
     }
 
     public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }
 
     public struct LocationInfo
     {
-        public float latitude, longitude, altitude, horizontalAccuracy, verticalAccuracy;
+        public float latitude, longitude, horizontalAccuracy;
         public double timestamp;
     }
 
@@ -122,29 +100,21 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Compass { public bool enabled { get; set; } public float trueHeading => 0; }
-
     public sealed class Gyroscope
     {
         public bool enabled { get; set; }
         public Quaternion attitude => Quaternion.identity;
-        public Vector3 rotationRate => Vector3.zero;
-        public Vector3 gravity => new Vector3(0, -1, 0);
     }
 
-    public enum TextureFormat { Alpha8, RGB24, RGBA32, ARGB32 }
-    public enum RenderTextureFormat { Default, ARGB32 }
-    public enum RenderTextureReadWrite { Default, Linear, sRGB }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureFormat { RGBA32 }
+    public enum RenderTextureFormat { Default }
+    public enum RenderTextureReadWrite { Default, Linear }
 
     public class Texture : Object
     {
         internal byte[] encoded;
         public virtual int width { get; set; }
         public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     /// <summary>Keeps the encoded image bytes; the size is read from a PNG or JPEG header.</summary>
@@ -152,7 +122,6 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain, bool linear) : this(width, height) { }
 
         public bool LoadImage(byte[] data) => LoadImage(data, false);
         public bool LoadImage(byte[] data, bool markNonReadable)
@@ -164,20 +133,12 @@ namespace UnityEngine
         }
         public byte[] EncodeToPNG() => encoded ?? Png.Blank(width, height);
         public byte[] EncodeToJPG() => EncodeToPNG();
-        public byte[] EncodeToJPG(int quality) => EncodeToPNG();
-        public byte[] GetRawTextureData() => EncodeToPNG();
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Resize(int w, int h) { width = w; height = h; }
         public void ReadPixels(Rect source, int destX, int destY)
         {
             var rt = RenderTexture.active;
             if (rt != null) { encoded = rt.encoded; width = rt.width; height = rt.height; }
         }
-        public Color GetPixel(int x, int y) => Color.clear;
-        public Color[] GetPixels() => new Color[width * height];
-        public void SetPixels(Color[] colors) { }
-        public void SetPixel(int x, int y, Color c) { }
 
         static bool ReadSize(byte[] d, out int w, out int h)
         {
@@ -245,11 +206,9 @@ namespace UnityEngine
     public static class ImageConversion
     {
         public static byte[] EncodeToPNG(Texture2D tex) => tex.EncodeToPNG();
-        public static byte[] EncodeToJPG(Texture2D tex) => tex.EncodeToJPG();
-        public static bool LoadImage(Texture2D tex, byte[] data) => tex.LoadImage(data);
     }
 
-    public enum EventType { MouseDown, MouseUp, MouseMove, MouseDrag, KeyDown, KeyUp, Repaint, Layout, Ignore, Used }
+    public enum EventType { MouseDown, MouseUp, MouseDrag, Layout }
 
     /// <summary>The immediate-mode GUI event that OnGUI reads; the host's drags send MouseDown and MouseDrag.</summary>
     public sealed class Event
@@ -257,7 +216,6 @@ namespace UnityEngine
         public static Event current { get; internal set; } = new Event { type = EventType.Layout };
         public EventType type { get; set; }
         public Vector2 mousePosition { get; set; }
-        public Vector2 delta { get; set; }
     }
 
     public sealed class RenderTexture : Texture
@@ -272,13 +230,6 @@ namespace UnityEngine
     public static class Graphics
     {
         public static void Blit(Texture source, RenderTexture dest) => dest.encoded = source is Texture2D t ? t.EncodeToPNG() : source.encoded;
-    }
-
-    public sealed class Sprite : Object
-    {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }
 
     public interface ISerializationCallbackReceiver
@@ -397,15 +348,11 @@ namespace UnityEngine
         }
         static void Reply(string method, string result) =>
             Engine.Post(() => GameObject.Find(PayControllerObject)?.SendMessage(method, result));
-        public T Call<T>(string methodName, params object[] args) => default;
-        public T Get<T>(string fieldName) => default;
         public T GetStatic<T>(string fieldName)
         {
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + fieldName);
             return default;
         }
-        public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) => default;
         public void Dispose() { }
     }
 

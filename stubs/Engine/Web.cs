@@ -63,8 +63,6 @@ namespace UnityEngine
             fields.Add(new KeyValuePair<string, string>(fieldName, value));
         }
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) =>
-            AddField(fieldName, Convert.ToBase64String(contents));
         public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
     }
 
@@ -78,11 +76,8 @@ namespace UnityEngine
         public Dictionary<string, string> responseHeaders { get; private set; } = new Dictionary<string, string>();
         public override bool keepWaiting => !isDone;
         internal event Action Completed;
-        public float progress => isDone ? 1 : 0;
 
-        public WWW(string url) : this(url, null, null) { }
         public WWW(string url, WWWForm form) : this(url, form?.data, form?.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
@@ -96,7 +91,6 @@ namespace UnityEngine
                 });
         }
 
-        public byte[] bytes => _bytes;
         public string text => Encoding.UTF8.GetString(_bytes);
         public Texture2D texture
         {
@@ -108,7 +102,6 @@ namespace UnityEngine
             }
         }
         public void Dispose() { }
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s);
     }
 }
 
@@ -117,15 +110,11 @@ namespace UnityEngine.Networking
     public class DownloadHandler : IDisposable
     {
         internal byte[] received = new byte[0];
-        public byte[] data => received;
-        public string text => Encoding.UTF8.GetString(received);
         public bool isDone { get; internal set; }
         public void Dispose() { }
     }
-    public sealed class DownloadHandlerBuffer : DownloadHandler { }
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
-        public DownloadHandlerTexture() { }
         public DownloadHandlerTexture(bool readable) { }
         public Texture2D texture
         {
@@ -135,10 +124,7 @@ namespace UnityEngine.Networking
                 return t.LoadImage(received) ? t : null;
             }
         }
-        public static Texture2D GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerTexture)?.texture;
     }
-    public class UploadHandler : IDisposable { internal byte[] data; public void Dispose() { } }
-    public sealed class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { this.data = data; } }
 
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation
     {
@@ -147,45 +133,23 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST";
-        readonly Dictionary<string, string> headers = new Dictionary<string, string>();
-        string contentType = "application/x-www-form-urlencoded";
         bool aborted;
 
         public string url { get; set; }
         public string method { get; set; } = "GET";
         public DownloadHandler downloadHandler { get; set; }
-        public UploadHandler uploadHandler { get; set; }
-        public int timeout { get; set; }
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public bool isDone { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
-        public Result result => !isDone ? Result.InProgress : isNetworkError ? Result.ConnectionError : isHttpError ? Result.ProtocolError : Result.Success;
-        public float downloadProgress => isDone ? 1 : 0;
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
-        public UnityWebRequest() { }
         public UnityWebRequest(string url) { this.url = url; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
-        { this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
-
-        public static UnityWebRequest Get(string url) => new UnityWebRequest(url, "GET", new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Post(string url, WWWForm form) =>
-            new UnityWebRequest(url, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(form.data));
-        public static UnityWebRequest Post(string url, string postData) =>
-            new UnityWebRequest(url, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData)));
-        public void SetRequestHeader(string name, string value)
-        {
-            if (name.Equals("Content-Type", StringComparison.OrdinalIgnoreCase)) contentType = value; else headers[name] = value;
-        }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             var op = new UnityWebRequestAsyncOperation { webRequest = this };
-            Http.Send(method, url, uploadHandler?.data, contentType, headers, (status, data, h, err) =>
+            Http.Send(method, url, null, null, null, (status, data, h, err) =>
             {
                 if (aborted) return;
                 responseCode = status;
@@ -198,14 +162,7 @@ namespace UnityEngine.Networking
             });
             return op;
         }
-        public UnityWebRequestAsyncOperation Send() => SendWebRequest();
         public void Abort() => aborted = true;
         public void Dispose() { }
-    }
-
-    public static class UnityWebRequestTexture
-    {
-        public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerTexture(true), null);
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable) => GetTexture(uri);
     }
 }

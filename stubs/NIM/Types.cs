@@ -1,7 +1,6 @@
 // Stand-in for the IM SDK (not the SDK): its types, with only the members the app uses. Compiled into
 // the app's assembly, as the SDK's source is in a Unity project, beside the app's own NimUtility files.
 using System;
-using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -22,7 +21,7 @@ namespace NIM
     public enum NIMKickReason { kNIMKickReasonSameGeneric = 1, kNIMKickReasonServerKick = 2, kNIMKickReasonKickBySelfOtherClient = 3 }
     public enum NIMClientType { kNIMClientTypeDefault, kNIMClientTypeAndroid, kNIMClientTypeiOS, kNIMClientTypePCWindows }
     public enum NIMMessageType { kNIMMessageTypeText = 0, kNIMMessageTypeImage = 1, kNIMMessageTypeAudio = 2, kNIMMessageTypeVideo = 3 }
-    public enum NIMDeviceType { kNIMDeviceTypeAudioIn, kNIMDeviceTypeAudioOut, kNIMDeviceTypeVideo }
+    public enum NIMDeviceType { }
 
     public class NIMLoginResult : NimJsonObject<NIMLoginResult>
     {
@@ -126,19 +125,18 @@ namespace NIM
         public NIMReceivedMessage Message { get; }
     }
 
-    public class CacheFileInfo { public string FileType { get; set; } public long TotalSize { get; set; } }
-    public class ConfigMultiportPushParam { public bool Enabled { get; set; } }
+    public class CacheFileInfo { }
+    public class ConfigMultiportPushParam { }
 
     public delegate void LoginResultDelegate(NIMLoginResult result);
     public delegate void LogoutResultDelegate(NIMLogoutResult result);
     public delegate void MultiSpotLoginNotifyResultHandler(NIMMultiSpotLoginNotifyResult result);
     public delegate void KickOtherClientResultHandler(NIMKickOtherResult result);
-    public delegate void KickoutResultHandler(NIMKickoutResult result);
 }
 
 namespace NIM.Session
 {
-    public enum NIMSessionType { kNIMSessionTypeP2P = 0, kNIMSessionTypeTeam = 1 }
+    public enum NIMSessionType { kNIMSessionTypeP2P = 0 }
 }
 
 namespace NIM.Messagelog
@@ -146,7 +144,6 @@ namespace NIM.Messagelog
     public class MsglogQueryResult
     {
         public NIMIMMessage[] MsglogCollection { get; set; } = new NIMIMMessage[0];
-        public int Count => MsglogCollection.Length;
     }
     public delegate void QueryLogByOptionDelegate(ResponseCode code, string accountId, Session.NIMSessionType sType, MsglogQueryResult result);
     public delegate void DeleteMsglogDelegate(ResponseCode code, string uid, Session.NIMSessionType sType);
@@ -195,11 +192,9 @@ namespace NimUtility
 
     public class SdkCommonSetting : NimJsonObject<SdkCommonSetting>
     {
-        [JsonProperty("db_encrypt_key")] public string DataBaseEncryptKey { get; set; }
     }
     public class SdkPrivateServerSetting : NimJsonObject<SdkPrivateServerSetting>
     {
-        [JsonProperty("lbs")] public List<string> LbsServerList { get; set; }
     }
 }
 

@@ -8,15 +8,13 @@ using UnityEngine;
 
 public static class ApplicationChrome
 {
-    public enum States { Unknown, Visible, VisibleOverContent, TranslucentOverContent, Hidden }
+    public enum States { Visible, TranslucentOverContent, Hidden }
     public static States statusBarState { get; set; } = States.Visible;
-    public static States navigationBarState { get; set; } = States.Visible;
-    public static bool dimmed { get; set; }
 }
 
 public static class NativeGallery
 {
-    public enum Permission { Denied = 0, Granted = 1, ShouldAsk = 2 }
+    public enum Permission { Granted = 1 }
     public delegate void MediaPickCallback(string path);
     public delegate void MediaPickMultipleCallback(string[] paths);
 
@@ -39,8 +37,6 @@ public static class NativeGallery
         var texture = new Texture2D(2, 2);
         return File.Exists(imagePath) && texture.LoadImage(File.ReadAllBytes(imagePath)) ? texture : null;
     }
-    public static Permission CheckPermission() => Permission.Granted;
-    public static Permission RequestPermission() => Permission.Granted;
 }
 
 namespace NativeGalleryNamespace

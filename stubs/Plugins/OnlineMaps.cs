@@ -25,7 +25,6 @@ public class OnlineMaps : MonoBehaviour
         return m;
     }
     public void RemoveAllMarkers() => list.Clear();
-    public void Redraw() { }
 }
 
 public class OnlineMapsTextureControl : MonoBehaviour { }

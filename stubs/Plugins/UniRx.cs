@@ -10,8 +10,6 @@ namespace UniRx
     {
         public WWWErrorException(WWW www) : base(www.error) { WWW = www; }
         public WWW WWW { get; }
-        public string RawErrorMessage => WWW.error;
-        public string Text => WWW.text;
         public override string ToString() => "WWWErrorException " + WWW.url + ": " + WWW.error;
     }
 
@@ -21,8 +19,6 @@ namespace UniRx
             new WWWObservable(() => new WWW(url, null, headers));
         public static IObservable<WWW> PostWWW(string url, WWWForm content, IProgress<float> progress = null) =>
             new WWWObservable(() => new WWW(url, content));
-        public static IObservable<WWW> PostWWW(string url, WWWForm content, Dictionary<string, string> headers, IProgress<float> progress = null) =>
-            new WWWObservable(() => new WWW(url, content.data, headers));
     }
 
     /// <summary>Cold: each subscription makes its own request.</summary>
@@ -65,10 +61,6 @@ namespace UniRx
 
     public static class ObservableExtensions
     {
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) =>
-            source.Subscribe(new AnonymousObserver<T>(onNext, null, null));
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError) =>
-            source.Subscribe(new AnonymousObserver<T>(onNext, onError, null));
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted) =>
             source.Subscribe(new AnonymousObserver<T>(onNext, onError, onCompleted));
     }
@@ -80,7 +72,5 @@ namespace UniRx
             if (disposable is Subscription s) s.owner = gameObjectComponent;
             return disposable;
         }
-        public static T AddTo<T>(this T disposable, GameObject gameObject) where T : IDisposable =>
-            disposable.AddTo(gameObject.transform);
     }
 }
