@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (not Unity): UnityEngine.Events, UnityEngine.EventSystems and the
 // UnityEngine.UI components the app uses. Nothing is drawn; the components keep their state and raise
-// their events as Unity's do (Button only when interactable, Toggle and InputField on change,
-// ScrollRect on moves).
+// their events as Unity's do (Button only when interactable, Toggle and InputField on change, a
+// ToggleGroup keeping one toggle on, ScrollRect on moves).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -194,22 +194,45 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         [SerializeField] bool m_IsOn;
+        [SerializeField] ToggleGroup m_Group = null;
         [SerializeField] ToggleEvent m_OnValueChanged = new ToggleEvent();
         public ToggleEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        /// <summary>In a group that allows no switch-off, the one toggle on stays on; turning one on turns the others off.</summary>
         public bool isOn
         {
             get => m_IsOn;
             set
             {
-                if (m_IsOn == value) return;
+                if (m_IsOn == value || !value && m_Group != null && !m_Group.allowSwitchOff) return;
                 m_IsOn = value;
+                if (value && m_Group != null) m_Group.NotifyToggleOn(this);
                 m_OnValueChanged.Invoke(m_IsOn);
             }
+        }
+        internal ToggleGroup group => m_Group;
+        internal void SwitchOff()
+        {
+            if (!m_IsOn) return;
+            m_IsOn = false;
+            m_OnValueChanged.Invoke(false);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (IsActive() && IsInteractable()) isOn = !isOn;
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        [SerializeField] bool m_AllowSwitchOff = false;
+        public bool allowSwitchOff => m_AllowSwitchOff;
+        internal void NotifyToggleOn(Toggle on)
+        {
+            var top = transform;
+            while (top.parent != null) top = top.parent;
+            foreach (var t in top.gameObject.GetComponentsInChildren<Toggle>(true))
+                if (t != on && t.group == this) t.SwitchOff();
         }
     }
 
