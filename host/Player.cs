@@ -129,14 +129,21 @@ namespace Host
         static bool OffScreen(Transform t) => t.localScale.x == 0 ||
             Mathf.Abs(t.localPosition.x) >= Screen.width || t is RectTransform r && Mathf.Abs(t.localPosition.y) >= (Screen.height + r.rect.height) / 2;
 
-        static PointerEventData Pointer(GameObject go) => new PointerEventData(null) { pointerPress = go, position = new Vector2(Screen.width / 2, Screen.height / 2) };
+        static PointerEventData Pointer(GameObject go) => new PointerEventData() { pointerPress = go, position = new Vector2(Screen.width / 2, Screen.height / 2) };
+
+        /// <summary>The object a finger goes to, or why it can't: not there, or not reachable.</summary>
+        static string Reach(string verb, string path, out GameObject go)
+        {
+            go = Find(path);
+            if (go == null) return "no object " + path;
+            string blocked = Blocked(go);
+            return blocked == null ? null : verb + " " + path + ": " + blocked;
+        }
 
         public static string Tap(string path)
         {
-            var go = Find(path);
-            if (go == null) return "no object " + path;
-            string blocked = Blocked(go);
-            if (blocked != null) return "tap " + path + ": " + blocked;
+            string refused = Reach("tap", path, out var go);
+            if (refused != null) return refused;
             var target = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
             if (target == null) return "tap " + path + ": nothing to tap";
             var selectable = target.GetComponent<Selectable>();
@@ -147,13 +154,11 @@ namespace Host
 
         public static string Type(string path, string text)
         {
-            var go = Find(path);
-            var field = go?.GetComponent<InputField>();
+            string refused = Reach("type", path, out var go);
+            if (refused != null) return refused;
+            var field = go.GetComponent<InputField>();
             if (field == null) return "no input field " + path;
-            string blocked = Blocked(go);
-            if (blocked != null) return "type " + path + ": " + blocked;
             if (!field.IsInteractable() || field.readOnly) return "type " + path + ": not interactable";
-            field.ActivateInputField();
             field.text = text;
             field.EndEdit();
             return null;
@@ -162,10 +167,8 @@ namespace Host
         /// <summary>A finger drag over five frames: begin, five moves, end (y upward, in screen pixels).</summary>
         public static string Drag(string path, float dx, float dy)
         {
-            var go = Find(path);
-            if (go == null) return "no object " + path;
-            string blocked = Blocked(go);
-            if (blocked != null) return "drag " + path + ": " + blocked;
+            string refused = Reach("drag", path, out var go);
+            if (refused != null) return refused;
             var target = ExecuteEvents.GetEventHandler<IDragHandler>(go) ?? ExecuteEvents.GetEventHandler<IEndDragHandler>(go);
             if (target == null) return "drag " + path + ": nothing to drag";
             var data = Pointer(go);

@@ -171,21 +171,15 @@ namespace Tests
             phone.Toast("登录成功");
             phone.Shows("HomePanel");
 
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "Nursing.sln"))) root = Path.GetDirectoryName(root);
             var start = new ProcessStartInfo("dotnet", "\"" + typeof(Host.Player).Assembly.Location + "\"") { RedirectStandardInput = true, RedirectStandardOutput = true };
             start.Environment["APP_DATA_PATH"] = Path.Combine(Directory.CreateTempSubdirectory("phone").FullName, "data");
             start.Environment["IM_RELAY_PATH"] = Environment.GetEnvironmentVariable("IM_RELAY_PATH");
             start.Environment["NURSING_API_URL"] = Backend.Url;
             using var second = Process.Start(start);
-            second.StandardInput.WriteLine("wait 1");
-            second.StandardInput.WriteLine("tap LeadPanel/Scroll View/Viewport/Content/three/Btn_skip");
-            second.StandardInput.WriteLine("tap " + Phone.Bg + "Phone/Btn_ChangePasswordLogin");
-            second.StandardInput.WriteLine("type " + Phone.Bg + "Password/InputField_PhoneNumber 13800000001");
-            second.StandardInput.WriteLine("type " + Phone.Bg + "Password/InputField_Password 123456");
-            second.StandardInput.WriteLine("tap " + Phone.Bg + "Password/Btn_Login");
-            second.StandardInput.WriteLine("wait 3");
-            second.StandardInput.WriteLine("quit");
+            foreach (var command in new[] { "wait 1", "tap LeadPanel/Scroll View/Viewport/Content/three/Btn_skip",
+                "tap " + Phone.Bg + "Phone/Btn_ChangePasswordLogin", "type " + Phone.Bg + "Password/InputField_PhoneNumber 13800000001",
+                "type " + Phone.Bg + "Password/InputField_Password 123456", "tap " + Phone.Bg + "Password/Btn_Login", "wait 3", "quit" })
+                second.StandardInput.WriteLine(command);
 
             phone.Shows("ConfirmPanel", 30);
             Assert.Equal("您的账号已在别处登录，请注意是否本人操作", phone.Text("ConfirmPanel/Img_Bg/TipsMessage"));
@@ -201,18 +195,14 @@ namespace Tests
             using var phone = new Phone();
             phone.LogIn();
             phone.Toast("登录成功");
-            phone.Do("tap HomePanel/" + Tabs + "Btn_Dialogue");
-            phone.Shows("DialoguePanel");
-            phone.Do("tap DialoguePanel/" + Tabs + "Btn_UserInfo");
-            phone.Shows("UserInfoPanel");
-            phone.Do("tap UserInfoPanel/" + Tabs + "Btn_Dialogue");
-            phone.Shows("DialoguePanel");
-            phone.Do("tap DialoguePanel/" + Tabs + "Btn_Homepage");
-            phone.Shows("HomePanel");
-            phone.Do("tap HomePanel/" + Tabs + "Btn_UserInfo");
-            phone.Shows("UserInfoPanel");
-            phone.Do("tap UserInfoPanel/" + Tabs + "Btn_Homepage");
-            phone.Shows("HomePanel");
+            foreach (var (from, button, to) in new[] {
+                ("HomePanel", "Btn_Dialogue", "DialoguePanel"), ("DialoguePanel", "Btn_UserInfo", "UserInfoPanel"),
+                ("UserInfoPanel", "Btn_Dialogue", "DialoguePanel"), ("DialoguePanel", "Btn_Homepage", "HomePanel"),
+                ("HomePanel", "Btn_UserInfo", "UserInfoPanel"), ("UserInfoPanel", "Btn_Homepage", "HomePanel") })
+            {
+                phone.Do("tap " + from + "/" + Tabs + button);
+                phone.Shows(to);
+            }
         }
     }
 }

@@ -60,13 +60,13 @@ namespace Tests
         int seen;
 
         /// <summary>The data folder is "data" in a folder of its own: the app writes some files beside it.</summary>
-        public Phone(string dataPath = null, string relay = null)
+        public Phone(string dataPath = null)
         {
             DataPath = dataPath ?? Path.Combine(Directory.CreateTempSubdirectory("phone").FullName, "data");
             Environment.SetEnvironmentVariable("NURSING_API_URL", Backend.Url);
             Environment.SetEnvironmentVariable("NURSING_PAY_URL", Backend.Url);
             Environment.SetEnvironmentVariable("APP_DATA_PATH", DataPath);
-            Environment.SetEnvironmentVariable("IM_RELAY_PATH", relay ?? Path.Combine(DataPath, "relay"));
+            Environment.SetEnvironmentVariable("IM_RELAY_PATH", Path.Combine(DataPath, "relay"));
             UnityEngine.Debug.Sink = line => { lock (log) log.AppendLine(line); };
             Player.Out = new StringWriter(log);
             Player.Build();
@@ -74,7 +74,7 @@ namespace Tests
             watchToast = () =>
             {
                 var bar = Player.Find("MessagePanel/img_Bg");
-                bool now = bar != null && bar.transform.localPosition.y < 1293;
+                bool now = bar != null && bar.transform.localPosition.y < ToastAway;
                 if (now && !showing) Toasts.Add(bar.transform.Find("Text").GetComponent<Text>().text);
                 showing = now;
             };
@@ -83,6 +83,8 @@ namespace Tests
         }
 
         public const string Bg = "PhoneLoginPanel/Img_Bg/";
+        /// <summary>Where the toast's bar waits above the screen (MessagePanel.prefab).</summary>
+        const float ToastAway = 1293;
 
         /// <summary>Through the guide when it shows, then the password form.</summary>
         public void LogIn(string number = "13800000001", string password = "123456")
@@ -112,7 +114,6 @@ namespace Tests
 
         public GameObject Find(string path) => Player.Find(path);
         public string Text(string path) => Find(path).GetComponent<Text>().text;
-        public string Input(string path) => Find(path).GetComponent<InputField>().text;
         /// <summary>The panel the user sees on top: the last active one that is shown and touchable.</summary>
         public string Top => Player.Canvas.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha > 0 && g.blocksRaycasts)
             .Select(t => t.name.Replace("(Clone)", "")).LastOrDefault();
@@ -122,7 +123,7 @@ namespace Tests
         {
             Until(() => Toasts.IndexOf(text, seen) >= 0, seconds, "toast " + text + " (toasts: " + string.Join(", ", Toasts) + ")");
             seen = Toasts.IndexOf(text, seen) + 1;
-            Until(() => Find("MessagePanel/img_Bg").transform.localPosition.y >= 1293, 5, "toast gone");
+            Until(() => Find("MessagePanel/img_Bg").transform.localPosition.y >= ToastAway, 5, "toast gone");
         }
 
         public void Dispose()

@@ -52,7 +52,6 @@ namespace UnityEngine
         internal bool live; // in the scene (prefab templates are not)
         bool _active = true;
         public Transform transform { get; private set; }
-        public string tag = "Untagged";
 
         public GameObject(string name) : this(name, true, false) { }
         internal GameObject(string name, bool live, bool rect)
@@ -80,29 +79,26 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             if (type == typeof(RectTransform) && !(transform is RectTransform)) return ToRect();
-            var c = (Component)Activator.CreateInstance(type, true);
-            Add(c);
+            var c = Add(type);
             if (live && c is Behaviour b) Lifecycle.Created(b);
             return c;
         }
-        /// <summary>A UI object's Transform is a RectTransform: it takes the Transform's place.</summary>
+        /// <summary>A UI object's Transform is a RectTransform: on a new object it takes the Transform's place.</summary>
         RectTransform ToRect()
         {
-            if (transform is RectTransform r) return r;
             var rect = new RectTransform();
             rect.Attach(this);
-            var parent = transform.parent;
-            foreach (var child in transform.children.ToArray()) child.SetParent(rect, false);
-            if (parent != null) { int i = transform.GetSiblingIndex(); transform.SetParent(null, false); rect.SetParent(parent, false); rect.SetSiblingIndex(i); }
-            rect.localPosition = transform.localPosition;
             components[components.IndexOf(transform)] = rect;
             transform = rect;
             return rect;
         }
-        internal void Add(Component c)
+        /// <summary>A new component, without the engine messages (templates get none; AddComponent sends them).</summary>
+        internal Component Add(Type type)
         {
+            var c = (Component)Activator.CreateInstance(type, true);
             c.Attach(this);
             components.Add(c);
+            return c;
         }
         internal void RemoveComponent(Component c)
         {
@@ -129,30 +125,17 @@ namespace UnityEngine
             foreach (var child in go.transform.children.ToArray()) Collect(child.gameObject, includeInactive, list);
         }
 
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value)
         {
             bool found = false;
             foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
                 found |= Lifecycle.Call(mb, methodName, value);
-            if (!found && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+            if (!found) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        /// <summary>Finds an active scene object by name, or by a path from a root.</summary>
+        /// <summary>Finds an active scene object by name.</summary>
         public static GameObject Find(string name)
         {
-            if (name.Contains("/"))
-            {
-                var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                foreach (var root in Engine.Roots.ToArray())
-                    if (root.name == parts[0] && root.activeInHierarchy)
-                    {
-                        var t = root.transform.Find(parts[1]);
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
-                return null;
-            }
             foreach (var root in Engine.Roots.ToArray())
             {
                 var found = FindActive(root, name);
@@ -187,8 +170,6 @@ namespace UnityEngine
             destroyed = true;
         }
     }
-
-    public enum SendMessageOptions { RequireReceiver }
 
     public class Component : Object
     {

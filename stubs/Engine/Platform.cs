@@ -263,8 +263,7 @@ namespace UnityEngine
         }
 
         static IEnumerable<FieldInfo> Fields(Type t) =>
-            t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-             .Where(f => !f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))));
+            t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Where(Prefabs.Serialized);
 
         static void Write(Utf8JsonWriter w, object obj)
         {

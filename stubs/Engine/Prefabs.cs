@@ -55,7 +55,7 @@ namespace UnityEngine
         {
             GameObject root = null;
             var objects = new Dictionary<string, GameObject>();
-            var pending = new List<(GameObject go, Component c, string args)>();
+            var pending = new List<(Component c, string args)>();
             foreach (var raw in lines)
             {
                 string line = raw.Trim();
@@ -72,24 +72,17 @@ namespace UnityEngine
                 foreach (var (type, args) in Components(rest))
                 {
                     var t = FindType(type) ?? throw new Exception(assetPath + ": no component type " + type);
-                    var c = typeof(Transform).IsAssignableFrom(t) ? go.transform : go.GetComponent(t) ?? Add(go, t);
-                    if (args != null) pending.Add((go, c, args));
+                    var c = typeof(Transform).IsAssignableFrom(t) ? go.transform : go.GetComponent(t) ?? go.Add(t);
+                    if (args != null) pending.Add((c, args));
                 }
             }
-            foreach (var (go, c, args) in pending)
+            foreach (var (c, args) in pending)
                 foreach (var arg in Split(args, ','))
                 {
                     int eq = arg.IndexOf('=');
                     Set(c, arg.Substring(0, eq).Trim(), arg.Substring(eq + 1).Trim(), objects, assetPath);
                 }
             return root;
-        }
-
-        static Component Add(GameObject go, Type t)
-        {
-            var c = (Component)Activator.CreateInstance(t, true);
-            go.Add(c);
-            return c;
         }
 
         static GameObject Make(Dictionary<string, GameObject> objects, string path)
@@ -224,17 +217,11 @@ namespace UnityEngine
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
             var go = new GameObject(source.name, false, source.transform is RectTransform);
-            go.tag = source.tag;
             if (!source.activeSelf) go.SetActive(false);
             map[source] = go;
             map[source.transform] = go.transform;
             foreach (var c in source.components)
-            {
-                if (c is Transform) continue;
-                var cc = (Component)Activator.CreateInstance(c.GetType(), true);
-                go.Add(cc);
-                map[c] = cc;
-            }
+                if (!(c is Transform)) map[c] = go.Add(c.GetType());
             foreach (var child in source.transform.children)
                 CopyTree(child.gameObject, map).transform.SetParent(go.transform, false);
             return go;
@@ -246,7 +233,8 @@ namespace UnityEngine
             foreach (var child in go.transform.children) SetLive(child.gameObject, live);
         }
 
-        static bool Serialized(FieldInfo f) =>
+        /// <summary>The fields Unity serializes, for Instantiate and JsonUtility alike.</summary>
+        internal static bool Serialized(FieldInfo f) =>
             !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized &&
             (f.IsPublic || f.IsDefined(typeof(SerializeField))) && SerializableType(f.FieldType);
 

@@ -18,19 +18,19 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [NonSerialized] internal List<Delegate> listeners = new List<Delegate>();
-        public void RemoveAllListeners() => listeners?.Clear();
+        public void RemoveAllListeners() => listeners.Clear();
     }
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
-        public void AddListener(UnityAction call) => (listeners ??= new List<Delegate>()).Add(call);
-        public void Invoke() { foreach (UnityAction l in (listeners ?? new List<Delegate>()).ToArray()) l(); }
+        public void AddListener(UnityAction call) => listeners.Add(call);
+        public void Invoke() { foreach (UnityAction l in listeners.ToArray()) l(); }
     }
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) => (listeners ??= new List<Delegate>()).Add(call);
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> l in (listeners ?? new List<Delegate>()).ToArray()) l(arg0); }
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> l in listeners.ToArray()) l(arg0); }
     }
 }
 
@@ -41,42 +41,30 @@ namespace UnityEngine.EventSystems
         public bool IsActive() => isActiveAndEnabled;
     }
 
-    public class BaseEventData
-    {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
+    public class BaseEventData { }
 
     public class PointerEventData : BaseEventData
     {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public bool dragging { get; set; }
         public GameObject pointerPress { get; set; }
     }
 
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
-    }
-
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 
     public static class ExecuteEvents
     {
         /// <summary>Calls every handler of type T on the object, as Unity's event system does.</summary>
+        static T[] Handlers<T>(GameObject go) => go.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToArray();
+
         public static bool Execute<T>(GameObject target, BaseEventData data, Action<T, BaseEventData> functor) where T : IEventSystemHandler
         {
-            var handlers = target.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToArray();
+            var handlers = Handlers<T>(target);
             foreach (var h in handlers)
                 try { functor(h, data); } catch (Exception e) { Debug.LogException(e); }
             return handlers.Length > 0;
@@ -85,7 +73,7 @@ namespace UnityEngine.EventSystems
         public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
         {
             for (var t = root?.transform; t != null; t = t.parent)
-                if (t.GetComponents<T>().Any(h => !(h is Behaviour b) || b.isActiveAndEnabled)) return t.gameObject;
+                if (Handlers<T>(t.gameObject).Length > 0) return t.gameObject;
             return null;
         }
         public static readonly Action<IPointerClickHandler, BaseEventData> pointerClickHandler = (h, d) => h.OnPointerClick((PointerEventData)d);
@@ -119,14 +107,10 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] Color m_Color = Color.white;
-        [SerializeField] float m_CanvasAlpha = 1;
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public RectTransform rectTransform => transform as RectTransform;
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            if (duration <= 0) m_CanvasAlpha = alpha;
-            else DG.Tweening.DOTween.To(() => m_CanvasAlpha, a => m_CanvasAlpha = a, alpha, duration);
-        }
+        /// <summary>Nothing is drawn, so a fade has nothing to change.</summary>
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
     }
     public abstract class MaskableGraphic : Graphic
     {
@@ -157,7 +141,7 @@ namespace UnityEngine.UI
         public Texture texture { get => m_Texture; set => m_Texture = value; }
     }
 
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
+    public class Selectable : UIBehaviour
     {
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
@@ -173,12 +157,11 @@ namespace UnityEngine.UI
             }
             return true;
         }
-        public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
-        public virtual void OnPointerDown(PointerEventData eventData) { }
-        public virtual void OnPointerUp(PointerEventData eventData) { }
+        /// <summary>Keyboard focus: there is no keyboard; the host types into a field directly.</summary>
+        public virtual void Select() { }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
@@ -187,7 +170,6 @@ namespace UnityEngine.UI
         {
             if (IsActive() && IsInteractable()) m_OnClick.Invoke();
         }
-        public virtual void OnSubmit(BaseEventData eventData) => OnPointerClick(null);
     }
 
     public class Toggle : Selectable, IPointerClickHandler
@@ -236,7 +218,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class InputField : Selectable, ISubmitHandler
+    public class InputField : Selectable
     {
         public enum ContentType { Standard, IntegerNumber, Password, Pin }
         public enum InputType { Standard, Password }
@@ -269,7 +251,6 @@ namespace UnityEngine.UI
         public InputType inputType { get => m_InputType; set => m_InputType = value; }
         public LineType lineType { get => m_LineType; set => m_LineType = value; }
         public bool readOnly { get => m_ReadOnly; set => m_ReadOnly = value; }
-        public bool isFocused { get; private set; }
 
         public string text
         {
@@ -285,15 +266,9 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(value);
             }
         }
-        public void ActivateInputField() => isFocused = true;
         public void ForceLabelUpdate() { }
         /// <summary>What the keyboard's "done" does: the edit ends with the current text.</summary>
-        public void EndEdit()
-        {
-            isFocused = false;
-            m_OnEndEdit.Invoke(m_Text);
-        }
-        public virtual void OnSubmit(BaseEventData eventData) => EndEdit();
+        public void EndEdit() => m_OnEndEdit.Invoke(m_Text);
     }
 
     /// <summary>

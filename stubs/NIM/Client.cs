@@ -36,8 +36,6 @@ namespace NIM
     {
         internal static string dataPath, account, session;
         static bool initialized, hooked, notifiedElsewhere;
-        static Action disconnected;
-        static LoginResultDelegate autoRelogin;
         static MultiSpotLoginNotifyResultHandler multiSpot;
         static KickOtherClientResultHandler kickOther;
 
@@ -83,8 +81,9 @@ namespace NIM
         public static NIMLoginState GetLoginState() => account != null ? NIMLoginState.kNIMLoginStateLogin : NIMLoginState.kNIMLoginStateUnLogin;
         public static void Cleanup() { initialized = false; account = session = null; }
 
-        public static void RegDisconnectedCb(Action handler) => disconnected = handler;
-        public static void RegAutoReloginCb(LoginResultDelegate handler) => autoRelogin = handler;
+        /// <summary>The relay folder never drops the connection, so these never fire.</summary>
+        public static void RegDisconnectedCb(Action handler) { }
+        public static void RegAutoReloginCb(LoginResultDelegate handler) { }
         public static void RegMultiSpotLoginNotifyCb(MultiSpotLoginNotifyResultHandler handler) => multiSpot = handler;
         public static void RegKickOtherClientCb(KickOtherClientResultHandler handler) => kickOther = handler;
 

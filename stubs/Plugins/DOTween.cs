@@ -1,5 +1,5 @@
 // Stand-in for the DOTween plug-in (not DOTween): a tween moves its value over its duration, once a
-// frame on the engine's clock, and runs OnComplete at the end; Clear and Kill stop tweens.
+// frame on the engine's clock, and runs OnComplete at the end; Clear stops them all.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,23 +20,7 @@ namespace DG.Tweening
         internal bool started, killed;
         internal TweenCallback onComplete;
 
-        public void Kill(bool complete = false)
-        {
-            if (killed) return;
-            if (complete) { Finish(); return; }
-            killed = true;
-        }
-
-        internal void Finish()
-        {
-            if (killed) return;
-            if (!started) { started = true; start?.Invoke(); }
-            apply?.Invoke(1);
-            killed = true;
-            onComplete?.Invoke();
-        }
-
-        /// <summary>Eases out (quadratic), as DOTween's default ease does.</summary>
+        /// <summary>Eases out (quadratic), as DOTween's default ease does; at the end runs OnComplete.</summary>
         internal void Step(float delta)
         {
             if (killed) return;
@@ -44,8 +28,10 @@ namespace DG.Tweening
             elapsed += delta;
             if (!started) { started = true; start?.Invoke(); }
             float t = duration <= 0 ? 1 : Math.Min(1, elapsed / duration);
-            if (t < 1) apply?.Invoke(1 - (1 - t) * (1 - t));
-            else Finish();
+            apply?.Invoke(1 - (1 - t) * (1 - t));
+            if (t < 1) return;
+            killed = true;
+            onComplete?.Invoke();
         }
     }
     public class Tweener : Tween { }
@@ -83,13 +69,11 @@ namespace DG.Tweening
             return Add(new Tweener { duration = duration, start = () => from = getter(), apply = k => setter(from + (endValue - from) * k) });
         }
 
-        public static int Clear(bool destroy = false) => KillAll();
-        public static int KillAll(bool complete = false)
+        /// <summary>Kills every tween, unfinished: none completes.</summary>
+        public static void Clear(bool destroy = false)
         {
-            int n = tweens.Count;
-            foreach (var t in tweens.ToArray()) t.Kill(complete);
+            foreach (var t in tweens) t.killed = true;
             tweens.Clear();
-            return n;
         }
     }
 

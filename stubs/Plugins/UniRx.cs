@@ -1,7 +1,6 @@
 // Stand-in for the UniRx plug-in (not UniRx): ObservableWWW over the engine stand-in's WWW, with
 // Subscribe and AddTo. Results reach the subscriber on the main thread; an HTTP error goes to onError.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace UniRx
@@ -15,10 +14,8 @@ namespace UniRx
 
     public static class ObservableWWW
     {
-        public static IObservable<WWW> GetWWW(string url, Dictionary<string, string> headers = null, IProgress<float> progress = null) =>
-            new WWWObservable(() => new WWW(url, null, headers));
-        public static IObservable<WWW> PostWWW(string url, WWWForm content, IProgress<float> progress = null) =>
-            new WWWObservable(() => new WWW(url, content));
+        public static IObservable<WWW> GetWWW(string url) => new WWWObservable(() => new WWW(url, null));
+        public static IObservable<WWW> PostWWW(string url, WWWForm content) => new WWWObservable(() => new WWW(url, content));
     }
 
     /// <summary>Cold: each subscription makes its own request.</summary>
