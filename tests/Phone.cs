@@ -124,6 +124,9 @@ namespace Tests
             Until(() => Toasts.IndexOf(text, seen) >= 0, seconds, "toast " + text + " (toasts: " + string.Join(", ", Toasts) + ")");
             seen = Toasts.IndexOf(text, seen) + 1;
             Until(() => Find("MessagePanel/img_Bg").transform.localPosition.y >= ToastAway, 5, "toast gone");
+            // The eased slide reads as arrived a fraction of a millisecond before it completes and lets
+            // the panel take the next toast; a finger is not that fast, so the frame ends first.
+            Player.Frame();
         }
 
         public void Dispose()
