@@ -156,12 +156,12 @@ namespace NIM
                 Log.Append(message);
                 ImServer.Deliver(message);
             }
-            var info = new MessageArcInfo { Response = code, MsgId = message.ClientMsgID, TalkID = message.ReceiverID };
+            var info = new MessageArcInfo { Response = code };
             Engine.Post(() => OnSendMessageCompleted?.Invoke(null, new MessageArcEventArgs(info)));
         }
 
         internal static void Received(NIMIMMessage message) =>
-            OnReceiveMessageHandler?.Invoke(null, new NIMReceiveMessageEventArgs(new NIMReceivedMessage { MessageContent = message, ResponseCode = ResponseCode.kNIMResSuccess }));
+            OnReceiveMessageHandler?.Invoke(null, new NIMReceiveMessageEventArgs(new NIMReceivedMessage { MessageContent = message }));
     }
 }
 

@@ -106,8 +106,6 @@ namespace NIM
     public class MessageArcInfo
     {
         public ResponseCode Response { get; set; }
-        public string MsgId { get; set; }
-        public string TalkID { get; set; }
     }
     public class MessageArcEventArgs : EventArgs
     {
@@ -117,7 +115,6 @@ namespace NIM
     public class NIMReceivedMessage
     {
         public NIMIMMessage MessageContent { get; set; }
-        public ResponseCode ResponseCode { get; set; }
     }
     public class NIMReceiveMessageEventArgs : EventArgs
     {

@@ -25,7 +25,6 @@ var app = builder.Build();
 var seedPath = Environment.GetEnvironmentVariable("SEED_FILE") is { Length: > 0 } sf ? sf : Path.Combine(AppContext.BaseDirectory, "seed.json");
 var store = Store.Load(seedPath);
 
-app.MapGet("/", () => "ok");
 app.MapGet("/health", () => "ok");
 app.MapGet("/img/{name}", (string name) =>
 {
