@@ -21,15 +21,15 @@ public static class NativeGallery
     /// <summary>The picture the user "picks": setting GALLERY_PICTURE, else stubs/gallery.png.</summary>
     public static string Picture => Environment.GetEnvironmentVariable("GALLERY_PICTURE") ?? Path.Combine(AppContext.BaseDirectory, "gallery.png");
 
-    /// <summary>The gallery activity returns after the call, so the pick arrives on a later frame.</summary>
+    /// <summary>The pick reaches the callback before the call returns, as the app's callers read it.</summary>
     public static Permission GetImageFromGallery(MediaPickCallback callback, string title = "", string mime = "image/*", int maxSize = -1)
     {
-        Engine.Post(() => callback(Picture));
+        callback(Picture);
         return Permission.Granted;
     }
     public static Permission GetImagesFromGallery(MediaPickMultipleCallback callback, string title = "", string mime = "image/*", int maxSize = -1)
     {
-        Engine.Post(() => callback(new[] { Picture }));
+        callback(new[] { Picture });
         return Permission.Granted;
     }
     public static Texture2D LoadImageAtPath(string imagePath, int maxSize = -1, bool markTextureNonReadable = true, bool generateMipmaps = true, bool linearColorSpace = false)
