@@ -351,11 +351,52 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Dropdown : Selectable
+    /// <summary>
+    /// The option texts come from a layout file, "|" between them. A tap opens the list: a child "Dropdown List"
+    /// with a Toggle "Item i: text" an option; flipping one picks it (caption, onValueChanged) and closes the list.
+    /// </summary>
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
+        [SerializeField] string m_Options = "";
+        [SerializeField] Text m_CaptionText;
+        [SerializeField] int m_Value;
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public string options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
+        public Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
+        public int value
+        {
+            get => m_Value;
+            set
+            {
+                if (m_Value == value) return;
+                m_Value = value;
+                RefreshShownValue();
+                m_OnValueChanged.Invoke(value);
+            }
+        }
+        public void RefreshShownValue()
+        {
+            if (m_CaptionText != null) m_CaptionText.text = m_Options.Split('|')[m_Value];
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (!IsActive() || !IsInteractable() || transform.Find("Dropdown List") != null) return;
+            var list = new GameObject("Dropdown List");
+            list.transform.SetParent(transform, false);
+            var texts = m_Options.Split('|');
+            for (int i = 0; i < texts.Length; i++)
+            {
+                var item = new GameObject("Item " + i + ": " + texts[i]);
+                item.transform.SetParent(list.transform, false);
+                var toggle = item.AddComponent<Toggle>();
+                toggle.isOn = i == m_Value;
+                int index = i;
+                toggle.onValueChanged.AddListener(on => { DestroyImmediate(list); value = index; });
+            }
+        }
     }
 
     public class CanvasScaler : UIBehaviour
