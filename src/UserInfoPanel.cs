@@ -541,6 +541,7 @@ public class UserInfoPanel:BasePanel
         wWWForm.AddField("uid", Facade.playManager.userInfo.Uid);
         Facade.OnNetworkAccess(ReadEmergencycontactURL, wWWForm, (str) =>
         {
+            Facade.HideLoading();
             Emergencycontactjson = JsonMapper.ToObject(str);
             if (Facade.ISReturnValue(str))
             {
