@@ -36,7 +36,7 @@ public class NursingShopInfoPanel : BasePanel
     const string NursingShopInfoURL = "user/nursing_detail";//护理站详情
 
     /// <summary>
-    /// Raised when the carousel slot matching the last introduce image is set. It must be assigned
+    /// Raised when the last carousel slot is set. It must be assigned
     /// before data arrives, because it is invoked without a null check.
     /// </summary>
     public static Action PropagandaImgCallback;
@@ -148,9 +148,8 @@ public class NursingShopInfoPanel : BasePanel
             // One carousel slot is used per entry, so the response must not hold more entries than
             // PropagandaCount has children.
             PropagandaCount.GetChild(i).GetComponent<LoadTexture>().SetTextture(NursingPropagandaImgjs["data"]["carousel"][i]["img"].ToString());
-            // The callback only fires when carouselCount is at least propagandaCount; fewer
-            // carousel entries means it never fires.
-            if (i == propagandaCount-1)
+            // The callback fires once, after the last carousel slot is set.
+            if (i == carouselCount-1)
             {
                 PropagandaImgCallback();
             }
