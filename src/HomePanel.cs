@@ -394,6 +394,7 @@ public class HomePanel : BasePanel
                 ProductJson["people"] = ProductSearchJson["data"][i]["people"];
                 ProductJson["rule"] = ProductSearchJson["data"][i]["rule"];
                 ProductJson["nname"] = ProductSearchJson["data"][i]["nname"];
+                ProductJson["nursing_address"] = ProductSearchJson["data"][i]["nursing_address"];
                 ProductJson["score"] = ProductSearchJson["data"][i]["score"];
                 ProductJson["nid"] = ProductSearchJson["data"][i]["nid"];
                 proItem.SetInitInfo(ProductJson);
