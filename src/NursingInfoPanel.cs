@@ -181,7 +181,7 @@ public class NursingInfoPanel : BasePanel {
         ruleText.text = rule;
         InitPropagandaArea();
         InitPhoneNum();
-        // limit 1 fetches the newest review for the preview. The name and text are set inside the
+        // Offset 0 fetches the newest review for the preview. The name and text are set inside the
         // image callback, so they appear only after the avatar downloads.
         LoadingMoreEvaluation(MoreEvaluationUrl, str =>
         {
@@ -203,7 +203,7 @@ public class NursingInfoPanel : BasePanel {
                 fristEvaluationContent.text = evaluation;
             });
             Facade.HideLoading();
-        }, 1);
+        }, 0);
     }
     public static Action PropagandaImgCallback;
     /*加载推广区域信息*/
@@ -338,7 +338,7 @@ public class NursingInfoPanel : BasePanel {
     public void LoadingMoreEvaluation(string url, UnityAction<string> jsoncallback = null, int limit = 0)
     {
         WWWForm form = new WWWForm();
-        // limit is sent as given; callers pass 0 for the full list, 1 for the preview, and the
+        // limit is sent as given; callers pass 0 for the full list and the preview, and the
         // shown count for paging.
         form.AddField("limit", limit);
         form.AddField("nid", Facade.homeManager.nid);
