@@ -14,11 +14,15 @@ namespace Tests
         const string Info = "NursingInfoPanel/Img_Bg/", InfoContent = Info + "NursingInfoScroll View/Viewport/Content/";
         const string Reviews = Info + "evaluationScroll View/", Types = "ServiceTypePanel/NuringTypeScroll View/Viewport/Content/";
 
+        const string Banners = Main + "PropagandaArea/PropagandaScrollview/Viewport/Content", Featured = Main + "Selectivecare/Scroll View/Viewport/Content";
+
+        /// <summary>Logged in, with the home panel's three banners, four featured stations and all their pictures in.</summary>
         static Phone LoggedIn()
         {
             var phone = new Phone();
             phone.LogIn();
-            phone.Shows("HomePanel");
+            phone.Until(() => phone.Top == "HomePanel" && Active(phone, Banners).Count == 3 && Active(phone, Featured).Count == 4
+                && phone.Find(Main).GetComponentsInChildren<RawImage>(false).All(i => i.texture != null), 15, "the home panel's pictures");
             return phone;
         }
 
@@ -51,14 +55,12 @@ namespace Tests
         public void Home_shows_the_banners_the_recommended_and_the_featured_stations()
         {
             using var phone = LoggedIn();
-            Rows(phone, Main + "PropagandaArea/PropagandaScrollview/Viewport/Content", 3);
             var slots = Active(phone, Main + "RecommendNursing").Skip(1).ToList();
-            phone.Until(() => slots.All(s => s.Find("Mask/NursingStationImg").GetComponent<RawImage>().texture != null), 10, "slot pictures");
             Assert.Equal(new[] { "松江康乐护理站", "闵行仁爱护理站", "徐汇安心居家护理中心" }, slots.Select(s => Text(s, "NursingStationname")));
             Assert.Equal("上海市松江区中山中路120号", Text(slots[0], "NursingStationcoordinate/Text"));
             Assert.Equal("128·好评", Text(slots[0], "NursingStationText"));
             Assert.Equal(0.92f, slots[0].Find("Stars/fill").GetComponent<Image>().fillAmount, 3);
-            var featured = Rows(phone, Main + "Selectivecare/Scroll View/Viewport/Content", 4);
+            var featured = Active(phone, Featured);
             Assert.Equal(new[] { "松江康乐护理站", "闵行仁爱护理站", "浦东颐和护理站", "静安福寿护理站" }, featured.Select(s => Text(s, "name")));
             Assert.Equal("64·超赞服务", Text(featured[2], "Score"));
         }
