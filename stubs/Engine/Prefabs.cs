@@ -152,14 +152,16 @@ namespace UnityEngine
             return types[name] = t;
         }
 
-        static void Set(Component c, string member, string value, Dictionary<string, GameObject> objects, string assetPath)
+        static void Set(object c, string member, string value, Dictionary<string, GameObject> objects, string assetPath)
         {
+            int dot = member.IndexOf('.');   // "date.day=…": a field of a serializable class the component holds
             for (var type = c.GetType(); type != null; type = type.BaseType)
             {
                 const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
                 var p = type.GetProperty(member, flags);
                 if (p != null && p.CanWrite) { p.SetValue(c, Value(p.PropertyType, value, objects, assetPath)); return; }
-                var f = type.GetField(member, flags);
+                var f = type.GetField(dot < 0 ? member : member.Substring(0, dot), flags);
+                if (f != null && dot > 0) { Set(f.GetValue(c), member.Substring(dot + 1), value, objects, assetPath); return; }
                 if (f != null) { f.SetValue(c, Value(f.FieldType, value, objects, assetPath)); return; }
             }
             throw new Exception(assetPath + ": " + c.GetType().Name + " has no member " + member);
