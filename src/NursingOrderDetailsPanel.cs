@@ -129,6 +129,13 @@ public class NursingOrderDetailsPanel : BasePanel
         {
             DataPanel.SetActive(true);
         });
+        // The picker's confirm hands the picked day (DayUI's top slot) and the typed hour to the form.
+        DataPanel.transform.Find("SureBtn").GetComponent<Button>().onClick.AddListener(delegate ()
+        {
+            SetServiceTimeDay(DayUI.instance.text1.text);
+            SetServiceHour(DatePickerControl.instance.time.hour.text);
+            DataPanel.SetActive(false);
+        });
 
         backBtn.onClick.AddListener(delegate ()
         {
