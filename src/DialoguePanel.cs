@@ -99,7 +99,7 @@ public class DialoguePanel : BasePanel {
 			case EliminateMode.ChatMeaasge:
 				this.InitGroup(CanvasGropType.ChatlistGroup);
 				this.eliminateMode = EliminateMode.ChatListMessage;
-				this.ConfirmationInterface(new UnityAction(this.eliminateChatMeaasge), "您将清空与“" + Facade.xinManager.TargetYunXinName + "”的所有消息是否继续");
+				this.ConfirmationInterface(new UnityAction(this.eliminateChatMeaasge), "您将清空与“" + this.ChatMessageGroup.GetComponent<ShowChatPanel>().TargetYunXinName + "”的所有消息是否继续");
 				break;
 
 			case EliminateMode.ChatListMessage:
@@ -337,7 +337,7 @@ public class DialoguePanel : BasePanel {
 
 	private void eliminateChatMeaasge() {
 		this.eliminateMode = EliminateMode.ChatListMessage;
-		this.ClearMag(Facade.xinManager.TargetYunXinId);
+		this.ClearMag(this.ChatMessageGroup.GetComponent<ShowChatPanel>().TargetYunXinID);
 	}
 
 	private void eliminateChatListMessage() {

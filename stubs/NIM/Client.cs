@@ -142,7 +142,8 @@ namespace NIM
             {
                 message.SenderID = ClientAPI.account;
                 message.SenderNickname = ClientAPI.account;
-                if (message.TimeStamp == 0) message.TimeStamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                // The server stamps the message with its own time in milliseconds, the unit the app reads.
+                message.TimeStamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 if (message is NIMImageMessage image && File.Exists(message.LocalFilePath))
                 {
                     string stored = Path.Combine(ImServer.Files, Guid.NewGuid().ToString("N") + Path.GetExtension(message.LocalFilePath));

@@ -53,8 +53,8 @@ namespace NIM
     }
 
     /// <summary>
-    /// A message. The JSON keys the app reads are from_id, from_nick, msg_type, msg_body, time and
-    /// msg_attach.url; the rest are this stand-in's own.
+    /// A message. The JSON keys the app reads are from_id, from_nick, msg_type, msg_body, time (in
+    /// milliseconds) and msg_attach.url; the rest are this stand-in's own.
     /// </summary>
     public class NIMIMMessage : NimJsonObject<NIMIMMessage>
     {
