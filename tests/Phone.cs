@@ -69,6 +69,11 @@ namespace Tests
             Environment.SetEnvironmentVariable("IM_RELAY_PATH", Path.Combine(DataPath, "relay"));
             UnityEngine.Debug.Sink = line => { lock (log) log.AppendLine(line); };
             Player.Out = new StringWriter(log);
+            // A new start of the app, as a new process would be: its static events hold nothing of the last start's objects.
+            foreach (var field in typeof(GameFacade).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                .Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly))
+                field.SetValue(null, null);
             Player.Build();
             bool showing = false;
             watchToast = () =>

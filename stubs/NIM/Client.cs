@@ -55,15 +55,16 @@ namespace NIM
                 : string.IsNullOrEmpty(appKey) ? ResponseCode.kNIMResParameterError
                 : string.IsNullOrEmpty(accid) || string.IsNullOrEmpty(token) ? ResponseCode.kNIMResUidPassError
                 : ResponseCode.kNIMResSuccess;
-            if (code == ResponseCode.kNIMResSuccess)
-            {
-                account = accid;
-                session = Guid.NewGuid().ToString("N");
-                notifiedElsewhere = false;
-                File.WriteAllText(ImServer.SessionFile(accid), session);
-            }
+            // Logged in as the result reaches the app, so no message is read from the inbox before.
             Engine.Post(() =>
             {
+                if (code == ResponseCode.kNIMResSuccess)
+                {
+                    account = accid;
+                    session = Guid.NewGuid().ToString("N");
+                    notifiedElsewhere = false;
+                    File.WriteAllText(ImServer.SessionFile(accid), session);
+                }
                 handler?.Invoke(new NIMLoginResult { LoginStep = NIMLoginStep.kNIMLoginStepLinking, Code = ResponseCode.kNIMResSuccess });
                 handler?.Invoke(new NIMLoginResult { LoginStep = NIMLoginStep.kNIMLoginStepLink, Code = ResponseCode.kNIMResSuccess });
                 handler?.Invoke(new NIMLoginResult { LoginStep = NIMLoginStep.kNIMLoginStepLogin, Code = code });

@@ -382,6 +382,14 @@ Post("user/user_message", c =>
     return fresh.Count == 0 ? Err("没有新的消息", none) : Ok(fresh.Select(n => new { muid = n.Muid, content = n.Content, creattime = n.Creattime }));
 });
 
+// The back office posts a notice, to one user (uid) or to all; the app's poll picks it up. The app never calls this.
+Post("admin/notice_add", c =>
+{
+    var n = new Notice { Muid = store.D.Notices.Select(x => x.Muid).DefaultIfEmpty().Max() + 1, Uid = c.Has("uid") ? c.Int("uid") : null, Content = c["content"], Creattime = DateTime.Now.ToString("yyyy-MM-dd HH:mm", inv) };
+    store.D.Notices.Add(n);
+    return Ok(new { muid = n.Muid });
+});
+
 app.Run();
 
 // ---------- helpers ----------
