@@ -55,15 +55,16 @@ namespace NIM
                 : string.IsNullOrEmpty(appKey) ? ResponseCode.kNIMResParameterError
                 : string.IsNullOrEmpty(accid) || string.IsNullOrEmpty(token) ? ResponseCode.kNIMResUidPassError
                 : ResponseCode.kNIMResSuccess;
-            if (code == ResponseCode.kNIMResSuccess)
-            {
-                account = accid;
-                session = Guid.NewGuid().ToString("N");
-                notifiedElsewhere = false;
-                File.WriteAllText(ImServer.SessionFile(accid), session);
-            }
+            // Logged in as the result reaches the app, so no message is read from the inbox before.
             Engine.Post(() =>
             {
+                if (code == ResponseCode.kNIMResSuccess)
+                {
+                    account = accid;
+                    session = Guid.NewGuid().ToString("N");
+                    notifiedElsewhere = false;
+                    File.WriteAllText(ImServer.SessionFile(accid), session);
+                }
                 handler?.Invoke(new NIMLoginResult { LoginStep = NIMLoginStep.kNIMLoginStepLinking, Code = ResponseCode.kNIMResSuccess });
                 handler?.Invoke(new NIMLoginResult { LoginStep = NIMLoginStep.kNIMLoginStepLink, Code = ResponseCode.kNIMResSuccess });
                 handler?.Invoke(new NIMLoginResult { LoginStep = NIMLoginStep.kNIMLoginStepLogin, Code = code });
@@ -142,7 +143,8 @@ namespace NIM
             {
                 message.SenderID = ClientAPI.account;
                 message.SenderNickname = ClientAPI.account;
-                if (message.TimeStamp == 0) message.TimeStamp = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                // The server stamps the message with its own time in milliseconds, the unit the app reads.
+                message.TimeStamp = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 if (message is NIMImageMessage image && File.Exists(message.LocalFilePath))
                 {
                     string stored = Path.Combine(ImServer.Files, Guid.NewGuid().ToString("N") + Path.GetExtension(message.LocalFilePath));
