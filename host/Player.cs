@@ -35,6 +35,8 @@ namespace Host
             Canvas.AddComponent<CanvasAdjustor>();
 
             var map = new GameObject("OnlineMaps");
+            map.AddComponent<RectTransform>();
+            map.transform.SetParent(Canvas.transform, false);
             var onlineMaps = map.AddComponent<OnlineMaps>();
             map.SetActive(false);
             var mapMask = new GameObject("mapMask");
@@ -216,6 +218,10 @@ namespace Host
                         break;
                     case Text x when x.enabled: parts.Add("\"" + x.text.Replace("\n", "\\n") + "\""); break;
                     case Toggle g: parts.Add(g.isOn ? "[on]" : "[off]"); break;
+                    case OnlineMaps m:
+                        parts.Add("map " + Spot(m.latitude, m.longitude) + " zoom " + m.zoom + (m.markers.Length > 0 ? ", markers " + string.Join(" ", m.markers.Select(k => Spot(k.latitude, k.longitude))) : ""));
+                        break;
+                    case Slider l: parts.Add("slider " + l.value.ToString(CultureInfo.InvariantCulture)); break;
                     case Button b: parts.Add(b.interactable ? "button" : "button (disabled)"); break;
                     case RawImage r when r.texture != null: parts.Add("picture " + r.texture.width + "x" + r.texture.height); break;
                     case Image i when i.fillAmount < 1: parts.Add("fill " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture)); break;
@@ -228,6 +234,8 @@ namespace Host
             if (hidden) return;
             foreach (Transform child in t) Describe(child, depth + 1, sb);
         }
+
+        static string Spot(double lat, double lon) => lat.ToString("0.######", CultureInfo.InvariantCulture) + "," + lon.ToString("0.######", CultureInfo.InvariantCulture);
 
         /// <summary>Carries out one command line; returns false on quit.</summary>
         public static bool Command(string line)

@@ -87,7 +87,7 @@ public class AllOrder : MonoBehaviour {
         OrderMoneyText.text = "价格：" + orderInfo.OrderMoney + "¥";
 
         //订单已完成
-        if (IsOrderState() && !orderInfo.IsOrderCancel)
+        if (IsOrderState() && orderInfo.IsOrderConfirm && !orderInfo.IsOrderCancel)
         {
             // Duration 0 places the price at once on the hidden button's height.
             OrderMoneyText.transform.DOLocalMoveY(IsOrderConfirmBtn.transform.localPosition.y, 0);

@@ -124,7 +124,7 @@ public class OrderInfoPanel : BasePanel
 
         CancelOrderBtn = AcceptanceParent.Find("Confirmation box/Cancellation of order").GetComponent<Button>();
         CancelOrderBtn.onClick.AddListener(
-            ()=> 
+            ()=> _uIManager.PushPanel(UIPanelType.ConfirmPanel, null, null, ()=>
             {
                 Debug.Log(orderinfo.PayType);
                 // PayType "1" refunds through WeChat Pay and "2" through Alipay; any other value
@@ -137,7 +137,7 @@ public class OrderInfoPanel : BasePanel
                 {
                     OnCancelOrder(ALIrefundURL);
                 }
-            });
+            }, "是否取消订单", false));
         BackBtn.onClick.AddListener(BtnListen);
     }
 
@@ -156,6 +156,7 @@ public class OrderInfoPanel : BasePanel
             {
                 TargetYunXinID = tempdata["data"]["accid"].ToString();
                 TargetYunXinName = tempdata["data"]["aname"].ToString();
+                nursingtnameText.text = TargetYunXinName;
             }
         }, false);
     }

@@ -332,22 +332,31 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
+    /// <summary>A left-to-right slider: a drag moves the value by its distance over the slider's width.</summary>
+    public class Slider : Selectable, IBeginDragHandler, IDragHandler
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         [SerializeField] float m_Value;
         [SerializeField] float m_MaxValue = 1;
+        [SerializeField] bool m_WholeNumbers;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
+        float dragFrom, dragX;
         public float value
         {
             get => m_Value;
             set
             {
                 value = Mathf.Clamp(value, 0, m_MaxValue);
+                if (m_WholeNumbers) value = (float)Math.Round(value);
                 if (m_Value == value) return;
                 m_Value = value;
                 m_OnValueChanged.Invoke(value);
             }
+        }
+        public void OnBeginDrag(PointerEventData eventData) => (dragFrom, dragX) = (m_Value, eventData.position.x);
+        public void OnDrag(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable()) value = dragFrom + (eventData.position.x - dragX) / ((RectTransform)transform).rect.width * m_MaxValue;
         }
     }
 

@@ -228,7 +228,7 @@ Post("user/user_order", c =>
         "nursingorder" => o => o.IsPay == 1 && o.IsOver == 0 && o.IsCancel == 0,     // 待护理 and 护理中
         "confirmorder" => o => o.IsOver == 1 && o.IsConfirm == 0 && o.IsCancel == 0,  // carer finished, user has not confirmed
         "evaluationorder" => o => o.IsOver == 1 && o.IsEvaluation == 0 && o.IsCancel == 0,
-        "overorder" => o => o.IsOver == 1 && o.IsCancel == 0,                          // 已完成
+        "overorder" => o => o.IsOver == 1 && o.IsConfirm == 1 && o.IsCancel == 0,     // 已完成
         _ => null,
     };
     if (tab is null) return Err("未知的订单类型", none);
@@ -295,6 +295,15 @@ Post("user/jwd_sel", c =>
     var aid = c.Int("aid");
     if (store.CarerById(aid) is not { } a || !store.D.Orders.Any(o => o.Uid == u.Uid && o.OrderAid == aid && o.IsCancel == 0))
         return Err("没有该护理员的订单", nobody);
+    return Ok(new { aid = a.Aid, jwd = a.Jwd });
+});
+
+// The carer app's side: a carer (aid and IM token) reports where they are, as "lat,lon".
+Post("attendant/jwd_update", c =>
+{
+    if (store.CarerById(c.Int("aid")) is not { } a || c["token"] != a.Token) return Err("护理员身份无效");
+    if (!Regex.IsMatch(c["jwd"], @"^-?\d+(\.\d+)?,-?\d+(\.\d+)?$")) return Err("位置格式应为 纬度,经度");
+    a.Jwd = c["jwd"];
     return Ok(new { aid = a.Aid, jwd = a.Jwd });
 });
 
@@ -436,7 +445,7 @@ object Refund(Ctx c, string payType)
     if (o.IsPay == 0 || o.Refunded || o.IsCancel == 1) return Err("退款失败：订单未支付或已取消");
     if (o.IsReceipt == 1) return Err("退款失败：护理员已接单");
     if (o.PayType != payType) return Err("退款失败：支付方式不符");
-    (o.Refunded, o.IsCancel) = (true, 1);
+    o.Refunded = true;
     return Ok(new { oid = o.Oid, refund_money = o.OrderMoney }, "退款成功");
 }
 
