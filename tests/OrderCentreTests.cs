@@ -186,7 +186,7 @@ namespace Tests
             phone.Toast("请进行评分");
 
             phone.Do("tap " + form + "impressionToggle/togglrgroup/Toggle1");
-            phone.Do("type " + form + "EvaluateInputField 护理员很细心，导尿管护理很规范");
+            phone.Do("type " + form + "EvaluateInputField 护理员陪伴很耐心，家属也安心了");
             foreach (var (slider, dx) in new[] { ("Service attitude", 500), ("Professional level", 500), ("Overall evaluation", 400) })
                 phone.Do("drag " + form + "Relative evaluation/" + slider + "/Slider " + dx + " 0");
             Assert.Equal(4, phone.Find(form + "Relative evaluation/Overall evaluation/Slider").GetComponent<Slider>().value);
@@ -195,7 +195,7 @@ namespace Tests
             phone.Shows("OrderPanel");
 
             phone.Do("tap OrderPanel" + Tabs + "Btn_Homepage");
-            phone.Do("type HomePanel/Img_Bg/Search tool/searchbox 浦东");
+            phone.Do("type HomePanel/Img_Bg/Search tool/searchbox 青浦");
             phone.Until(() => phone.Find("HomePanel/Img_Bg/SearchScroll View/Scroll View/Viewport/Content/NursingStationItem") != null && phone.Top == "HomePanel", 10, "the station found");
             phone.Do("tap HomePanel/Img_Bg/SearchScroll View/Scroll View/Viewport/Content/NursingStationItem/Mask/NursingStationImg");
             phone.Until(() => phone.Top == "NursingShopInfoPanel" && phone.Find("NursingShopInfoPanel/Img_Bg/Btnbg/OnNursingShop").GetComponent<Button>().interactable, 10, "the station loaded");
@@ -207,7 +207,7 @@ namespace Tests
             phone.Do("tap " + package);
             phone.Shows("NursingInfoPanel");
             const string review = "NursingInfoPanel/Img_Bg/NursingInfoScroll View/Viewport/Content/Service evaluation/Evaluation/";
-            phone.Until(() => phone.Find(review + "Text").activeInHierarchy && phone.Text(review + "Text") == "护理员很细心，导尿管护理很规范", 10, "the review");
+            phone.Until(() => phone.Find(review + "Text").activeInHierarchy && phone.Text(review + "Text") == "护理员陪伴很耐心，家属也安心了", 10, "the review");
             Assert.Equal("王秀英", phone.Text(review + "Name"));
         }
 
