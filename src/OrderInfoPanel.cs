@@ -137,7 +137,7 @@ public class OrderInfoPanel : BasePanel
                 {
                     OnCancelOrder(ALIrefundURL);
                 }
-            }, "是否取消订单", false));
+            }, "是否取消订单"));
         BackBtn.onClick.AddListener(BtnListen);
     }
 
