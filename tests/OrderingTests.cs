@@ -222,8 +222,10 @@ namespace Tests
                 phone.Do("tap " + PayType + "ali/Toggle");
                 phone.Do("tap " + Pay + "Btnbg/payBtn");
                 phone.Toast("支付成功");
-                // The order's details behind orderinfoBtn are OrderInfoPanel, the order centre's layout.
                 phone.Until(() => Player.Blocked(phone.Find(Pay + "PayResultPanel/orderinfoBtn")) == null, 5, "the result panel");
+                phone.Do("tap " + Pay + "PayResultPanel/orderinfoBtn");
+                phone.Shows("OrderInfoPanel");
+                Assert.Equal("13800000004", phone.Text("OrderInfoPanel/Img_Bg/Acceptance/orderstation/Orderinfo/patientphone/Text"));
             }
             finally { AndroidJavaObject.AnswerPaid = false; }
         }
