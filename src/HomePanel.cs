@@ -102,6 +102,10 @@ public class HomePanel : BasePanel
             Facade.QuerySearchNursingStation(SerachUrl, SearchInput.text, (string callback) =>
             {
                 Debug.Log(SearchInput.text);
+                for (int i = 0; i < SearchNuringParent.childCount; i++)
+                {
+                    SearchNuringPool.RecycleObject(SearchNuringParent.GetChild(i).gameObject);
+                }
                 SearchNursingjson = (JsonData)JsonMapper.ToObject(callback);
                 SearchNursingCount = InstantiateSeasrch(SearchNuringParent);
                 Debug.Log(SearchNursingCount);
@@ -119,6 +123,10 @@ public class HomePanel : BasePanel
 
             Facade.QuerySearchNursingStation(SerachUrl, SearchInput.text, (string callback) =>
               {
+                  for (int i = 0; i < SearchNuringParent.childCount; i++)
+                  {
+                      SearchNuringPool.RecycleObject(SearchNuringParent.GetChild(i).gameObject);
+                  }
                   SearchNursingjson = (JsonData)JsonMapper.ToObject(callback);
                   SearchNursingCount = InstantiateSeasrch(SearchNuringParent);
                   Debug.Log(SearchNursingCount);

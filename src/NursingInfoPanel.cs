@@ -217,6 +217,10 @@ public class NursingInfoPanel : BasePanel {
         {
             Debug.Log(str);
             JsonData json = JsonMapper.ToObject(str);
+            for (int i = 0; i < PropagandaAreaParent.childCount; i++)
+            {
+                PropagandaAreaPool.RecycleObject(PropagandaAreaParent.GetChild(i).gameObject);
+            }
             // The success check is a plain substring test on the raw reply, not on a parsed status
             // field.
             if (str.Contains("success") && json["data"].Count != 0)

@@ -86,11 +86,14 @@ namespace Tests
         }
 
         [Fact]
-        public void Search_lists_only_matching_stations_pages_at_the_end_and_ignores_an_empty_word()
+        public void Search_lists_only_matching_stations_once_pages_at_the_end_and_ignores_an_empty_word()
         {
             using var phone = LoggedIn();
             const string box = Home + "Search tool/searchbox", rows = Search + "Scroll View/Viewport/Content";
             phone.Do("type " + box + " 松江");
+            Rows(phone, rows, 1);
+            phone.Do("tap " + box + "/Tips");
+            phone.Wait(1);
             Assert.Equal("松江康乐护理站", Text(Rows(phone, rows, 1).Single(), "NursingStationname"));
             phone.Do("tap " + Search + "SearchTitle/Back");
             OffScreen(phone, Search);
@@ -189,7 +192,7 @@ namespace Tests
         }
 
         [Fact]
-        public void A_package_shows_pictures_price_phone_and_newest_review_and_pages_all_reviews()
+        public void A_package_shows_its_own_pictures_price_phone_and_newest_review_and_pages_all_reviews()
         {
             using var phone = LoggedIn();
             phone.Do("tap " + Main + "product type/Homenursing");
@@ -213,6 +216,12 @@ namespace Tests
             phone.Toast("没有更多评价了");
             phone.Do("tap " + Reviews + "SearchTitle/Back");
             OffScreen(phone, Reviews);
+
+            phone.Do("tap " + Info + "Title/Return");
+            phone.Shows("HomePanel");
+            phone.Do("tap " + Home + "productSearch/productSearchScroll View/Viewport/Content/Itemlist/ProductNursingItem#2");
+            Rows(phone, InfoContent + "PropagandaArea/PropagandaScrollview/Viewport/Content", 1, "NursingInfoPanel");
+            Assert.Equal("失能老人日间照护", phone.Text(InfoContent + "nursingName/Text"));
         }
     }
 }
