@@ -309,9 +309,8 @@ public class DayUI : MonoBehaviour, IDragHandler
         if (maxDaty == DateTime.Now.Day)
         {
             text1.text = monthnum + "月" + t1 + "日";
-            // monthnum + 1 is not wrapped, so in December this shows 13.
-            text2.text = (monthnum + 1) + "月" + 1 + "日";
-            text3.text = (monthnum + 1) + "月" + 2 + "日";
+            text2.text = (monthnum % 12 + 1) + "月" + 1 + "日";
+            text3.text = (monthnum % 12 + 1) + "月" + 2 + "日";
         }
         else if (maxDaty > nowDaty)
         {
@@ -331,7 +330,7 @@ public class DayUI : MonoBehaviour, IDragHandler
             {
                 text1.text = monthnum + "月" + t1 + "日";
                 text2.text = monthnum + "月" + (t1 + 1) + "日";
-                text3.text = (monthnum+1)+ "月" + 1+ "日";
+                text3.text = (monthnum % 12 + 1)+ "月" + 1+ "日";
             }
         }
     }

@@ -42,10 +42,9 @@ public class MonthUI : MonoBehaviour, IDragHandler
     }
     void Awake()
     {
-        // In January t1 is 0 and in December t3 is 13 until the first drag wraps them.
-        t1 = DateTime.Now.Month - 1;
+        t1 = (DateTime.Now.Month + 10) % 12 + 1;
         t2 = DateTime.Now.Month;
-        t3 = DateTime.Now.Month + 1;
+        t3 = DateTime.Now.Month % 12 + 1;
         instance = this;
 
     }

@@ -157,9 +157,11 @@ namespace Tests
         {
             using var phone = OrderForm();
             OpenDays(phone);
-            // DayUI offers today and the next two days, a day past the month's end under the next month's number.
+            // MonthUI shows this month between its neighbours; DayUI offers today and the next two days, a day past
+            // the month's end under the next month's number.
             var today = DateTime.Today;
-            var offered = Enumerable.Range(0, 3).Select(i => today.AddDays(i)).Select(d => (d.Month == today.Month ? today.Month : today.Month + 1) + "月" + d.Day + "日");
+            Assert.Equal(new[] { -1, 0, 1 }.Select(i => today.AddMonths(i).Month + "月"), new[] { "Text1", "Text2", "Text3" }.Select(t => phone.Text(Date + "Month/" + t)));
+            var offered = Enumerable.Range(0, 3).Select(i => today.AddDays(i)).Select(d => d.Month + "月" + d.Day + "日");
             Assert.Equal(offered, new[] { "Text1", "Text2", "Text3" }.Select(t => phone.Text(Date + "Day/" + t)));
             phone.Do("tap " + Date + "Day/Text1");   // not before today
             Assert.Equal(offered.First(), phone.Text(Date + "Day/Text1"));
