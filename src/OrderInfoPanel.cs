@@ -174,12 +174,8 @@ public class OrderInfoPanel : BasePanel
         AcceptedParent.gameObject.SetActive(false);
         if (orderinfo.IsOrderRectrpt)//True 已经被接受
         {
-            // A finished, uncancelled order hides the confirmation box; otherwise it stays as last
-            // set, since it is never set back to active here.
-            if (IsOrderState()&&!orderInfo.IsOrderCancel)
-            {
-                Confirmationbox.SetActive(false);
-            }          
+            // A finished, uncancelled order hides the confirmation box; any other shows it.
+            Confirmationbox.SetActive(!(IsOrderState()&&!orderInfo.IsOrderCancel));
             //进行时间对比
             TimeContrast();
             AcceptedParent.gameObject.SetActive(true);

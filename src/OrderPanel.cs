@@ -464,6 +464,7 @@ public class OrderPanel : BasePanel
                 obj.SetActive(true);
                 obj.GetComponent<AllOrder>().GetOrderInfo(Facade.InitOrderInfo(SearchOrderjson["data"][i]));
                 obj.transform.SetParent(pos, false);
+                obj.transform.SetAsLastSibling();
             }
         }
         else
@@ -487,6 +488,7 @@ public class OrderPanel : BasePanel
                 obj.SetActive(true);
                 obj.GetComponent<AllOrder>().GetOrderInfo(Facade.InitOrderInfo(jd["data"][i]));
                 obj.transform.SetParent(pos, false);
+                obj.transform.SetAsLastSibling();
             }
         }
         IsClickUpdate = false;

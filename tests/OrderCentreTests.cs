@@ -75,6 +75,9 @@ namespace Tests
                 Assert.All(rows, r => Assert.Contains(Field(r, "orderState"), states.Split(' ')));
                 Assert.All(rows, r => Assert.Equal(tab == "ToBeConfirmedOrder", r.Find("orderconfirm").gameObject.activeSelf));
             }
+            // Back on 全部, the rows taken by the other tabs come back in the reply's order; the cancelled order is not listed.
+            Assert.Equal(new[] { "居家环境适老化评估", "上门助浴服务", "术后康复训练指导", "失能老人日间照护", "中医推拿理疗" },
+                Tab(phone, "AllOrder").Select(r => Field(r, "ordername")));
 
             foreach (var tab in new[] { "DialoguePanel", "UserInfoPanel" })
             {
@@ -104,8 +107,12 @@ namespace Tests
         public void An_order_opens_its_details_with_its_carer()
         {
             using var phone = OrderTab();
+            Open(phone, "CompletedOrder", "上门助浴服务");
+            phone.Do("tap " + Info + "Title/Bg/Return");
+            phone.Shows("OrderPanel");
             Open(phone, "ToBeNursingOrder", "术后康复训练指导");
             Assert.False(phone.Find(Info + "Acceptance").activeSelf);
+            Assert.True(phone.Find(Accepted + "Confirmation box").activeSelf);
             string at = Accepted + "orderstation/";
             Assert.Equal(Number(2, "090000", 4), phone.Text(at + "Orderinfo/ordernum/Text"));
             Assert.Equal("刘桂英\n女\n75", phone.Text(at + "Orderinfo/patientinfo/Text"));
@@ -169,8 +176,10 @@ namespace Tests
             phone.Toast("退款成功");
             Assert.Contains("\"msg\":\"订单已取消\"", phone.Log);
             phone.Do("tap " + Info + "Title/Bg/Return");
-            Assert.Contains(Tab(phone, "AllOrder"), r => Field(r, "ordername") == "陪同散步与活动");
+            Assert.DoesNotContain(Tab(phone, "AllOrder"), r => Field(r, "ordername") == "陪同散步与活动");
             Assert.Empty(Tab(phone, "ToBeNursingOrder"));
+            phone.Do("type " + Bg + "Search tool/searchbox 陪同散步");
+            phone.Toast("没有相关消息");
         }
 
         [Fact]

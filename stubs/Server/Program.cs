@@ -224,7 +224,7 @@ Post("user/user_order", c =>
     if (c.Auth("order_uid") is not { } u) return c.Denied(none);
     Func<Order, bool>? tab = c["orderquery"] switch
     {
-        "allorder" => o => true,
+        "allorder" => o => o.IsPay == 1 && o.IsCancel == 0,                          // paid, uncancelled: what a row can show
         "nursingorder" => o => o.IsPay == 1 && o.IsOver == 0 && o.IsCancel == 0,     // 待护理 and 护理中
         "confirmorder" => o => o.IsOver == 1 && o.IsConfirm == 0 && o.IsCancel == 0,  // carer finished, user has not confirmed
         "evaluationorder" => o => o.IsOver == 1 && o.IsEvaluation == 0 && o.IsCancel == 0,
@@ -239,7 +239,7 @@ Post("user/order_likesel", c =>
 {
     if (c.Auth("order_uid") is not { } u) return c.Denied(none);
     var like = c["like"];
-    return Ok(Page(store.D.Orders.Where(o => o.Uid == u.Uid && (o.Onumber.Contains(like) || o.Gname.Contains(like)))
+    return Ok(Page(store.D.Orders.Where(o => o.Uid == u.Uid && o.IsPay == 1 && o.IsCancel == 0 && (o.Onumber.Contains(like) || o.Gname.Contains(like)))
         .OrderByDescending(o => o.Oid), c).Select(OrderJson));
 });
 
