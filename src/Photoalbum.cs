@@ -26,7 +26,7 @@ public class Photoalbum : MonoBehaviour
     /// </summary>
     internal void InitStation()
     {
-        rawImage.texture = null;
+        rawImage.texture = UploadTexture = null;
         rawImage.GetComponentInChildren<Image>().enabled = true;
     }
 

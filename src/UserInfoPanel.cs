@@ -287,8 +287,7 @@ public class UserInfoPanel:BasePanel
         });
         QueryServiceBack_Btn.onClick.AddListener(() =>
         {
-            // Rows go back to the pool before the page closes, so the next date starts with an
-            // empty list.
+            // Rows go back to the pool before the page closes.
             ClearServiceRecor();
             QueryServiceRecordsPanel.DOLocalMoveX(1125, 0.2f);
         });
@@ -445,7 +444,7 @@ public class UserInfoPanel:BasePanel
                 if (data["status"].ToString().Contains("success"))
                 {
                     HeadportraitTexture.texture = PersonalInformationheadImg.texture;
-                    UserNameText.text = nameInputField.text;
+                    UserNameText.text = Facade.playManager.userInfo.RealName = nameInputField.text;
                     Facade.ShowMessage("保存成功");
                 }
                 else
@@ -609,7 +608,7 @@ public class UserInfoPanel:BasePanel
     /// </summary>
     void ExampleServiceRecor(string js)
     {
-        
+        ClearServiceRecor();
         ServiceRecorjson = JsonMapper.ToObject(js);
             if (ServiceRecorjson["data"].Count > 0)
             {

@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Host;
+using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -49,6 +54,14 @@ namespace Tests
         {
             const string page = Me + "PersonalInformationPanel/";
             string data;
+            // A user with details but no avatar saves them as they are, without picking one.
+            using (var phone = Profile("13800000001", "123456"))
+            {
+                Open(phone, "btn_PersonalInformation", page);
+                phone.Until(() => Input(phone, page + "Name/nameInputField") == "张伟", 10, "the details");
+                phone.Do("tap " + page + "saveBtn");
+                phone.Toast("保存成功");
+            }
             using (var phone = Profile("13800000003", "888888"))
             {
                 Open(phone, null, page);
@@ -63,6 +76,11 @@ namespace Tests
                 phone.Do("type " + page + "Address/addressInputField 上海市徐汇区漕溪北路1号");
                 phone.Do("tap " + page + "saveBtn");
                 phone.Toast("保存成功");
+                Assert.Equal("王芳", phone.Text(Header + "UserNameText"));
+                phone.Do("tap " + Me + "Btn_List/Btn_List/Btn_Homepage");
+                phone.Shows("HomePanel");
+                phone.Do("tap HomePanel/Img_Bg/Btn_List/Btn_List/Btn_UserInfo");
+                phone.Shows("UserInfoPanel");
                 Assert.Equal("王芳", phone.Text(Header + "UserNameText"));
                 data = phone.DataPath;
             }
@@ -108,15 +126,15 @@ namespace Tests
                 phone.Do("tap DatePanel/ContentBG/Btn_Sure");
             }
             int today = DateTime.Today.Day;
-            Choose(today > 2 ? 1 : 28);   // the seed has records today and yesterday only
-            phone.Toast("没有服务记录");
-            Assert.DoesNotContain(rows.Cast<Transform>(), r => r.gameObject.activeSelf);
             Choose(today);
             phone.Shows("UserInfoPanel");
             var shown = rows.Cast<Transform>().Where(r => r.gameObject.activeSelf)
                 .Select(r => r.Find("ordername").GetComponent<Text>().text + " " + r.Find("ordermoney").GetComponent<Text>().text + " " + r.Find("Surplus").GetComponent<Text>().text);
             string date = DateTime.Today.ToString("yyyy-MM-dd");
             Assert.Equal(new[] { "基础护理 " + date + " 剩余:8次", "康复训练 " + date + " 剩余:3次" }, shown);
+            Choose(today > 2 ? 1 : 28);   // the seed has records today and yesterday only
+            phone.Toast("没有服务记录");
+            Assert.DoesNotContain(rows.Cast<Transform>(), r => r.gameObject.activeSelf);
         }
 
         [Fact]
@@ -136,6 +154,21 @@ namespace Tests
             phone.Toast("提交成功");
             Assert.Equal("已输入0/80字", phone.Text(form + "InputFieldReason/countText"));
             Assert.Null(phone.Find(form + "Upload pictures/Upload/Photo0").GetComponent<RawImage>().texture);
+            phone.Do("type " + form + "InputFieldReason 护理员很耐心");
+            phone.Do("tap " + form + "Upload pictures/Upload/Photo0");
+            phone.Do("tap " + form + "SubmissionBg/SubmissionBtn");
+            phone.Toast("提交成功");
+            // The server names a feedback's pictures feedback<id>-<upload>: one more feedback, sent
+            // here with a picture, gives the id and the upload that follow the app's second one.
+            using var http = new HttpClient();
+            var next = JsonMapper.ToObject(http.PostAsync(Backend.Url + "user/appsuggest_add", new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                ["type"] = "user", ["typeid"] = Player.Facade.playManager.typeID, ["uid"] = Player.Facade.playManager.userInfo.Uid, ["suggest"] = "-",
+                ["pic1"] = "data:image/png;base64," + Convert.ToBase64String(File.ReadAllBytes(NativeGallery.Picture)),
+            })).Result.Content.ReadAsStringAsync().Result)["data"];
+            var pic = Regex.Match(next["pics"][0].ToString(), @"^(.*/)feedback\d+-(\d+)\.png$");
+            int id = (int)next["id"] - 1, upload = int.Parse(pic.Groups[2].Value);
+            Assert.Equal(1, Enumerable.Range(1, 4).Count(i => http.GetAsync($"{pic.Groups[1].Value}feedback{id}-{upload - i}.png").Result.IsSuccessStatusCode));
         }
     }
 }

@@ -47,7 +47,8 @@ namespace UnityEngine
     /// <summary>
     /// Reads a layout file: one object a line, the first line the root. "path[ -]: Comp Comp(field=value, …)".
     /// "-" saves the object inactive; values are numbers, true/false, "text", space-separated vectors,
-    /// enum names, @path (an object of this layout or its component) or $path (another layout).
+    /// enum names, @path (an object of this layout or its component), $path (another layout) or a
+    /// texture's name (a blank texture in its place).
     /// </summary>
     internal static class Layout
     {
@@ -183,6 +184,7 @@ namespace UnityEngine
                 return go.GetComponent(type) ?? throw new Exception(assetPath + ": " + v + " has no " + type.Name);
             }
             if (v == "null") return null;
+            if (type == typeof(Texture)) return new Texture2D(1, 1) { name = v };
             if (type == typeof(string)) return v.StartsWith("\"") ? Unquote(v) : v;
             if (type == typeof(bool)) return v == "true";
             if (type.IsEnum) return Enum.Parse(type, v);
