@@ -154,9 +154,9 @@ public class DialoguePanel : BasePanel {
 		this.NoticejsonData = JsonMapper.ToObject(json);
 		if (this._facade.ISReturnValue(json)) {
 			this.NoticeMsgCount = this.QueryNoticeMsgCount(this.PromptMessagepoolParent);
-			if (!base.IsInvoking("QueryNoticeMsg")) {
-				base.InvokeRepeating("QueryNoticeMsg", 30f, 30f);
-			}
+		}
+		if (!base.IsInvoking("QueryNoticeMsg")) {
+			base.InvokeRepeating("QueryNoticeMsg", 30f, 30f);
 		}
 	}
 
@@ -192,10 +192,12 @@ public class DialoguePanel : BasePanel {
 		this.ChatMsgjsonData = JsonMapper.ToObject(str);
 		string fromId = this.ChatMsgjsonData["from_id"].ToString();
 		string fromNick = this.ChatMsgjsonData["from_nick"].ToString();
-		if (!this.ChatboxNameList.Contains(fromId) && !this.RecentcontactsDic.ContainsKey(fromId)) {
-			this.RecentcontactsDic.Add(fromId, fromNick);
-			this._facade.SaveRamoveChatContacts(this.RecentcontactsDic);
-			this.InitChatList(fromId, fromNick);
+		if (!this.ChatboxNameList.Contains(fromId)) {
+			if (!this.RecentcontactsDic.ContainsKey(fromId)) {
+				this.RecentcontactsDic.Add(fromId, fromNick);
+				this._facade.SaveRamoveChatContacts(this.RecentcontactsDic);
+			}
+			this.InitChatList(fromId, this.RecentcontactsDic[fromId]);
 		}
 		if (DialoguePanel.ChatMsgReciveEntrust != null) {
 			DialoguePanel.ChatMsgReciveEntrust(str);

@@ -96,6 +96,8 @@ public class ShowChatPanel : MonoBehaviour
         TargetYunXinID = yunxinID;
         TargetYunXinName= yunxinName;
         Nametext.text = yunxinName;
+        RecoveryChatItem(leftSmall,rightSmall);
+        RecoveryChatImgItem(LeftChatImgSmall, RightChatImgSmall);
         UpdateChatRecordMsg(TargetYunXinID);
     }
  
@@ -339,7 +341,7 @@ public class ShowChatPanel : MonoBehaviour
     public void RecoveryChatImgItem(LeftSmallPool leftsmallPool, RightSmallPool rightSmallPool)
     {
         // Walks the same children as RecoveryChatItem but picks out image items; the return button
-        // runs both so text and image items are both returned to their pools.
+        // and each opening run both so text and image items are both returned to their pools.
         for (int i = 0; i < ChatMessageParent.childCount; i++)
         {
             if (ChatMessageParent.GetChild(i).GetComponent<ChatImgItem>() != null)

@@ -124,12 +124,23 @@ namespace Tests
         public void A_message_from_the_carer_adds_her_row_and_shows_on_the_left()
         {
             using var phone = ChatList();
+            const string order = "OrderPanel/Img_Bg/ToBeNursingOrderScrollView/Viewport/Content/OrderItem#2", accepted = "OrderInfoPanel/Img_Bg/Accepted/";
+            phone.Do("tap DialoguePanel/" + Tabs + "Btn_Order");
+            phone.Shows("OrderPanel");
+            phone.Do("tap OrderPanel/Img_Bg/OrderChoice_ToggleGroup/Toggle_ToBeNursingOrder");
+            phone.Until(() => phone.Find(order)?.activeSelf == true && phone.Top == "OrderPanel", 10, "the orders");
+            phone.Do("tap " + order);
+            phone.Until(() => phone.Text(accepted + "orderstation/Mapinfo/nursingtname/Text") == "李秀兰", 10, "the carer known");
+            phone.Do("tap " + accepted + "Confirmation box/chatbg/chat");
+            phone.Do("type " + Input + " 请问明天几点到");
+            phone.Do(Return);
             using var carer = new Carer(knowsUser: true);
             carer.Do("tap " + List + "u13800000001", "type " + Input + " 您好，我是护理员");
             Assert.True(Player.WaitFor(() => Listed(phone, "carer_1") && Latest(phone, "carer_1") == "您好，我是护理员", 60), carer.Output);
             Assert.True(phone.Find(List + "carer_1/HeadportraitRawimg/Dot").activeSelf);
+            Assert.Equal("李秀兰", phone.Text(List + "carer_1/usernameText"));
             Open(phone, "carer_1");
-            phone.Until(() => Bubbles(phone).SequenceEqual(new[] { "ChatItemLeft:您好，我是护理员" }));
+            phone.Until(() => Bubbles(phone).SequenceEqual(new[] { "ChatItemRight:请问明天几点到", "ChatItemLeft:您好，我是护理员" }));
             Assert.StartsWith(DateTime.Now.ToString("yyyy-MM-dd"), phone.Text(Chat + "Viewport/Content/ChatItemLeft/Img_Head/Txt_Time"));
             Assert.False(phone.Find(List + "carer_1/HeadportraitRawimg/Dot").activeSelf);
             carer.Do("type " + Input + " 我十点到");
@@ -202,6 +213,8 @@ namespace Tests
             Clear(phone, "您将清空与“李秀兰”的所有消息是否继续", () => Assert.True(Listed(phone, "carer_1")));
             phone.Until(() => !Listed(phone, "carer_1"));
             Assert.True(Listed(phone, "carer_2"));
+            Open(phone, "carer_2");
+            phone.Until(() => Bubbles(phone).SequenceEqual(new[] { "ChatItemRight:乙" }));
             using var again = Restart(phone);
             again.Until(() => Listed(again, "carer_2") && Latest(again, "carer_2") == "乙");
             Assert.False(Listed(again, "carer_1"));
@@ -233,11 +246,12 @@ namespace Tests
 
             Clear(phone, "您将清空所有提示消息是否继续");
             Assert.Empty(Notices());
+            using var again = Restart(phone);
 
             using var client = new HttpClient();
             var form = new FormUrlEncodedContent(new Dictionary<string, string> { ["uid"] = "1", ["content"] = "护理员明天将提前半小时到达。" });
             Assert.True(client.PostAsync(Backend.Url + "admin/notice_add", form).Result.IsSuccessStatusCode);
-            phone.Until(() => Notices().SequenceEqual(new[] { "护理员明天将提前半小时到达。" }), 40, "the polled notice");
+            again.Until(() => Notices().SequenceEqual(new[] { "护理员明天将提前半小时到达。" }), 40, "the polled notice");
         }
     }
 }
