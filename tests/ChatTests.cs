@@ -30,6 +30,8 @@ namespace Tests
             if (data == null) phone.LogIn();
             phone.Shows("HomePanel");
             phone.Do("tap HomePanel/" + Tabs + "Btn_Dialogue");
+            // The home panel's late pictures may still bring the spinner up over the tab.
+            phone.Until(() => Player.Blocked(phone.Find("DialoguePanel/Img_Bg/ChatType/Btn_ChatMessage")) == null, 10, "the chat tab uncovered");
             phone.Do("tap DialoguePanel/Img_Bg/ChatType/Btn_ChatMessage");
             phone.Until(() => phone.Log.Contains("登录成功----u13800000001"), 10, "IM log-in");
             return phone;
