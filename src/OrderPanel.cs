@@ -95,9 +95,13 @@ public class OrderPanel : BasePanel
             Facade.QuerySearchOrder(SearchInput.text, (callback) =>
             {
                 Debug.Log(SearchInput.text);
+                for (int i = 0; i < searchOrderparent.childCount; i++)
+                {
+                    SearchSmallpool.RecycleObject(searchOrderparent.GetChild(i).gameObject);
+                }
                 SearchOrderjson = JsonMapper.ToObject(callback);
-                // The first search page replaces the count rather than adding to it, so the next
-                // page starts after these rows.
+                // The first search page replaces the rows and the count rather than adding to
+                // them, so the next page starts after these rows.
                 SearchOrderCount = SearchInstantiate(searchOrderparent);
                 Debug.Log(SearchOrderCount);
             }, 0);
@@ -112,6 +116,10 @@ public class OrderPanel : BasePanel
             Facade.QuerySearchOrder(SearchInput.text, (callback) =>
             {
                 Debug.Log(SearchInput.text);
+                for (int i = 0; i < searchOrderparent.childCount; i++)
+                {
+                    SearchSmallpool.RecycleObject(searchOrderparent.GetChild(i).gameObject);
+                }
                 SearchOrderjson = JsonMapper.ToObject(callback);
                 SearchOrderCount = SearchInstantiate(searchOrderparent);
                 Debug.Log(SearchOrderCount);

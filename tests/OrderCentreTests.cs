@@ -95,6 +95,13 @@ namespace Tests
             phone.Do("type " + Bg + "Search tool/searchbox " + Number(2, "090000", 4));
             phone.Until(() => Rows(phone, Search).Count == 1, 10, "one result");
             Assert.Equal("术后康复训练指导", Field(Rows(phone, Search)[0], "ordername"));
+            // The search button after the typed query, and a new query over the results, each list only their own rows.
+            phone.Do("tap " + Bg + "Search tool/searchbox/Tips");
+            phone.Shows("OrderPanel");
+            Assert.Single(Rows(phone, Search));
+            phone.Do("type " + Bg + "Search tool/searchbox 上门");
+            phone.Shows("OrderPanel");
+            Assert.Equal(new[] { "上门助浴服务" }, Rows(phone, Search).Select(r => Field(r, "ordername")));
 
             phone.Do("tap " + Bg + "SearchScroll View/SearchTitle/Back");
             phone.Until(() => phone.Find(Bg + "SearchScroll View").transform.localPosition.x == 1125, 2, "results closed");
