@@ -144,6 +144,9 @@ public class OrderInfoPanel : BasePanel
     //连接云信聊天框
     private void OpenChatBox()
     {
+        // Until the lookup succeeds this order has no carer to chat with, not the last order's.
+        TargetYunXinID = TargetYunXinName = null;
+        nursingtnameText.text = string.Empty;
         WWWForm form = new WWWForm();
         form.AddField("type", "user");
         form.AddField("typeid", Facade.playManager.typeID);
@@ -331,9 +334,6 @@ public class OrderInfoPanel : BasePanel
     public override void OnExit()
     {
         base.OnExit();
-        // Removes the back handler added in Awake, so on any later entry the back button does
-        // nothing.
-        BackBtn.onClick.RemoveAllListeners();
         group.alpha = 0;
         group.blocksRaycasts = false;
     }
