@@ -21,9 +21,13 @@ public class MapInfpPanel : BasePanel {
             transform.DOLocalMoveX(1125, 0.2f);
             _uIManager.PopPanel();
         });
-        // The handler is added on every Awake and never removed here, so a destroyed panel stays
-        // subscribed to the static event.
+        // The handler is added on every Awake and removed in OnDestroy, so a destroyed panel does
+        // not stay subscribed to the static event.
         MapManager.MapInfoCallback += GetMapInfo;
+    }
+    void OnDestroy()
+    {
+        MapManager.MapInfoCallback -= GetMapInfo;
     }
     void GetMapInfo(string dic,int hour,int Minute)
     {

@@ -100,8 +100,7 @@ public class OrderInfoPanel : BasePanel
         nursingdicText = AcceptedParent.Find("orderstation/Mapinfo/nursingdic/Text").GetComponent<Text>();
         nursingdictimeText = AcceptedParent.Find("orderstation/Mapinfo/nursingdictime/Text").GetComponent<Text>();
 
-        // Subscribed once in Awake; the shown code never unsubscribes, so GetMapInfo runs on every
-        // MapInfoCallback after the first Awake.
+        // Subscribed once in Awake and removed in OnDestroy, so a destroyed panel gets no reports.
         MapManager.MapInfoCallback += GetMapInfo;
         // Dials the displayed phone text, so the tel link is only as valid as that field's
         // contents.
@@ -139,6 +138,11 @@ public class OrderInfoPanel : BasePanel
                 }
             }, "是否取消订单"));
         BackBtn.onClick.AddListener(BtnListen);
+    }
+
+    private void OnDestroy()
+    {
+        MapManager.MapInfoCallback -= GetMapInfo;
     }
 
     //连接云信聊天框
