@@ -314,6 +314,8 @@ public class OrderInfoPanel : BasePanel
     public override void OnEnter()
     {
         base.OnEnter();
+        BackBtn.onClick.RemoveAllListeners();
+        BackBtn.onClick.AddListener(BtnListen);
         InitOrderInfo();
         OpenChatBox();
 
@@ -338,6 +340,8 @@ public class OrderInfoPanel : BasePanel
     public override void OnExit()
     {
         base.OnExit();
+        // Removes the back handler; OnEnter adds it again, so a later entry's back button works.
+        BackBtn.onClick.RemoveAllListeners();
         group.alpha = 0;
         group.blocksRaycasts = false;
     }
