@@ -100,8 +100,7 @@ public class OrderInfoPanel : BasePanel
         nursingdicText = AcceptedParent.Find("orderstation/Mapinfo/nursingdic/Text").GetComponent<Text>();
         nursingdictimeText = AcceptedParent.Find("orderstation/Mapinfo/nursingdictime/Text").GetComponent<Text>();
 
-        // Subscribed once in Awake; the shown code never unsubscribes, so GetMapInfo runs on every
-        // MapInfoCallback after the first Awake.
+        // Subscribed once in Awake and removed in OnDestroy, so a destroyed panel gets no reports.
         MapManager.MapInfoCallback += GetMapInfo;
         // Dials the displayed phone text, so the tel link is only as valid as that field's
         // contents.
@@ -141,9 +140,17 @@ public class OrderInfoPanel : BasePanel
         BackBtn.onClick.AddListener(BtnListen);
     }
 
+    private void OnDestroy()
+    {
+        MapManager.MapInfoCallback -= GetMapInfo;
+    }
+
     //连接云信聊天框
     private void OpenChatBox()
     {
+        // Until the lookup succeeds this order has no carer to chat with, not the last order's.
+        TargetYunXinID = TargetYunXinName = null;
+        nursingtnameText.text = string.Empty;
         WWWForm form = new WWWForm();
         form.AddField("type", "user");
         form.AddField("typeid", Facade.playManager.typeID);
@@ -307,6 +314,8 @@ public class OrderInfoPanel : BasePanel
     public override void OnEnter()
     {
         base.OnEnter();
+        BackBtn.onClick.RemoveAllListeners();
+        BackBtn.onClick.AddListener(BtnListen);
         InitOrderInfo();
         OpenChatBox();
 
@@ -331,8 +340,7 @@ public class OrderInfoPanel : BasePanel
     public override void OnExit()
     {
         base.OnExit();
-        // Removes the back handler added in Awake, so on any later entry the back button does
-        // nothing.
+        // Removes the back handler; OnEnter adds it again, so a later entry's back button works.
         BackBtn.onClick.RemoveAllListeners();
         group.alpha = 0;
         group.blocksRaycasts = false;
