@@ -427,10 +427,13 @@ public class UserInfoPanel:BasePanel
 
         
         // The local avatar cache is written before the server accepts the save, so it can differ
-        // from the server if the save fails.
-        byte[] headImgdata = ImageConversion.EncodeToPNG(Tools.TextureToTexture2D(PersonalInformationheadImg.texture));
-        Tools.SaveNativeFile(headImgdata, Tools.PathForFile(headSavepath));
-        wWWForm.AddField("head_portrait", Tools.TextureToBase64(Tools.TextureToTexture2D(PersonalInformationheadImg.texture)));
+        // from the server if the save fails. Without a picture no "head_portrait" is sent.
+        if (PersonalInformationheadImg.texture != null)
+        {
+            byte[] headImgdata = ImageConversion.EncodeToPNG(Tools.TextureToTexture2D(PersonalInformationheadImg.texture));
+            Tools.SaveNativeFile(headImgdata, Tools.PathForFile(headSavepath));
+            wWWForm.AddField("head_portrait", Tools.TextureToBase64(Tools.TextureToTexture2D(PersonalInformationheadImg.texture)));
+        }
         
 
         wWWForm.AddField("address", addressInputField.text);

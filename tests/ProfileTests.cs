@@ -69,11 +69,14 @@ namespace Tests
                 Assert.Equal("", Input(phone, page + "Address/addressInputField"));
                 phone.Do("tap " + page + "Title/Bg/Return");
                 phone.Toast("请完善个人信息");
-                phone.Do("tap " + page + "Head portrait");
                 phone.Do("type " + page + "Name/nameInputField 王芳");
                 phone.Do("tap " + page + "saveBtn");
                 phone.Toast("请完善个人信息");
                 phone.Do("type " + page + "Address/addressInputField 上海市徐汇区漕溪北路1号");
+                // Saved first without a picture, then with one from the gallery.
+                phone.Do("tap " + page + "saveBtn");
+                phone.Toast("保存成功");
+                phone.Do("tap " + page + "Head portrait");
                 phone.Do("tap " + page + "saveBtn");
                 phone.Toast("保存成功");
                 Assert.Equal("王芳", phone.Text(Header + "UserNameText"));
