@@ -196,6 +196,7 @@ public class DataPanel : BasePanel {
                 btn.enabled = true;
                 // dateId, year and month are captured per listener, so each cell passes its own
                 // day.
+                btn.onClick.RemoveAllListeners();
                 btn.onClick.AddListener(() =>
                 {
                     SetDateTime(year,month,int.Parse(dateId));
