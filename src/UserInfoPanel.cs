@@ -656,8 +656,8 @@ public class UserInfoPanel:BasePanel
 
     void ClearServiceRecor()
     {
-        // RecycleObject takes rows out of this parent, so counting by index as children move away
-        // can skip rows and leave them behind.
+        // RecycleObject only deactivates a row and leaves it under this parent, so counting by
+        // index reaches every row.
         for(int i = 0; i < ServiceRecordsParent.childCount; i++)
         {
             QueryServiceRecordsPool.RecycleObject(ServiceRecordsParent.GetChild(i).gameObject);
