@@ -39,8 +39,8 @@ public class GameFacade : MonoBehaviour
 
     #region 引用添加接口让网络管理器使用
     /// <summary>
-    /// Set in Start to the scene object. Reading Instance before Start runs creates a GameFacade
-    /// with new, which Unity does not allow for a MonoBehaviour, and that object has no managers.
+    /// Set in Start to the scene object. Reading Instance before Start runs finds that same scene
+    /// object, whose managers its Start then creates.
     /// </summary>
     private static GameFacade _instance;
     public static GameFacade Instance
@@ -49,7 +49,7 @@ public class GameFacade : MonoBehaviour
         {
             if (_instance == null)
             {
-                _instance = new GameFacade();
+                _instance = FindObjectOfType<GameFacade>();
             }
             return _instance;
         }
@@ -59,8 +59,8 @@ public class GameFacade : MonoBehaviour
     #region  Manager信息成员
     internal string DateTime { get; set; }
     /// <summary>
-    /// These fields hold the last record parsed by InitOrderInfo. A key missing from the next
-    /// record keeps the previous record's value, not null or false.
+    /// These fields hold the record InitOrderInfo is parsing. Each call clears them first, so a
+    /// null value reads as null or false, not as the previous record's value.
     /// </summary>
     private string oid;
     /// <summary>
@@ -283,10 +283,11 @@ public class GameFacade : MonoBehaviour
     public void OnNetworkAccess(string url, WWWForm wWWForm, UnityAction<string> callback = null, bool isShowloading = true)
     {
         // Only the spinner is tied to this flag. Hiding it is left to whoever handles the
-        // callback, since NetManager never hides it.
+        // callback, since NetManager never hides it; with no callback the reply hides it.
         if (isShowloading)
         {
             ShowLoadingPanel();
+            if (callback == null) callback = str => HideLoading();
         }
         netManager.NetworkAccess(url, wWWForm, callback);
     }
@@ -475,6 +476,8 @@ public class GameFacade : MonoBehaviour
     /// <returns>OrderInfo</returns>
     public OrderInfo InitOrderInfo(JsonData js)
     {
+        oid = Patientname = OrderNum = gname = applicablepeople = OrderStartTime = orderEndtime = ordermoney = orderresiduedegree = PatientPhone = PatienSex = Attendant = PatienAge = ServiceTime = ServiceStopTime = PayType = null;
+        IsNursingPlan = isorderover = isorderrectrpt = isordercancel = isorderdispatch = isorderpay = isorderconfirm = isorderevaluation = false;
         // Each flag is false only when the value is exactly "0". Any other value, including
         // "false" or an empty string, reads as true.
         if (js["is_nursingplan"] != null)

@@ -44,6 +44,7 @@ namespace UnityEngine
         }
         public static T[] FindObjectsOfType<T>() where T : Object =>
             Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Component>(false)).OfType<T>().ToArray();
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
     }
 
     public sealed class GameObject : Object
