@@ -40,10 +40,13 @@ public class LoadTexture : MonoBehaviour
     /// </summary>
     void StatLoad()
     {
-        // The loading panel shown here is hidden in callback once a texture arrives.
-        facade.ShowLoadingPanel();
+        // The loading panel shown here is hidden in callback once a texture arrives, or in Temp
+        // when none can be had.
         if (!string.IsNullOrEmpty(Textureurl)&&this.gameObject.activeSelf)
-        StartCoroutine(Temp(Textureurl, callback));
+        {
+            facade.ShowLoadingPanel();
+            StartCoroutine(Temp(Textureurl, callback));
+        }
     }
 
     /// <summary>
@@ -83,6 +86,6 @@ public class LoadTexture : MonoBehaviour
                 uwr.Dispose();
             }
         }
-        else { StatLoad(); }
+        else { uwr.Dispose(); facade.HideLoading(); }
     }
 }
