@@ -11,6 +11,7 @@ public class MessagePanel: BasePanel
     Text text;
     string message;
     bool isShow;
+    float hideY;
 
     [SerializeField,Range(0,2)]
     float showTime=0.5f;
@@ -24,14 +25,13 @@ public class MessagePanel: BasePanel
     }
     /// <summary>
     /// ShowMessageSync only stores the text, and Update shows it on the next frame on the main
-    /// thread. Clearing message afterwards makes it show once.
+    /// thread. Taking and clearing message in one step makes it show once.
     /// </summary>
     void Update()
     {
         if (!string.IsNullOrEmpty(message))
         {
-            ShowMessage(message);
-            message = string.Empty;
+            ShowMessage(System.Threading.Interlocked.Exchange(ref message, string.Empty));
         }
     }
     public override void OnEnter()
@@ -58,16 +58,15 @@ public class MessagePanel: BasePanel
         if (isShow)
             return;
         isShow = true;
-        // Kills every DOTween tween in the app, not just this panel's, so a half-finished slide
-        // does not fight the new one.
-        DOTween.Clear(false);
+        // Kills only this panel's tweens, so a half-finished slide does not fight the new one.
+        img_Bg.DOKill();
         Invoke("Delayed", 0.2f);
         text.CrossFadeAlpha(1, .2f, false);
         text.text = msg;
         text.enabled = true;
         // Slides down by one panel height and then waits showTime seconds before hiding. Hide
-        // slides back up by the same height, so the position is restored only if the two moves
-        // pair up.
+        // slides back to hideY, where this slide starts.
+        hideY = img_Bg.localPosition.y;
         img_Bg.DOLocalMoveY(img_Bg.localPosition.y - img_Bg.rect.height, 0.5f, true).OnComplete(() => 
         {
             Invoke("Hide", showTime);    
@@ -83,10 +82,11 @@ public class MessagePanel: BasePanel
     void Hide()
     {
         // Hide can be reached both by tap and by the timer, so the pending timer is cancelled to
-        // avoid a second slide.
+        // avoid a second slide, and a running slide is stopped so its end schedules no Hide.
         CancelInvoke("Hide");
+        img_Bg.DOKill();
         text.CrossFadeAlpha(0, .5f, false);
-        img_Bg.DOLocalMoveY(img_Bg.localPosition.y + img_Bg.rect.height, 0.5f).OnComplete(() => 
+        img_Bg.DOLocalMoveY(hideY, 0.5f).OnComplete(() => 
         { 
             // isShow is cleared only after the slide-back ends, so messages shown during the 0.5 s
             // hide are dropped.

@@ -62,6 +62,10 @@ namespace Tests
         {
             using var phone = new Phone();
             phone.LogIn("13800000001", "999999");
+            // A finger on the toast while it still slides down sends it back, and the next toast shows.
+            var bar = phone.Find("MessagePanel/img_Bg");
+            phone.Until(() => Host.Player.Blocked(bar) == null && bar.transform.localPosition.y > 1143, 5, "the toast sliding down");
+            phone.Do("tap MessagePanel/img_Bg");
             phone.Toast("账号/密码错误");
             phone.Do("type " + Phone.Bg + "Password/InputField_Password ");
             phone.Do("tap " + Phone.Bg + "Password/Btn_Login");

@@ -110,6 +110,8 @@ namespace Tests
 
             phone.Do("type " + box + " 无此护理站");
             phone.Toast("没有相关消息");
+            // The toast stops no other slide: the search panel came all the way in.
+            Assert.Equal(0, phone.Find(Search).transform.localPosition.x);
             Assert.Empty(Rows(phone, rows, 0));
             phone.Do("tap " + Search + "SearchTitle/Back");
             OffScreen(phone, Search);

@@ -1,5 +1,5 @@
 // Stand-in for the DOTween plug-in (not DOTween): a tween moves its value over its duration, once a
-// frame on the engine's clock, and runs OnComplete at the end; Clear stops them all.
+// frame on the engine's clock, and runs OnComplete at the end; Kill stops a target's, Clear stops them all.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -69,6 +69,14 @@ namespace DG.Tweening
             return Add(new Tweener { duration = duration, start = () => from = getter(), apply = k => setter(from + (endValue - from) * k) });
         }
 
+        /// <summary>Kills the target's tweens, unfinished: none completes.</summary>
+        public static int Kill(object target)
+        {
+            int killed = 0;
+            foreach (var t in tweens) if (ReferenceEquals(t.target, target) && !t.killed) { t.killed = true; killed++; }
+            return killed;
+        }
+
         /// <summary>Kills every tween, unfinished: none completes.</summary>
         public static void Clear(bool destroy = false)
         {
@@ -90,6 +98,7 @@ namespace DG.Tweening
             Target(DOTween.To(() => target.localScale, v => target.localScale = v, endValue, duration), target);
         public static Tweener DOScale(this Transform target, float endValue, float duration) =>
             target.DOScale(new Vector3(endValue, endValue, endValue), duration);
+        public static int DOKill(this Component target) => DOTween.Kill(target);
         public static Tweener DOFade(this Graphic target, float endValue, float duration) =>
             Target(DOTween.To(() => target.color.a, a => { var c = target.color; c.a = a; target.color = c; }, endValue, duration), target);
     }
