@@ -73,6 +73,9 @@ public class SmallPool : MonoBehaviour
     public void RecycleObject(GameObject recyObj)
     {
         recyObj.SetActive(false);
-        poolObjList.Add(recyObj);
+        if (!poolObjList.Contains(recyObj))
+        {
+            poolObjList.Add(recyObj);
+        }
     }
 }

@@ -126,6 +126,9 @@ namespace Tests
             phone.Until(() => Rows(phone).Count == 2, 10, "the address deleted");
             phone.Do("tap " + Form + "Addressmanager/Title/Bg/Return");
             OpenBook(phone, 2);
+            // The rows went back to the pool at each refresh, and the pool holds each row once.
+            var pool = (List<GameObject>)typeof(SmallPool).GetField("poolObjList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(phone.Find("NursingOrderDetailsPanel").GetComponent<SmallPool>());
+            Assert.Equal(pool.Count, pool.Distinct().Count());
 
             phone.Do("tap " + Row(phone, "上海徐汇区龙华西路15号"));
             string[] shown = { "AddressTitle", "nameTitle", "phoneTitle", "Patientname/name", "PatientAge/Age", "PatientGender/Gender" };
