@@ -150,7 +150,7 @@ class Tools
     
     internal static void SaveNativeFile(byte[] bytes, string path)
     {
-        if (bytes == ReadFile(path))
+        if (System.Linq.Enumerable.SequenceEqual(bytes, ReadFile(path)))
         {
             return;
         }
@@ -162,19 +162,26 @@ class Tools
     }
     /// <summary>
     /// The screen size is only a starting size; LoadImage resizes the texture to the decoded image.
-    /// Returns null if reading or decoding throws.
+    /// Returns null if the file is missing or no image, or if reading throws.
     /// </summary>
     internal static Texture2D GetNativeFile(string path)
     {
         try
         {
             string filePath = path;
+            if (!File.Exists(filePath))
+            {
+                return null;
+            }
             byte[] byt = ReadFile(filePath);
             int width = Screen.width;
             int height = Screen.height;
             Texture2D texture = new Texture2D(width, height);
             //将图片信息加载到Texture2D
-            texture.LoadImage(byt);
+            if (!texture.LoadImage(byt))
+            {
+                return null;
+            }
             Debug.Log("获取到本地的图片");
             return texture;            
         }
@@ -225,6 +232,7 @@ class Tools
             FileStream filestream = new FileStream(path, FileMode.Open, FileAccess.Read);
             byte[] arr = new byte[filestream.Length];
             filestream.Read(arr, 0, (int)filestream.Length);
+            filestream.Close();
 
             string txt = Convert.ToBase64String(arr);
             Debug.Log("获取当前图片base64为---" + txt);
