@@ -234,6 +234,10 @@ public class HomePanel : BasePanel
             Facade.QueryNursingStation(MoreURL,
                 (string str) =>
                 {
+                    for (int i = 0; i < MoreNursingStationParent.childCount; i++)
+                    {
+                        MoreNursingPool.RecycleObject(MoreNursingStationParent.GetChild(i).gameObject);
+                    }
                     MoreNursingjson = (JsonData)JsonMapper.ToObject(str);
                     MoreNursingStationCount = Instantiate(MoreNursingStationParent);
                     Debug.Log(MoreNursingStationCount);

@@ -83,6 +83,17 @@ namespace Tests
             phone.Do("tap " + Home + "More/MoreTitle/Back");
             OffScreen(phone, Home + "More");
             Assert.Empty(Active(phone, list + "/Viewport/Content"));
+
+            // Left through the order tab instead of back, then opened again: the first page once.
+            phone.Do("tap " + Main + "RecommendNursing/Title/More");
+            Rows(phone, list + "/Viewport/Content", 5);
+            phone.Do("tap " + Home + "Btn_List/Btn_List/Btn_Order");
+            phone.Shows("OrderPanel");
+            phone.Do("tap OrderPanel/Img_Bg/Btn_List/Btn_List/Btn_Homepage");
+            phone.Shows("HomePanel");
+            phone.Do("tap " + Main + "RecommendNursing/Title/More");
+            phone.Wait(1);
+            Assert.Equal("基础生活照料套餐", Text(Rows(phone, list + "/Viewport/Content", 5)[0], "Text"));
         }
 
         [Fact]
