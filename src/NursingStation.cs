@@ -22,7 +22,7 @@ public class NursingStation : MonoBehaviour
     private string jsonStr;
     private string nname;                              //护理站名称
     private string adress;                             //护理站坐标位置
-    private string score;                              //护理站评分
+    private string score = "0";                        //护理站评分
     private string order_evaluationnum;                //护理站评价
     private string commentnum;                         //护理站评论
     private string introduce;                          //护理站简介
@@ -105,9 +105,8 @@ public class NursingStation : MonoBehaviour
             loadTexture.SetTextture(js["cover"].ToString());
 
         }
-        // This JSON for the detail panel is built by hand with single quotes. It carries only nid,
-        // nname, score, introduce, commentnum and re_ordernum; address and evaluation count are
-        // left out. Values are inserted as raw text, and null fields become empty text.
-        jsonStr = "{'nid':'" + nid + "','nname':'" + nname + "','score':'" + score + "','introduce':'" + introduce + "','commentnum':'" + commentnum + "','re_ordernum':'" + re_ordernum + "'}";
+        // This JSON for the detail panel carries only nid, nname, score, introduce, commentnum and
+        // re_ordernum; address and evaluation count are left out.
+        jsonStr = JsonMapper.ToJson(new { nid, nname, score, introduce, commentnum, re_ordernum });
     }
 }

@@ -18,7 +18,7 @@ public class SelectiveNursingStation : MonoBehaviour
     private GameFacade facade;
     private string jsonStr;
     private string adress;                             //护理站坐标位置
-    private string score;                              //护理站评分
+    private string score = "0";                        //护理站评分
     private string order_evaluationnum;                //护理站评价
     private string commentnum;                         //护理站评论
     private string introduce;                          //护理站简介
@@ -98,9 +98,9 @@ public class SelectiveNursingStation : MonoBehaviour
             loadTexture.SetTextture(js["cover"].ToString());
 
         }
-        // This has the same hand-built shape as NursingStation's jsonStr, with single quotes and
-        // values inserted as raw text. Address and evaluation count are not passed on.
-        jsonStr = "{'nid':'"+ this.nid + "','nname':'" + _nname + "','score':'" + this.score + "','introduce':'"+this.introduce+"','commentnum':'"+this.commentnum+"','re_ordernum':'"+this.re_ordernum+"'}";
+        // This has the same fields as NursingStation's jsonStr. Address and evaluation count are
+        // not passed on.
+        jsonStr = JsonMapper.ToJson(new { nid = this.nid, nname = _nname, score = this.score, introduce = this.introduce, commentnum = this.commentnum, re_ordernum = this.re_ordernum });
 
     }
 }
