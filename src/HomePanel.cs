@@ -406,9 +406,11 @@ public class HomePanel : BasePanel
                 ProductJson["people"] = ProductSearchJson["data"][i]["people"];
                 ProductJson["rule"] = ProductSearchJson["data"][i]["rule"];
                 ProductJson["nname"] = ProductSearchJson["data"][i]["nname"];
-                ProductJson["nursing_address"] = ProductSearchJson["data"][i]["nursing_address"];
+                if (ProductSearchJson["data"][i].ContainsKey("nursing_address"))
+                    ProductJson["nursing_address"] = ProductSearchJson["data"][i]["nursing_address"];
                 ProductJson["score"] = ProductSearchJson["data"][i]["score"];
-                ProductJson["nid"] = ProductSearchJson["data"][i]["nid"];
+                if (ProductSearchJson["data"][i].ContainsKey("nid"))
+                    ProductJson["nid"] = ProductSearchJson["data"][i]["nid"];
                 proItem.SetInitInfo(ProductJson);
             }
         }

@@ -173,7 +173,7 @@ public class NursingInfoPanel : BasePanel {
         Facade.homeManager.gname = gname;
         // nid is optional; when it is missing, the previous homeManager.nid stays and is sent by
         // the phone and review requests.
-        if(json["nid"]!=null)
+        if(json.ContainsKey("nid") && json["nid"]!=null)
         Facade.homeManager.nid = json["nid"].ToString();
         DesInfoText.text = people + "\n(首次购买服务，提示首次评估免费)";
         nursingNameText.text = gname;

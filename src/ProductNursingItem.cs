@@ -57,7 +57,7 @@ public class ProductNursingItem : MonoBehaviour
 
         // Only nursing_address is guarded here. gname, nname, money and score are read without
         // checks and must be present.
-        if (res["nursing_address"] != null)
+        if (res.ContainsKey("nursing_address") && res["nursing_address"] != null)
             nursing_address.text = res["nursing_address"].ToString();
 
         // The money value is shown exactly as received, after a "¥ " prefix.
