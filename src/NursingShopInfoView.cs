@@ -46,6 +46,11 @@ public class NursingShopInfoView : MonoBehaviour
         NursingShopInfoPanel.PropagandaImgCallback += InitPropagandaView;
     }
 
+    void OnDestroy()
+    {
+        NursingShopInfoPanel.PropagandaImgCallback -= InitPropagandaView;
+    }
+
     //开始制作
     private void InitPropagandaView()
     {
@@ -75,7 +80,7 @@ public class NursingShopInfoView : MonoBehaviour
     {
         // currTime starts at 1, so the first timed move comes 1 second after init, then every 5
         // seconds.
-        if (IsInit && currTime > 0)
+        if (IsInit && currTime > 0 && !isDrag)
         {
             currTime -= Time.deltaTime;
             if (currTime <= 0)

@@ -35,6 +35,12 @@ public class PropagandaView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         NursingInfoPanel.PropagandaImgCallback += InitPropagandaView;
     }
 
+    void OnDestroy()
+    {
+        HomePanel.PropagandaImgCallback -= InitPropagandaView;
+        NursingInfoPanel.PropagandaImgCallback -= InitPropagandaView;
+    }
+
     /// <summary>
     /// 宣传视图初始化
     /// </summary>
@@ -61,7 +67,7 @@ public class PropagandaView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     {
         // currTime starts at 1, so the first automatic step comes 1 s after init, and later steps
         // every 3 s.
-        if(IsInit && currTime > 0)
+        if(IsInit && currTime > 0 && !isDrag)
         {
             currTime -= Time.deltaTime;
             if (currTime <= 0)

@@ -48,6 +48,11 @@ public class SelectiveView : MonoBehaviour
         HomePanel.SelectiveBuildCallback += InitPropagandaView;
     }
 
+    void OnDestroy()
+    {
+        HomePanel.SelectiveBuildCallback -= InitPropagandaView;
+    }
+
     //开始制作
     private void InitPropagandaView()
     {
@@ -75,7 +80,7 @@ public class SelectiveView : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (IsInit && currTime > 0)
+        if (IsInit && currTime > 0 && !isDrag)
         {
             currTime -= Time.deltaTime;
             if (currTime <= 0)
