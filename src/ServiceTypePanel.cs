@@ -124,10 +124,13 @@ public class ServiceTypePanel : BasePanel
         HomebathBtn.isOn = false;
         physiotherapyBtn.isOn = false;
         ValueaddedserviceBtn.isOn = false;
-        // The Recommend handler is called directly instead of through the toggle. Setting isOn to
-        // a value it already holds would not fire onValueChanged, so the list would not reload on
-        // a second entry.
-        RecommendNuringToggle(true);
+        // When Recommend is already on, its handler is called directly: setting isOn to a value it
+        // already holds would not fire onValueChanged, so the list would not reload on a second
+        // entry. Otherwise turning it on fires the handler.
+        if (RecommendBtn.isOn)
+            RecommendNuringToggle(true);
+        else
+            RecommendBtn.isOn = true;
     }
 
     /// <summary>
