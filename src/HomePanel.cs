@@ -234,6 +234,10 @@ public class HomePanel : BasePanel
             Facade.QueryNursingStation(MoreURL,
                 (string str) =>
                 {
+                    for (int i = 0; i < MoreNursingStationParent.childCount; i++)
+                    {
+                        MoreNursingPool.RecycleObject(MoreNursingStationParent.GetChild(i).gameObject);
+                    }
                     MoreNursingjson = (JsonData)JsonMapper.ToObject(str);
                     MoreNursingStationCount = Instantiate(MoreNursingStationParent);
                     Debug.Log(MoreNursingStationCount);
@@ -402,9 +406,11 @@ public class HomePanel : BasePanel
                 ProductJson["people"] = ProductSearchJson["data"][i]["people"];
                 ProductJson["rule"] = ProductSearchJson["data"][i]["rule"];
                 ProductJson["nname"] = ProductSearchJson["data"][i]["nname"];
-                ProductJson["nursing_address"] = ProductSearchJson["data"][i]["nursing_address"];
+                if (ProductSearchJson["data"][i].ContainsKey("nursing_address"))
+                    ProductJson["nursing_address"] = ProductSearchJson["data"][i]["nursing_address"];
                 ProductJson["score"] = ProductSearchJson["data"][i]["score"];
-                ProductJson["nid"] = ProductSearchJson["data"][i]["nid"];
+                if (ProductSearchJson["data"][i].ContainsKey("nid"))
+                    ProductJson["nid"] = ProductSearchJson["data"][i]["nid"];
                 proItem.SetInitInfo(ProductJson);
             }
         }

@@ -86,6 +86,17 @@ namespace Tests
             phone.Do("tap " + Home + "More/MoreTitle/Back");
             OffScreen(phone, Home + "More");
             Assert.Empty(Active(phone, list + "/Viewport/Content"));
+
+            // Left through the order tab instead of back, then opened again: the first page once.
+            phone.Do("tap " + Main + "RecommendNursing/Title/More");
+            Rows(phone, list + "/Viewport/Content", 5);
+            phone.Do("tap " + Home + "Btn_List/Btn_List/Btn_Order");
+            phone.Shows("OrderPanel");
+            phone.Do("tap OrderPanel/Img_Bg/Btn_List/Btn_List/Btn_Homepage");
+            phone.Shows("HomePanel");
+            phone.Do("tap " + Main + "RecommendNursing/Title/More");
+            phone.Wait(1);
+            Assert.Equal("基础生活照料套餐", Text(Rows(phone, list + "/Viewport/Content", 5)[0], "Text"));
         }
 
         [Fact]
@@ -166,6 +177,7 @@ namespace Tests
             phone.Shows("HomePanel");
 
             OpenStation(phone, Main + "Selectivecare/Scroll View/Viewport/Content/SelectiveNursingItem#3", "浦东颐和护理站", 1);
+            Assert.Equal("服务浦东新区各街道，开展'互联网+护理服务'，提供导尿管护理、伤口换药等上门服务。", phone.Text(ShopContent + "desBg/des"));
             phone.Do("tap " + Shop + "Title/back");
             phone.Shows("HomePanel");
 
