@@ -60,8 +60,10 @@ public class DatePickerControl : MonoBehaviour
 
     private void ShowDate()
     {
-        date.year.text = YearUI.instance.t2.ToString();
-        date.month.text = MonthUI.instance.t2.ToString();
+        // A day before today's lies in the next month, and after December in the next year.
+        bool next = DayUI.instance.t1 < DateTime.Now.Day;
+        date.year.text = (YearUI.instance.t2 + (next && MonthUI.instance.t2 == 12 ? 1 : 0)).ToString();
+        date.month.text = (next ? MonthUI.instance.t2 % 12 + 1 : MonthUI.instance.t2).ToString();
         date.day.text = DayUI.instance.t1.ToString();
     }
 }

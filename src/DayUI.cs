@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Day picker limited to today and the next two days; t1, t2 and t3 are day-of-month values in
-/// monthnum.
+/// monthnum, or in the next month where they are before today's day.
 /// </summary>
 public class DayUI : MonoBehaviour, IDragHandler
 {
@@ -38,11 +38,11 @@ public class DayUI : MonoBehaviour, IDragHandler
         text2Btn = text2.GetComponent<Button>();
         text3Btn = text3.GetComponent<Button>();
 
-        // t2 and t3 may exceed the month length here; for example on the 30th of a 30-day month
-        // they are 31 and 32.
+        // t2 and t3 wrap past the month's end; for example on the 30th of a 30-day month they are
+        // 1 and 2.
         t1 = DateTime.Now.Day;
-        t2 = DateTime.Now.Day + 1;
-        t3 = DateTime.Now.Day + 2;
+        t2 = DateTime.Now.AddDays(1).Day;
+        t3 = DateTime.Now.AddDays(2).Day;
         instance = this;
     }
 
@@ -56,7 +56,7 @@ public class DayUI : MonoBehaviour, IDragHandler
         text1Btn.onClick.AddListener(delegate ()
         {
             // Only step back while the top slot is later than today.
-            if (t1 > DateTime.Now.Day)
+            if (Ahead(t1) > 0)
             {
                 ChangeDaySub();
                 ShowDayNum();
@@ -66,7 +66,7 @@ public class DayUI : MonoBehaviour, IDragHandler
         {
             // Only step forward while the top slot is before today + 2, keeping t1 within [today,
             // today+2].
-            if (t1 < DateTime.Now.Day + 2)
+            if (Ahead(t1) < 2)
             {
                 ChangeDayAdd();
                 ShowDayNum();
@@ -277,14 +277,14 @@ public class DayUI : MonoBehaviour, IDragHandler
         if (first.y - second.y >= 7f)
         {
             // Same today..today+2 bound as the tap handlers.
-            if (t1 < DateTime.Now.Day + 2)
+            if (Ahead(t1) < 2)
             {
                 ChangeDayAdd();
             }
         }
         if (second.y - first.y >= 7f)
         {
-            if (t1 > DateTime.Now.Day)
+            if (Ahead(t1) > 0)
             {
                 ChangeDaySub();
             }
@@ -294,6 +294,12 @@ public class DayUI : MonoBehaviour, IDragHandler
     void Func()
     {
         first = second;//防止滑动自动丢失。
+    }
+
+    // Days from today to day t of the window; a day before today's lies in the next month.
+    int Ahead(int t)
+    {
+        return (t < DateTime.Now.Day ? t + DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month) : t) - DateTime.Now.Day;
     }
 
     void InitDayNum()
@@ -337,27 +343,28 @@ public class DayUI : MonoBehaviour, IDragHandler
     public void ShowDayNum()
     {
         // Slots outside today..today+2 are blanked rather than showing an unreachable date.
-        if (t1 >=  DateTime.Now.Day)
+        // A day before today's lies in the next month.
+        if (Ahead(t1) <= 2)
         {
-            text1.text = monthnum + "月" + t1.ToString() + "日";
+            text1.text = (t1 < DateTime.Now.Day ? monthnum % 12 + 1 : monthnum) + "月" + t1.ToString() + "日";
         }
         else
         {
             text1.text = "";
         }
 
-        if ( t2 <= DateTime.Now.Day + 2)
+        if (Ahead(t2) <= 2)
         {
-            text2.text =  monthnum + "月" + t2.ToString() + "日";
+            text2.text = (t2 < DateTime.Now.Day ? monthnum % 12 + 1 : monthnum) + "月" + t2.ToString() + "日";
         }
         else
         {
             text2.text = "";
         }
 
-        if ( t3 <= DateTime.Now.Day + 2)
+        if (Ahead(t3) <= 2)
         {
-            text3.text =  monthnum + "月" + t3.ToString() + "日";
+            text3.text = (t3 < DateTime.Now.Day ? monthnum % 12 + 1 : monthnum) + "月" + t3.ToString() + "日";
         }
         else
         {

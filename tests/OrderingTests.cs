@@ -165,6 +165,17 @@ namespace Tests
             Assert.Equal(offered, new[] { "Text1", "Text2", "Text3" }.Select(t => phone.Text(Date + "Day/" + t)));
             phone.Do("tap " + Date + "Day/Text1");   // not before today
             Assert.Equal(offered.First(), phone.Text(Date + "Day/Text1"));
+            // Stepping on (Text2) stops with today + 2 on top, stepping back (Text1) with today; each slot carries its
+            // own month, the picked date its own month and year, and a slot past today + 2 is blank.
+            var days = offered.Concat(new[] { "", "" }).ToArray();
+            foreach (var (tap, top) in new[] { ("Text2", 1), ("Text2", 2), ("Text2", 2), ("Text1", 1), ("Text1", 0), ("Text1", 0) })
+            {
+                phone.Do("tap " + Date + "Day/" + tap);
+                Assert.Equal(days.Skip(top).Take(3), new[] { "Text1", "Text2", "Text3" }.Select(t => phone.Text(Date + "Day/" + t)));
+                var picked = today.AddDays(top);
+                Assert.Equal(new[] { picked.Year, picked.Month, picked.Day }.Select(n => n.ToString()),
+                    new[] { "year", "month", "day" }.Select(f => phone.Find(Date + "Picked/" + f).GetComponent<UnityEngine.UI.InputField>().text));
+            }
             phone.Do("type " + Date + "Hour/hourInput 15:30");
             phone.Do("tap " + Date + "SureBtn");
             Assert.False(phone.Find(Form + "DateOption").activeSelf);
