@@ -119,7 +119,7 @@ public class CountryUI : MonoBehaviour, IDragHandler
     /// </summary>
     void AddCountryToCityToProvince()
     {
-        string[] countryArray0 = new string[1] { "--" };
+        string[] countryArray0 = new string[3] { "--", "", "" };
         // The same countryArray0 instance is shared as entry 0 of Firstfull and of every populated
         // province.
         Firstfull.Add(countryArray0);
@@ -320,7 +320,7 @@ public class CountryUI : MonoBehaviour, IDragHandler
         JiangSu.Add(countryArray84);
 
         string[] countryArray85 = new string[15] { "--", "上城区", "下城区", "江干区", "拱墅区", "西湖区", "滨江区", "萧山区", "余杭区", "桐庐县", "淳安县", "建德市", "富阳市", "临安市", "" };
-        string[] countryArray86 = new string[14] { "--", "海曙区", "江东区", "江北区", "北仑区", "镇海区", "鄞州区", "象山县", "宁海县", "余姚市", "慈溪市", "奉化市", "奉化市", "" };
+        string[] countryArray86 = new string[13] { "--", "海曙区", "江东区", "江北区", "北仑区", "镇海区", "鄞州区", "象山县", "宁海县", "余姚市", "慈溪市", "奉化市", "" };
         string[] countryArray87 = new string[13] { "--", "鹿城区", "龙湾区", "瓯海区", "洞头县", "永嘉县", "平阳县", "苍南县", "文成县", "泰顺县", "瑞安市", "乐清市", "" };
         string[] countryArray88 = new string[9] { "--", "南湖区", "秀洲区", "嘉善县", "海盐县", "海宁市", "平湖市", "桐乡市", "" };
         string[] countryArray89 = new string[7] { "--", "吴兴区", "南浔区", "德清县", "长兴县", "安吉县", "" };
@@ -1018,8 +1018,7 @@ public class CountryUI : MonoBehaviour, IDragHandler
         {
             // The three labels read a window of three consecutive entries, t1, t2 and t3, from the
             // array chosen by provinceNum and cityNum. Every array reached here needs at least
-            // three entries, or the read at t3 = 2 goes out of range. The shared first entry,
-            // countryArray0, holds a single "--", so cityNum 0 does not meet this on its own.
+            // three entries, or the read at t3 = 2 goes out of range.
             text1.text = allList[provinceNum][cityNum][t1];
             text2.text = allList[provinceNum][cityNum][t2];
             text3.text = allList[provinceNum][cityNum][t3];
