@@ -446,8 +446,7 @@ public class NursingOrderDetailsPanel : BasePanel
     }
 
     /// <summary>
-    /// Saves changes to the address picked for editing; unlike adding, gender is sent as the typed
-    /// text, not as 1 or 2.
+    /// Saves changes to the address picked for editing; as when adding, gender is sent as 1 or 2.
     /// </summary>
     internal void EditySpareAddress()
     {
@@ -459,6 +458,13 @@ public class NursingOrderDetailsPanel : BasePanel
             Facade.ShowMessage("请完善基本信息");
             return;
         }
+        // Gender must be exactly "男" (sent as 1) or "女" (sent as 2), checked before the shared
+        // form is added to.
+        if (!string.Equals(PGenderInputField.text, "男") && !string.Equals(PGenderInputField.text, "女"))
+        {
+            Facade.ShowMessage("请填写正确信息");
+            return;
+        }
 
         wWWForm.AddField("uiid", EditAdressUiid);
         wWWForm.AddField("type", "user");
@@ -468,7 +474,7 @@ public class NursingOrderDetailsPanel : BasePanel
         wWWForm.AddField("address", Contactsprovince.text + Contactscity.text + ContactsareaText.text + addressInput.text);
         wWWForm.AddField("pname", PnameInputField.text);
         wWWForm.AddField("page", PAgeInputField.text);
-        wWWForm.AddField("psex", PGenderInputField.text);
+        wWWForm.AddField("psex", string.Equals(PGenderInputField.text, "男") ? 1 : 2);
 
         Facade.OnNetworkAccess(editAddressUrl, wWWForm, delegate (string str)
         {
@@ -547,6 +553,12 @@ public class NursingOrderDetailsPanel : BasePanel
     {
         JsonData jsondataType = JsonMapper.ToObject(call);
         Debug.Log(call);
+        // An error reply, or one without an order id, created no order: the form stays.
+        if (!Facade.ISReturnValue(call) || !jsondataType.ContainsKey("data") || jsondataType["data"] == null)
+        {
+            Facade.ShowMessage("创建订单失败");
+            return;
+        }
        
         Facade.homeManager.oid = jsondataType["data"].ToString();
         Facade.uIManager.PushPanel(UIPanelType.PayPanel);

@@ -87,8 +87,8 @@ public class SelectAddress : MonoBehaviour
     }
 
     /// <summary>
-    /// psex "1" becomes 男 and "2" becomes 女. Any other value keeps the psex this pooled row already
-    /// had.
+    /// psex "1" becomes 男 and "2" becomes 女. Any other value is kept as it is, not the psex this
+    /// pooled row had before.
     /// </summary>
     public void GetInitInfo(string uiid,string name, string phone, string address,string pname,string page,string psex, NursingOrderDetailsPanel nursingOrderDetails)
     {
@@ -106,6 +106,10 @@ public class SelectAddress : MonoBehaviour
         else if (string.Equals(psex, "2"))
         {
             this.psex = "女";
+        }
+        else
+        {
+            this.psex = psex;
         }
     }
 

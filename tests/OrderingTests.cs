@@ -118,6 +118,10 @@ namespace Tests
 
             phone.Do("tap " + Row(phone, "北京东城区解放路1号") + "/edit");
             Assert.Equal("82", phone.Find(Add + "PatientAge/AgeInputField").GetComponent<UnityEngine.UI.InputField>().text);
+            phone.Do("type " + Add + "PatientGender/GenderInputField 男性");
+            phone.Do("tap " + Add + "saveBtn");
+            phone.Toast("请填写正确信息");   // as when adding: 男 or 女
+            phone.Do("type " + Add + "PatientGender/GenderInputField 男");
             phone.Do("type " + Add + "Address/addressInput 解放路2号");
             phone.Do("tap " + Add + "saveBtn");
             phone.Until(() => Rows(phone).Contains("王强 13900000009 北京东城区解放路2号"), 10, "the edited address listed");
@@ -202,6 +206,23 @@ namespace Tests
             Assert.Equal(new[] { "160", "陈志明", "上海徐汇区漕溪北路300号", "高血压,行动不便", "请带轮椅", "0" },
                 new[] { "order_money", "pname", "address", "illness", "describe", "is_pay" }.Select(k => order[k].ToString()));
             Assert.EndsWith("  10:00", order["service_time"].ToString());
+        }
+
+        [Fact]
+        public void An_order_the_server_refuses_leaves_the_form_up_and_says_so()
+        {
+            using var phone = OrderForm();
+            Fill(phone);
+            // The password set again on another phone ends this phone's session: the server refuses the order.
+            using var client = new HttpClient();
+            Func<string, Dictionary<string, string>, JsonData> post = (url, form) =>
+                JsonMapper.ToObject(client.PostAsync(Backend.Url + url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result)["data"];
+            var reset = new Dictionary<string, string> { ["uphone"] = "13800000004", ["templateid"] = "9714490", ["type"] = "user", ["unewpwd"] = "135790" };
+            reset["typeid"] = post("user/user_sendSmsCode", reset)["typeid"].ToString();
+            post("user/user_pwdupdate", reset);
+            phone.Do("tap " + Form + "Btnbg/payBtn");
+            phone.Toast("创建订单失败");
+            Assert.Equal("NursingOrderDetailsPanel", phone.Top);
         }
 
         [Fact]
