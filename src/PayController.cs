@@ -40,8 +40,15 @@ public class PayController : MonoBehaviour
         WWWForm wf = new WWWForm();
 
         wf.AddField("data", InitOrderInfo(remarks,oid));
-        WWW www = new WWW(url, wf);
+        using WWW www = new WWW(url, wf);
         yield return www;
+        // A failed request starts no payment; the callback hears of it as a failure.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log(www.error);
+            AliCallback(string.Empty);
+            yield break;
+        }
         // The response body goes to the Android side unchanged as the order string.
         ShowALiPay(www.text);
     }
@@ -91,11 +98,17 @@ public class PayController : MonoBehaviour
         string url = (System.Environment.GetEnvironmentVariable("NURSING_PAY_URL") ?? "https://www.payment-server.example/xh/p/api/") + "wxpay/wxpay";
         WWWForm wf = new WWWForm();
         wf.AddField("data", InitOrderInfo(remarks, oid));
-        WWW www = new WWW(url,wf);
+        using WWW www = new WWW(url,wf);
         yield return www;
         Debug.Log(www.text);
         // The response must be a JSON object with appid, partnerid, prepayid, noncestr, timestamp
-        // and sign; a missing key throws.
+        // and sign; a failed request, or a reply without them (an error message, a page that is not
+        // JSON), starts no payment and the callback hears of it as a failure.
+        if (!string.IsNullOrEmpty(www.error) || !www.text.Contains("\"prepayid\""))
+        {
+            WechatCallback(PayResultState.Fail);
+            yield break;
+        }
         JsonData jsondata = JsonMapper.ToObject(www.text);
         string appId = jsondata["appid"].ToString();
         string partnerId = jsondata["partnerid"].ToString();

@@ -159,6 +159,8 @@ public class PayPanel : BasePanel
         switch (payResult)
         {
             case PayResultState.Succeed:
+                // A paid order is no longer timed, so the countdown cannot cancel it.
+                IsCountdown = false;
                 Facade.ShowMessage("支付成功");
                 PayResultPanel.transform.DOLocalMoveX(0, 0.2f);
                 break;
@@ -178,6 +180,7 @@ public class PayPanel : BasePanel
         // a failure.
         if (callback.Contains("10000"))
         {
+            IsCountdown = false;
             Facade.ShowMessage("支付成功");
             PayResultPanel.transform.DOLocalMoveX(0, 0.2f);
         }

@@ -232,6 +232,10 @@ namespace Tests
             phone.Do("tap " + Pay + "Btnbg/payBtn");
             phone.Toast("请选择支付方式");
             phone.Do("tap " + PayType + "wechat/Toggle");
+            Environment.SetEnvironmentVariable("NURSING_PAY_URL", "http://127.0.0.1:1/");   // the payment server out of reach
+            phone.Do("tap " + Pay + "Btnbg/payBtn");
+            phone.Toast("支付失败");
+            Environment.SetEnvironmentVariable("NURSING_PAY_URL", Backend.Url);
             phone.Do("tap " + Pay + "Btnbg/payBtn");
             phone.Toast("支付取消");
             Assert.Contains(".weichatPay(wx0000000000000000, 1900000000, wx", phone.Log);
@@ -256,6 +260,10 @@ namespace Tests
                 phone.Do("tap " + PayType + "ali/Toggle");
                 phone.Do("tap " + Pay + "Btnbg/payBtn");
                 phone.Toast("支付成功");
+                // The countdown has stopped: it cannot cancel the paid order.
+                string left = phone.Text(Pay + "payScroll View/Viewport/Content/CountDown/Timeseconds/Text");
+                phone.Wait(1.5f);
+                Assert.Equal(left, phone.Text(Pay + "payScroll View/Viewport/Content/CountDown/Timeseconds/Text"));
                 phone.Until(() => Player.Blocked(phone.Find(Pay + "PayResultPanel/orderinfoBtn")) == null, 5, "the result panel");
                 phone.Do("tap " + Pay + "PayResultPanel/orderinfoBtn");
                 phone.Shows("OrderInfoPanel");
