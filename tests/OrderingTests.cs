@@ -118,6 +118,10 @@ namespace Tests
 
             phone.Do("tap " + Row(phone, "北京东城区解放路1号") + "/edit");
             Assert.Equal("82", phone.Find(Add + "PatientAge/AgeInputField").GetComponent<UnityEngine.UI.InputField>().text);
+            phone.Do("type " + Add + "PatientGender/GenderInputField 男性");
+            phone.Do("tap " + Add + "saveBtn");
+            phone.Toast("请填写正确信息");   // as when adding: 男 or 女
+            phone.Do("type " + Add + "PatientGender/GenderInputField 男");
             phone.Do("type " + Add + "Address/addressInput 解放路2号");
             phone.Do("tap " + Add + "saveBtn");
             phone.Until(() => Rows(phone).Contains("王强 13900000009 北京东城区解放路2号"), 10, "the edited address listed");
@@ -168,6 +172,17 @@ namespace Tests
             Assert.Equal(offered, new[] { "Text1", "Text2", "Text3" }.Select(t => phone.Text(Date + "Day/" + t)));
             phone.Do("tap " + Date + "Day/Text1");   // not before today
             Assert.Equal(offered.First(), phone.Text(Date + "Day/Text1"));
+            // Stepping on (Text2) stops with today + 2 on top, stepping back (Text1) with today; each slot carries its
+            // own month, the picked date its own month and year, and a slot past today + 2 is blank.
+            var days = offered.Concat(new[] { "", "" }).ToArray();
+            foreach (var (tap, top) in new[] { ("Text2", 1), ("Text2", 2), ("Text2", 2), ("Text1", 1), ("Text1", 0), ("Text1", 0) })
+            {
+                phone.Do("tap " + Date + "Day/" + tap);
+                Assert.Equal(days.Skip(top).Take(3), new[] { "Text1", "Text2", "Text3" }.Select(t => phone.Text(Date + "Day/" + t)));
+                var picked = today.AddDays(top);
+                Assert.Equal(new[] { picked.Year, picked.Month, picked.Day }.Select(n => n.ToString()),
+                    new[] { "year", "month", "day" }.Select(f => phone.Find(Date + "Picked/" + f).GetComponent<UnityEngine.UI.InputField>().text));
+            }
             phone.Do("type " + Date + "Hour/hourInput 15:30");
             phone.Do("tap " + Date + "SureBtn");
             Assert.False(phone.Find(Form + "DateOption").activeSelf);
@@ -197,12 +212,33 @@ namespace Tests
         }
 
         [Fact]
+        public void An_order_the_server_refuses_leaves_the_form_up_and_says_so()
+        {
+            using var phone = OrderForm();
+            Fill(phone);
+            // The password set again on another phone ends this phone's session: the server refuses the order.
+            using var client = new HttpClient();
+            Func<string, Dictionary<string, string>, JsonData> post = (url, form) =>
+                JsonMapper.ToObject(client.PostAsync(Backend.Url + url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result)["data"];
+            var reset = new Dictionary<string, string> { ["uphone"] = "13800000004", ["templateid"] = "9714490", ["type"] = "user", ["unewpwd"] = "135790" };
+            reset["typeid"] = post("user/user_sendSmsCode", reset)["typeid"].ToString();
+            post("user/user_pwdupdate", reset);
+            phone.Do("tap " + Form + "Btnbg/payBtn");
+            phone.Toast("创建订单失败");
+            Assert.Equal("NursingOrderDetailsPanel", phone.Top);
+        }
+
+        [Fact]
         public void Paying_asks_for_a_method_comes_back_unpaid_and_going_back_cancels_the_order()
         {
             using var phone = Submitted();
             phone.Do("tap " + Pay + "Btnbg/payBtn");
             phone.Toast("请选择支付方式");
             phone.Do("tap " + PayType + "wechat/Toggle");
+            Environment.SetEnvironmentVariable("NURSING_PAY_URL", "http://127.0.0.1:1/");   // the payment server out of reach
+            phone.Do("tap " + Pay + "Btnbg/payBtn");
+            phone.Toast("支付失败");
+            Environment.SetEnvironmentVariable("NURSING_PAY_URL", Backend.Url);
             phone.Do("tap " + Pay + "Btnbg/payBtn");
             phone.Toast("支付取消");
             Assert.Contains(".weichatPay(wx0000000000000000, 1900000000, wx", phone.Log);
@@ -227,6 +263,10 @@ namespace Tests
                 phone.Do("tap " + PayType + "ali/Toggle");
                 phone.Do("tap " + Pay + "Btnbg/payBtn");
                 phone.Toast("支付成功");
+                // The countdown has stopped: it cannot cancel the paid order.
+                string left = phone.Text(Pay + "payScroll View/Viewport/Content/CountDown/Timeseconds/Text");
+                phone.Wait(1.5f);
+                Assert.Equal(left, phone.Text(Pay + "payScroll View/Viewport/Content/CountDown/Timeseconds/Text"));
                 phone.Until(() => Player.Blocked(phone.Find(Pay + "PayResultPanel/orderinfoBtn")) == null, 5, "the result panel");
                 phone.Do("tap " + Pay + "PayResultPanel/orderinfoBtn");
                 phone.Shows("OrderInfoPanel");
