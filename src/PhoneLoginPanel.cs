@@ -140,7 +140,7 @@ public class PhoneLoginPanel : BasePanel
         ChangePhoneLogin_btn.onClick.AddListener(ChangePasswodLoad);
         
         // When the toggle is off, the Background image shows and the password appears as plain
-        // text. When it is on, the image is hidden and the field is set to Pin. ForceLabelUpdate
+        // text. When it is on, the image is hidden and the field is set to Password. ForceLabelUpdate
         // redraws the text in the new content type without retyping.
         Toggle_ShowPassword.onValueChanged.AddListener(delegate(bool a)
         {
@@ -152,7 +152,7 @@ public class PhoneLoginPanel : BasePanel
             else
             {
                 Background.enabled = false;
-                passwordinput_pass.contentType = InputField.ContentType.Pin;
+                passwordinput_pass.contentType = InputField.ContentType.Password;
             }
             passwordinput_pass.ForceLabelUpdate();
 

@@ -54,7 +54,9 @@ namespace Tests
             phone.Do("tap " + bg + "Password/Toggle_ShowPassword");
             Assert.Equal(InputField.ContentType.Standard, password.contentType);
             phone.Do("tap " + bg + "Password/Toggle_ShowPassword");
-            Assert.Equal(InputField.ContentType.Pin, password.contentType);
+            Assert.Equal(InputField.ContentType.Password, password.contentType);
+            phone.Do("type " + bg + "Password/InputField_Password abc123");
+            Assert.Equal("abc123", password.text);
             phone.Do("tap " + bg + "Password/Btn_ChangePhoneLogin");
             Assert.True(phone.Find(bg + "Phone").activeSelf);
         }
