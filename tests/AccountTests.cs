@@ -77,6 +77,9 @@ namespace Tests
         {
             string data;
             using (var first = new Phone()) { first.LogIn(); first.Shows("HomePanel"); data = first.DataPath; }
+            var saved = Directory.GetFiles(Path.GetDirectoryName(data), "*", SearchOption.AllDirectories).Select(File.ReadAllText).Where(f => f.Contains("\"UserPhone\":\"13800000001\"")).ToList();
+            Assert.NotEmpty(saved);
+            Assert.DoesNotContain(saved, f => f.Contains("123456"));
             using var second = new Phone(data);
             second.Shows("HomePanel");
             second.Toast("登录成功");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
+using Newtonsoft.Json;
 
 
 namespace User.UserInfo
@@ -21,7 +22,11 @@ namespace User.UserInfo
         public string UerName { get; set; }
         [XmlAttribute("RealName")]
         public string RealName { get; set; }
+        /// <summary>
+        /// Kept in memory only: the saved user file never holds the password.
+        /// </summary>
         [XmlAttribute("Password")]
+        [JsonIgnore]
         public string Password { get; set; }
         /// <summary>
         /// Stored as "UserPhoto" while the property is UserPhone.
