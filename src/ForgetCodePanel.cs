@@ -75,14 +75,14 @@ public class ForgetCodePanel : BasePanel
         }
         Txt_PhoneNumber.text = _facade.playManager.CachePhoneNumber;
         InputField_ForgetCode.Select();
+        btn_Time.interactable = false;
         CurrentCoroutine = StartCoroutine(_facade.CountDown(60, "重新发送(", Txt_Time, "s)", CountDownEnd));
     }
     public override void OnPause()
     {
         base.OnPause();
         transform.DOLocalMoveX(1125f, 0.2f).OnComplete(() => { group.blocksRaycasts = false; });
-        // Pausing stops the countdown; OnResume does not restart it, so the timer text keeps its
-        // last value.
+        // Pausing stops the countdown; OnResume starts it again while resend is still disabled.
         StopCoroutine(CurrentCoroutine);
     }
     public override void OnResume()
@@ -92,6 +92,10 @@ public class ForgetCodePanel : BasePanel
         for (int i = 0; i < CodeText.childCount; i++)
         {
             CodeText.GetChild(i).GetComponent<Text>().text = string.Empty;
+        }
+        if (!btn_Time.interactable)
+        {
+            CurrentCoroutine = StartCoroutine(_facade.CountDown(60, "重新发送(", Txt_Time, "s)", CountDownEnd));
         }
     }
     public override void OnExit()

@@ -103,6 +103,7 @@ public class PhoneCodePanel : BasePanel
         for (int i = 0; i < CodeText.childCount; i++){
             CodeText.GetChild(i).GetComponent<Text>().text = string.Empty;
         }
+        Btn_Resend.interactable = false;
         CurrentCoroutine = StartCoroutine(_facade.CountDown(60, "重新发送(", countdown, "s)", CountDownEnd));
     }
 
@@ -123,6 +124,11 @@ public class PhoneCodePanel : BasePanel
         group.alpha = 1;
         for (int i = 0; i < CodeText.childCount; i++){
             CodeText.GetChild(i).GetComponent<Text>().text = string.Empty;
+        }
+        // OnPause stopped the countdown: while resend is still disabled it starts again.
+        if (!Btn_Resend.interactable)
+        {
+            CurrentCoroutine = StartCoroutine(_facade.CountDown(60, "重新发送(", countdown, "s)", CountDownEnd));
         }
     }
 

@@ -52,6 +52,10 @@ namespace Tests
             phone.Do("tap " + Code + "Txt_Time");
             phone.Toast("验证码发送成功");
             Assert.False(resend.interactable);
+            // The resend's reply opens the code screen over itself: back shows it again, and its countdown runs on.
+            phone.Do("tap " + Code + "Btn_Back");
+            phone.Shows("PhoneCodePanel");
+            phone.Until(() => resend.interactable, 65, "the countdown's end after back");
             phone.Do("type " + Code + "InputField_PhoneCode " + SentCode(phone));
             phone.Shows("HomePanel");
             Assert.Contains("\"obj\":\"" + first + "\"", phone.Log);
@@ -93,6 +97,7 @@ namespace Tests
             phone.Do("tap " + forget + "Btn_GetForgetCode");
             phone.Toast("验证码发送成功");
             phone.Shows("ForgetCodePanel");
+            Assert.False(phone.Find(code + "Txt_Time").GetComponent<Button>().interactable);
             phone.Do("type " + code + "InputField_ForgetCode " + SentCode(phone));
             phone.Toast("验证成功");
             phone.Shows("ForgetAgainPanel");
@@ -110,6 +115,13 @@ namespace Tests
             phone.Do("tap LeadPanel/Scroll View/Viewport/Content/three/Btn_skip");
             phone.Do("tap " + Phone.Bg + "Phone/Btn_ChangePasswordLogin");
             phone.Do("tap " + Phone.Bg + "Password/Btn_ForgetPassword");
+            // A second entry after the first countdown ended starts with resend disabled again.
+            phone.Do("type ForgetPasswordPanel/Img_Bg/InputField_ForgetPhoneNumber 13800000003");
+            phone.Do("tap ForgetPasswordPanel/Img_Bg/Btn_GetForgetCode");
+            phone.Toast("验证码发送成功");
+            phone.Shows("ForgetCodePanel");
+            phone.Until(() => phone.Find("ForgetCodePanel/Img_Bg/Txt_Time").GetComponent<Button>().interactable, 65, "the countdown's end");
+            phone.Do("tap ForgetCodePanel/Img_Bg/Btn_Back");
             ResetPassword(phone, "13800000003", "246810");
             phone.LogIn("13800000003", "888888");
             phone.Toast("账号/密码错误");
