@@ -11,7 +11,7 @@ using System;
 public class PlayManager : BaseManager
 {
 
-    private string filename = "userinfo.dat";//保存用户的信息
+    private string filename = "/userinfo.dat";//保存用户的信息
     private string chatfilename = ".dat";//保存用的聊天记录
 
     private string UserLoginURL="user/user_login";//账号密码登录
@@ -274,7 +274,7 @@ public class PlayManager : BaseManager
     public void SaveRemoveChatContacts(Dictionary<string,string> directory)
     {
         chatRecord.RecentContactID = directory;
-        BinarySerilize(chatRecord, Application.persistentDataPath + userInfo.YunXinAccid+ chatfilename);
+        BinarySerilize(chatRecord, Application.persistentDataPath + "/" + userInfo.YunXinAccid+ chatfilename);
     }
 
     public void SendPhoneVerificationCode(WWWForm wWWForm,int VerificationID,Action <bool>action)
