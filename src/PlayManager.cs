@@ -216,6 +216,7 @@ public class PlayManager : BaseManager
         else
         {
             Debug.Log(callback);
+            facade.ShowMessage("登录失败");
         }
     }
 

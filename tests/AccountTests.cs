@@ -41,6 +41,17 @@ namespace Tests
         }
 
         [Fact]
+        public void A_texted_code_for_an_unknown_number_does_not_log_in()
+        {
+            using var phone = new Phone();
+            ToCodeScreen(phone, "13800000009");
+            phone.Do("type " + Code + "InputField_PhoneCode " + SentCode(phone));
+            phone.Toast("登录失败");
+            phone.Do("tap " + Code + "Btn_Back");
+            phone.Shows("PhoneLoginPanel");
+        }
+
+        [Fact]
         public void The_code_can_be_sent_again_once_the_countdown_ends()
         {
             using var phone = new Phone();
