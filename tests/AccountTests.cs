@@ -41,6 +41,17 @@ namespace Tests
         }
 
         [Fact]
+        public void A_texted_code_for_an_unknown_number_does_not_log_in()
+        {
+            using var phone = new Phone();
+            ToCodeScreen(phone, "13800000009");
+            phone.Do("type " + Code + "InputField_PhoneCode " + SentCode(phone));
+            phone.Toast("登录失败");
+            phone.Do("tap " + Code + "Btn_Back");
+            phone.Shows("PhoneLoginPanel");
+        }
+
+        [Fact]
         public void The_code_can_be_sent_again_once_the_countdown_ends()
         {
             using var phone = new Phone();
@@ -52,6 +63,10 @@ namespace Tests
             phone.Do("tap " + Code + "Txt_Time");
             phone.Toast("验证码发送成功");
             Assert.False(resend.interactable);
+            // The resend's reply opens the code screen over itself: back shows it again, and its countdown runs on.
+            phone.Do("tap " + Code + "Btn_Back");
+            phone.Shows("PhoneCodePanel");
+            phone.Until(() => resend.interactable, 65, "the countdown's end after back");
             phone.Do("type " + Code + "InputField_PhoneCode " + SentCode(phone));
             phone.Shows("HomePanel");
             Assert.Contains("\"obj\":\"" + first + "\"", phone.Log);
@@ -81,6 +96,9 @@ namespace Tests
         {
             string data;
             using (var first = new Phone()) { first.LogIn(); first.Shows("HomePanel"); data = first.DataPath; }
+            var saved = Directory.GetFiles(Path.GetDirectoryName(data), "*", SearchOption.AllDirectories).Select(File.ReadAllText).Where(f => f.Contains("\"UserPhone\":\"13800000001\"")).ToList();
+            Assert.NotEmpty(saved);
+            Assert.DoesNotContain(saved, f => f.Contains("123456"));
             using var second = new Phone(data);
             second.Shows("HomePanel");
             second.Toast("登录成功");
@@ -94,6 +112,7 @@ namespace Tests
             phone.Do("tap " + forget + "Btn_GetForgetCode");
             phone.Toast("验证码发送成功");
             phone.Shows("ForgetCodePanel");
+            Assert.False(phone.Find(code + "Txt_Time").GetComponent<Button>().interactable);
             phone.Do("type " + code + "InputField_ForgetCode " + SentCode(phone));
             phone.Toast("验证成功");
             phone.Shows("ForgetAgainPanel");
@@ -111,6 +130,13 @@ namespace Tests
             phone.Do("tap LeadPanel/Scroll View/Viewport/Content/three/Btn_skip");
             phone.Do("tap " + Phone.Bg + "Phone/Btn_ChangePasswordLogin");
             phone.Do("tap " + Phone.Bg + "Password/Btn_ForgetPassword");
+            // A second entry after the first countdown ended starts with resend disabled again.
+            phone.Do("type ForgetPasswordPanel/Img_Bg/InputField_ForgetPhoneNumber 13800000003");
+            phone.Do("tap ForgetPasswordPanel/Img_Bg/Btn_GetForgetCode");
+            phone.Toast("验证码发送成功");
+            phone.Shows("ForgetCodePanel");
+            phone.Until(() => phone.Find("ForgetCodePanel/Img_Bg/Txt_Time").GetComponent<Button>().interactable, 65, "the countdown's end");
+            phone.Do("tap ForgetCodePanel/Img_Bg/Btn_Back");
             ResetPassword(phone, "13800000003", "246810");
             phone.LogIn("13800000003", "888888");
             phone.Toast("账号/密码错误");
