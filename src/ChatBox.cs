@@ -165,4 +165,10 @@ public class ChatBox : MonoBehaviour
 
         return "1秒前";
     }
+
+    void OnDestroy()
+    {
+        ShowChatPanel.msgAction -= MsgCallBack;
+        DialoguePanel.ChatMsgReciveEntrust -= Receivebroadcast;
+    }
 }

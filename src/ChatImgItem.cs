@@ -93,6 +93,10 @@ public class ChatImgItem : MonoBehaviour
                 uwr.Dispose();
             }
         }
+        else
+        {
+            uwr.Dispose();
+        }
     }
     /// <summary>
     /// The longer side is scaled to 500 and the other keeps the aspect ratio, e.g. 1000x2000
@@ -121,5 +125,10 @@ public class ChatImgItem : MonoBehaviour
         {
             img.texture = texture;
         }
+    }
+
+    void OnDestroy()
+    {
+        UserInfoPanel.headImgCallback -= SetheadImg;
     }
 }

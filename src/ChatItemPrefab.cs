@@ -9,6 +9,7 @@ public class ChatItemPrefab : MonoBehaviour
     public ChatItemType type;
     private Vector2 textPosBgVec2;
     private Vector2 textImgBgVec2;
+    private Vector2 itemVec2;
     private RectTransform textImgBg;
     private RectTransform textPos;
     private Text txt_Content;
@@ -37,6 +38,7 @@ public class ChatItemPrefab : MonoBehaviour
         textPos = transform.Find("Img_Head/Text_BG/Text").GetComponent<RectTransform>();
         textPosBgVec2 = textPos.sizeDelta;
         textImgBgVec2 = textImgBg.sizeDelta;
+        itemVec2 = GetComponent<RectTransform>().sizeDelta;
         txt_Content = textPos.GetComponent<Text>();
         sizeFitter= textPos.GetComponent<ContentSizeFitter>();
         txt_Time = transform.Find("Img_Head/Txt_Time").GetComponent<Text>();
@@ -105,7 +107,13 @@ public class ChatItemPrefab : MonoBehaviour
         txt_Content.text = string.Empty;
         textPos.sizeDelta = textPosBgVec2;
         textImgBg.sizeDelta = textImgBgVec2;
+        GetComponent<RectTransform>().sizeDelta = itemVec2;
         sizeFitter.horizontalFit= ContentSizeFitter.FitMode.Unconstrained;
         sizeFitter.verticalFit= ContentSizeFitter.FitMode.Unconstrained;
+    }
+
+    void OnDestroy()
+    {
+        UserInfoPanel.headImgCallback -= SetheadImg;
     }
 }

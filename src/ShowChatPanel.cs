@@ -75,8 +75,7 @@ public class ShowChatPanel : MonoBehaviour
         Btn_Send.onClick.AddListener(() => { SendChatMsg(TargetYunXinID,TargetYunXinName); });
         Picure_btn.onClick.AddListener(()=> { SendChatImg(TargetYunXinID, TargetYunXinName); });
 
-        // Both static events hold this instance; only the open-panel callback is given an
-        // unsubscribe, and that only on application quit.
+        // Both static events hold this instance until it is destroyed.
         DialoguePanel.ChatMsgReciveEntrust += Receivebroadcast;
         GameFacade.OpenChatPanelCallback +=  SetYunXinID;
 
@@ -95,6 +94,7 @@ public class ShowChatPanel : MonoBehaviour
         StopAllCoroutines();
         TargetYunXinID = yunxinID;
         TargetYunXinName= yunxinName;
+        endMsgTimetag = null;
         Nametext.text = yunxinName;
         RecoveryChatItem(leftSmall,rightSmall);
         RecoveryChatImgItem(LeftChatImgSmall, RightChatImgSmall);
@@ -146,9 +146,9 @@ public class ShowChatPanel : MonoBehaviour
     /// </summary>
     private void QueryEarlierMsg()
     {
-        // endMsgTimetag is set by the end-message callback of the previous load, so this query
-        // depends on a history load having already completed; long.Parse throws if it is still
-        // null or not a number.
+        // endMsgTimetag is set by the end-message callback of the previous load, so nothing is
+        // queried before this conversation's history has loaded or when it has none.
+        if (endMsgTimetag == null) { return; }
         dialogue_Panel.QueryMsglogByCustomCondition(TargetYunXinID, InitMsgCount, long.Parse(endMsgTimetag),
             (str) =>
             {
@@ -478,8 +478,9 @@ public class ShowChatPanel : MonoBehaviour
         return DateTime.Now.ToString("yyyy-MM-dd  HH:mm:ss");
     }
 
-    private void OnApplicationQuit()
+    private void OnDestroy()
     {
-        ChatBox.OpenShowChatPanel -= SetYunXinID;
+        GameFacade.OpenChatPanelCallback -= SetYunXinID;
+        DialoguePanel.ChatMsgReciveEntrust -= Receivebroadcast;
     }
 }
