@@ -26,11 +26,11 @@ namespace User.Yunxin
 
         internal static bool InitApp(string appdatePath)
         {
-            // Each ternary calls ClientAPI.Init again, so Init runs three times and the return
-            // value reflects only the last call.
-            message.ShowMessageSync(ClientAPI.Init(appdatePath, string.Empty) ? "初始化成功" : "初始化失败");
-            Debug.Log(ClientAPI.Init(appdatePath, string.Empty) ? "初始化成功" : "初始化失败");
-            return ClientAPI.Init(appdatePath, string.Empty);
+            // Init runs once; the message, the log and the return value all show its result.
+            bool inited = ClientAPI.Init(appdatePath, string.Empty);
+            message.ShowMessageSync(inited ? "初始化成功" : "初始化失败");
+            Debug.Log(inited ? "初始化成功" : "初始化失败");
+            return inited;
         }
 
         internal static string AppDataPath(string _appDataPath)
@@ -38,8 +38,7 @@ namespace User.Yunxin
 
 
 
-            // A path is built only when none is given; a non-empty argument returns null instead
-            // of being passed through.
+            // A path is built only when none is given; a non-empty argument is passed through.
             if (string.IsNullOrEmpty(_appDataPath))
             {
 
@@ -69,8 +68,7 @@ namespace User.Yunxin
             }
             else
             {
-                // A caller passing its own path receives null here.
-                return null;
+                return _appDataPath;
             }
 
         }
