@@ -224,9 +224,10 @@ public class DialoguePanel : BasePanel {
 
 	private void LoginInitChatRecord() {
 		this.ClearChatMessageList();
-		if (File.Exists(Application.persistentDataPath + this._facade.playManager.userInfo.YunXinAccid + ".dat")) {
-			this.chatRecord = this._facade.playManager.BinaryDeSerilize<User.UserInfo.ChatRecord>(Application.persistentDataPath + this._facade.playManager.userInfo.YunXinAccid + ".dat");
-			this.RecentcontactsDic = this.chatRecord.RecentContactID;
+		this.RecentcontactsDic = new Dictionary<string, string>();
+		if (File.Exists(Path.Combine(Application.persistentDataPath, this._facade.playManager.userInfo.YunXinAccid + ".dat"))) {
+			this.chatRecord = this._facade.playManager.BinaryDeSerilize<User.UserInfo.ChatRecord>(Path.Combine(Application.persistentDataPath, this._facade.playManager.userInfo.YunXinAccid + ".dat"));
+			this.RecentcontactsDic = this.chatRecord.RecentContactID ?? this.RecentcontactsDic;
 			if (this.RecentcontactsDic != null) {
 				using (Dictionary<string, string>.Enumerator enumerator = this.RecentcontactsDic.GetEnumerator()) {
 					while (enumerator.MoveNext()) {
@@ -323,6 +324,7 @@ public class DialoguePanel : BasePanel {
 		for (int i = 0; i < this.ChatlistPoolParent.childCount; i++) {
 			this.ChatlistPool.RecycleObject(this.ChatlistPoolParent.GetChild(i).gameObject);
 		}
+		this.ChatboxNameList.Clear();
 	}
 
 	private void ConfirmationInterface(UnityAction unityAction, string tips) {

@@ -26,7 +26,7 @@ namespace Tests
         static Phone ChatList(string contacts = null, string data = null)
         {
             var phone = new Phone(data);
-            if (contacts != null) File.WriteAllText(phone.DataPath + "u13800000001.dat", "{\"RecentContactID\":{" + contacts + "}}");
+            if (contacts != null) File.WriteAllText(Path.Combine(phone.DataPath, "u13800000001.dat"), "{\"RecentContactID\":{" + contacts + "}}");
             if (data == null) phone.LogIn();
             phone.Shows("HomePanel");
             phone.Do("tap HomePanel/" + Tabs + "Btn_Dialogue");
@@ -76,10 +76,10 @@ namespace Tests
             readonly Process host;
             readonly StringBuilder output = new StringBuilder();
 
-            public Carer(bool knowsUser = false)
+            public Carer(string knows = null)
             {
-                string data = Path.Combine(Directory.CreateTempSubdirectory("carer").FullName, "data");
-                if (knowsUser) File.WriteAllText(data + "carer_1.dat", "{\"RecentContactID\":{\"u13800000001\":\"张伟\"}}");
+                string data = Directory.CreateDirectory(Path.Combine(Directory.CreateTempSubdirectory("carer").FullName, "data")).FullName;
+                if (knows != null) File.WriteAllText(Path.Combine(data, "carer_1.dat"), "{\"RecentContactID\":{" + knows + "}}");
                 var start = new ProcessStartInfo("dotnet", "\"" + typeof(Player).Assembly.Location + "\"") { RedirectStandardInput = true, RedirectStandardOutput = true };
                 start.Environment["APP_DATA_PATH"] = data;
                 host = Process.Start(start);
@@ -136,7 +136,7 @@ namespace Tests
             phone.Do("tap " + accepted + "Confirmation box/chatbg/chat");
             phone.Do("type " + Input + " 请问明天几点到");
             phone.Do(Return);
-            using var carer = new Carer(knowsUser: true);
+            using var carer = new Carer("\"u13800000001\":\"张伟\"");
             carer.Do("tap " + List + "u13800000001", "type " + Input + " 您好，我是护理员");
             Assert.True(Player.WaitFor(() => Listed(phone, "carer_1") && Latest(phone, "carer_1") == "您好，我是护理员", 60), carer.Output);
             Assert.True(phone.Find(List + "carer_1/HeadportraitRawimg/Dot").activeSelf);
@@ -148,6 +148,23 @@ namespace Tests
             carer.Do("type " + Input + " 我十点到");
             Assert.True(Player.WaitFor(() => Bubbles(phone).Last() == "ChatItemLeft:我十点到", 30), carer.Output);
             phone.Until(() => Latest(phone, "carer_1") == "我十点到");
+        }
+
+        [Fact]
+        public void After_signing_out_the_next_account_lists_only_its_own_conversations()
+        {
+            using var phone = ChatList(Carers);
+            phone.Until(() => Listed(phone, "carer_1") && Listed(phone, "carer_2"));
+            phone.Do("tap DialoguePanel/" + Tabs + "Btn_UserInfo");
+            phone.Shows("UserInfoPanel");
+            phone.Do("tap UserInfoPanel/Img_Bg/PersonalOptionsList/Sign out");
+            phone.LogIn("13800000003", "888888");
+            phone.Until(() => phone.Log.Contains("登录成功----u13800000003"), 10, "IM log-in");
+            using var carer = new Carer("\"u13800000003\":\"王芳\"");
+            carer.Do("tap " + List + "u13800000003", "type " + Input + " 您好，我是护理员");
+            Assert.True(Player.WaitFor(() => Listed(phone, "carer_1"), 60), carer.Output);
+            Assert.False(Listed(phone, "carer_2"));
+            Assert.Equal("{\"RecentContactID\":{\"carer_1\":\"carer_1\"}}", File.ReadAllText(Path.Combine(phone.DataPath, "u13800000003.dat")));
         }
 
         [Fact]
