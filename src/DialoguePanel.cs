@@ -207,7 +207,7 @@ public class DialoguePanel : BasePanel {
 				Facade.ShowMessage("图片");
 			}
 		} else if (Facade.uIManager.CurrentPanel != UIPanelType.DialoguePanel) {
-			Facade.ShowMessage(this.ChatMsgjsonData["msg_body"].ToJson());
+			Facade.ShowMessage(this.ChatMsgjsonData["msg_body"].ToString());
 		}
 	}
 

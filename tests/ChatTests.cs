@@ -148,6 +148,9 @@ namespace Tests
             carer.Do("type " + Input + " 我十点到");
             Assert.True(Player.WaitFor(() => Bubbles(phone).Last() == "ChatItemLeft:我十点到", 30), carer.Output);
             phone.Until(() => Latest(phone, "carer_1") == "我十点到");
+            phone.Do("tap DialoguePanel/" + Tabs + "Btn_Homepage");
+            carer.Do("type " + Input + " 好的");
+            phone.Toast("好的", 30);
         }
 
         [Fact]
