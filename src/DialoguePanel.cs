@@ -336,7 +336,7 @@ public class DialoguePanel : BasePanel {
 			this.PromptMessagepool.RecycleObject(this.PromptMessagepoolParent.GetChild(i).gameObject);
 		}
 		this._facade.playManager.userInfo.NoticeMsgCount = this.NoticeMsgCount;
-		this._facade.playManager.BinarySerilize<User.UserInfo.UserInfo>(this._facade.playManager.userInfo, Application.persistentDataPath + "userinfo.dat");
+		this._facade.playManager.BinarySerilize<User.UserInfo.UserInfo>(this._facade.playManager.userInfo, Path.Combine(Application.persistentDataPath, "userinfo.dat"));
 	}
 
 	private void eliminateChatMeaasge() {
