@@ -274,7 +274,7 @@ public class PlayManager : BaseManager
     public void SaveRemoveChatContacts(Dictionary<string,string> directory)
     {
         chatRecord.RecentContactID = directory;
-        BinarySerilize(chatRecord, Path.Combine(Application.persistentDataPath, userInfo.YunXinAccid+ chatfilename));
+        BinarySerilize(chatRecord, Application.persistentDataPath + "/" + userInfo.YunXinAccid+ chatfilename);
     }
 
     public void SendPhoneVerificationCode(WWWForm wWWForm,int VerificationID,Action <bool>action)
