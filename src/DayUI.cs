@@ -302,6 +302,12 @@ public class DayUI : MonoBehaviour, IDragHandler
         return (t < DateTime.Now.Day ? t + DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month) : t) - DateTime.Now.Day;
     }
 
+    // The month of day t of the window: a day before today's lies in the next month.
+    int MonthOf(int t)
+    {
+        return t < DateTime.Now.Day ? monthnum % 12 + 1 : monthnum;
+    }
+
     void InitDayNum()
     {
         int maxDaty;
@@ -343,10 +349,9 @@ public class DayUI : MonoBehaviour, IDragHandler
     public void ShowDayNum()
     {
         // Slots outside today..today+2 are blanked rather than showing an unreachable date.
-        // A day before today's lies in the next month.
         if (Ahead(t1) <= 2)
         {
-            text1.text = (t1 < DateTime.Now.Day ? monthnum % 12 + 1 : monthnum) + "月" + t1.ToString() + "日";
+            text1.text = MonthOf(t1) + "月" + t1.ToString() + "日";
         }
         else
         {
@@ -355,7 +360,7 @@ public class DayUI : MonoBehaviour, IDragHandler
 
         if (Ahead(t2) <= 2)
         {
-            text2.text = (t2 < DateTime.Now.Day ? monthnum % 12 + 1 : monthnum) + "月" + t2.ToString() + "日";
+            text2.text = MonthOf(t2) + "月" + t2.ToString() + "日";
         }
         else
         {
@@ -364,7 +369,7 @@ public class DayUI : MonoBehaviour, IDragHandler
 
         if (Ahead(t3) <= 2)
         {
-            text3.text = (t3 < DateTime.Now.Day ? monthnum % 12 + 1 : monthnum) + "月" + t3.ToString() + "日";
+            text3.text = MonthOf(t3) + "月" + t3.ToString() + "日";
         }
         else
         {
