@@ -135,7 +135,7 @@ public class UserInfoPanel:BasePanel
     /// <summary>
     /// Date of the records on screen, taken from Facade.DateTime and shown on every row.
     /// </summary>
-    internal string serviceRecordertime;
+    internal string serviceRecordDate;
     #endregion
 
 
@@ -146,13 +146,13 @@ public class UserInfoPanel:BasePanel
     /// instead.
     /// </summary>
     private WWWForm wWWForm;
-    private JsonData ServiceRecorjson, Emergencycontactjson;
+    private JsonData ServiceRecordjson, Emergencycontactjson;
     #endregion
 
     /// <summary>
     /// Plan id to record text, parsed from the "service_log" string of the first data entry.
     /// </summary>
-    private Dictionary<string, string> ts = new Dictionary<string, string>();
+    private Dictionary<string, string> serviceLogs = new Dictionary<string, string>();
 
     /// <summary>
     /// Every lookup is by hierarchy path; renaming or moving a node makes Find return null and the
@@ -288,7 +288,7 @@ public class UserInfoPanel:BasePanel
         QueryServiceBack_Btn.onClick.AddListener(() =>
         {
             // Rows go back to the pool before the page closes.
-            ClearServiceRecor();
+            ClearServiceRecords();
             QueryServiceRecordsPanel.DOLocalMoveX(1125, 0.2f);
         });
 
@@ -364,7 +364,7 @@ public class UserInfoPanel:BasePanel
             SendDataTime(Facade.DateTime);
             // Only read when the response arrives; it takes this value in the same frame, before
             // any reply can come.
-            serviceRecordertime = Facade.DateTime;
+            serviceRecordDate = Facade.DateTime;
             Facade.DateTime = string.Empty;
         }
     }
@@ -587,7 +587,7 @@ public class UserInfoPanel:BasePanel
         wWWForm.AddField("uid", Facade.playManager.userInfo.Uid);
         wWWForm.AddField("type", "user");
         wWWForm.AddField("typeid", Facade.playManager.typeID); 
-        Facade.OnNetworkAccess(ServiceRecordUrl, wWWForm, ExampleServiceRecor,true);
+        Facade.OnNetworkAccess(ServiceRecordUrl, wWWForm, ShowServiceRecords,true);
     }
 
     const string ServiceRecordUrl = "user/service_logsel";
@@ -609,21 +609,21 @@ public class UserInfoPanel:BasePanel
     /// unmatched entries are skipped. Example: log {"3":"done"} with plan npid 3 gives one row
     /// showing that plan's "nplan" name, the chosen date and "done".
     /// </summary>
-    void ExampleServiceRecor(string js)
+    void ShowServiceRecords(string js)
     {
-        ClearServiceRecor();
-        ServiceRecorjson = JsonMapper.ToObject(js);
-            if (ServiceRecorjson["data"].Count > 0)
+        ClearServiceRecords();
+        ServiceRecordjson = JsonMapper.ToObject(js);
+            if (ServiceRecordjson["data"].Count > 0)
             {
-                if (ServiceRecorjson["data"][0]["service_log"] != null)
+                if (ServiceRecordjson["data"][0]["service_log"] != null)
                 {
-                    string serviceRecord = ServiceRecorjson["data"][0]["service_log"].ToString();
-                    ts = JsonMapper.ToObject<Dictionary<string, string>>(serviceRecord);
+                    string serviceRecord = ServiceRecordjson["data"][0]["service_log"].ToString();
+                    serviceLogs = JsonMapper.ToObject<Dictionary<string, string>>(serviceRecord);
                     // If the log is present but empty, nothing is shown, not even the "no records"
                     // message.
-                    if (ts.Count > 0)
+                    if (serviceLogs.Count > 0)
                     {
-                        foreach (KeyValuePair<string, string> pair in ts)
+                        foreach (KeyValuePair<string, string> pair in serviceLogs)
                         {
                             for (int i = 0; i < AllServiceName.Count; i++)
                             {
@@ -633,7 +633,7 @@ public class UserInfoPanel:BasePanel
                                     {
                                         GameObject go = QueryServiceRecordsPool.GetObject();
                                         go.SetActive(true);
-                                        go.GetComponent<ServiceRecords>().SetServiceInfo(data["nplan"].ToString(), serviceRecordertime, ts[data["npid"].ToString()]);
+                                        go.GetComponent<ServiceRecords>().SetServiceInfo(data["nplan"].ToString(), serviceRecordDate, serviceLogs[data["npid"].ToString()]);
                                         go.transform.SetParent(ServiceRecordsParent,false);
                                         // The loading indicator is hidden only when at least one
                                         // row gets built.
@@ -654,7 +654,7 @@ public class UserInfoPanel:BasePanel
             }
         }
 
-    void ClearServiceRecor()
+    void ClearServiceRecords()
     {
         // RecycleObject only deactivates a row and leaves it under this parent, so counting by
         // index reaches every row.
