@@ -34,7 +34,7 @@ public class UserInfoPanel:BasePanel
     /// written here, each overwriting the last.
     /// </summary>
     const string headSavepath = "headImg";
-    const string userheadImagURL = "user/userdata_find";
+    const string userheadImageURL = "user/userdata_find";
     internal RawImage HeadportraitTexture;//用户头像
 
     #endregion
@@ -320,7 +320,7 @@ public class UserInfoPanel:BasePanel
             wWWForm.AddField("type", "user");
             wWWForm.AddField("typeid", Facade.playManager.typeID);
             wWWForm.AddField("uid", Facade.playManager.userInfo.Uid);
-            Facade.OnNetworkAccess(userheadImagURL,wWWForm,GetUserHeadImage);
+            Facade.OnNetworkAccess(userheadImageURL,wWWForm,GetUserHeadImage);
             UserNameText.text = Facade.playManager.userInfo.RealName;
             UserUphoneText.text = Facade.playManager.userInfo.UserPhone;
             PhoneText.text = Facade.playManager.userInfo.UserPhone;
