@@ -332,10 +332,10 @@ public class UserInfoPanel:BasePanel
     /// Shows the avatar on the header and the edit page, passes it to headImgCallback listeners,
     /// and caches it as a PNG. With no "head_portrait" it changes nothing.
     /// </summary>
-    void GetUserHeadImage(string callback)
+    void GetUserHeadImage(string reply)
     {
         Facade.HideLoading();
-        JsonData data = JsonMapper.ToObject(callback);
+        JsonData data = JsonMapper.ToObject(reply);
         if (data["status"].ToString() == "success" && data["data"]["head_portrait"] != null)
         {
             Facade.NetWorkAccessTexture(data["data"]["head_portrait"].ToString(), (texture) =>
