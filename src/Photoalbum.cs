@@ -24,7 +24,7 @@ public class Photoalbum : MonoBehaviour
     /// <summary>
     /// Restores the empty placeholder state; it relies on Awake having set rawImage.
     /// </summary>
-    internal void InitStation()
+    internal void InitState()
     {
         rawImage.texture = UploadTexture = null;
         rawImage.GetComponentInChildren<Image>().enabled = true;

@@ -527,7 +527,7 @@ public class UserInfoPanel:BasePanel
                 InputFieldPhone.text = string.Empty;
                 for (int i = 0; i < Uploadpictures.childCount; i++)
                 {
-                    Uploadpictures.GetChild(i).GetComponent<Photoalbum>().InitStation();
+                    Uploadpictures.GetChild(i).GetComponent<Photoalbum>().InitState();
                 }
                 photos.Clear();
             }
