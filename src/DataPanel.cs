@@ -159,14 +159,14 @@ public class DataPanel : BasePanel {
     private void SetDataList(int year, int month)
     {
         //当月总天数
-        int num = GetDaysInMonthByYearMonth(year, month);
+        int daysInMonth = GetDaysInMonthByYearMonth(year, month);
         //当月第一天是周几
         int week = GetDayOfWeekByYearMonthDay(year, month);
 
         // Monday is the first column, so there are week - 1 leading blanks. A 30-day month
         // starting on Wednesday (week 3) gives maxNum 32: cells 0 and 1 blank, cell 2 is day 1,
         // cell 31 is day 30.
-        int maxNum = num + week - 1;
+        int maxNum = daysInMonth + week - 1;
 
         //隐藏所有日期文本
         for (int i = 0; i <dateItemList.Count; i++)
@@ -242,13 +242,13 @@ public class DataPanel : BasePanel {
     /// 获取某年的某月的第一天是星期几
     /// </summary>
     /// <param name="year"></param>
-    /// <param name="mouth"></param>
+    /// <param name="month"></param>
     /// <returns></returns>
-    private int GetDayOfWeekByYearMonthDay(int year, int mouth)
+    private int GetDayOfWeekByYearMonthDay(int year, int month)
     {
         int week = 0;
         //获取某年的某月的第一天是星期几
-        string weekDay = new System.DateTime(year, mouth, 1).DayOfWeek.ToString();
+        string weekDay = new System.DateTime(year, month, 1).DayOfWeek.ToString();
         // DayOfWeek names are remapped so Monday is 1 and Sunday is 7, unlike the enum where
         // Sunday is 0.
         switch (weekDay)
