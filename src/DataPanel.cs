@@ -231,10 +231,8 @@ public class DataPanel : BasePanel {
     /// <returns></returns>
     private int GetDaysInMonthByYearMonth(int year, int month)
     {
-        int dayInMonth = 0;
         // Accounts for leap years: February gives 29 in a leap year, 28 otherwise.
-        dayInMonth = System.DateTime.DaysInMonth(year, month);//返回当前月份的天数
-        return dayInMonth;
+        return System.DateTime.DaysInMonth(year, month);//返回当前月份的天数
 
     }
 
