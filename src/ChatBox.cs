@@ -60,7 +60,7 @@ public class ChatBox : MonoBehaviour
     private void ShowLatelyMsg()
     {
         // Asks for only the most recent message. A reply without msg_body is shown as an image.
-        dialoguePanel.LoadHistoryMag(TargetYunXinId, 1,str=> {
+        dialoguePanel.LoadHistoryMsg(TargetYunXinId, 1,str=> {
             historyMsg = str;
             if (str.Contains("msg_body") == false)
             {

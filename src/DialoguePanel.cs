@@ -99,7 +99,7 @@ public class DialoguePanel : BasePanel {
 			case EliminateMode.ChatMeaasge:
 				this.InitGroup(CanvasGropType.ChatlistGroup);
 				this.eliminateMode = EliminateMode.ChatListMessage;
-				this.ConfirmationInterface(new UnityAction(this.eliminateChatMeaasge), "您将清空与“" + this.ChatMessageGroup.GetComponent<ShowChatPanel>().TargetYunXinName + "”的所有消息是否继续");
+				this.ConfirmationInterface(new UnityAction(this.eliminateChatMessage), "您将清空与“" + this.ChatMessageGroup.GetComponent<ShowChatPanel>().TargetYunXinName + "”的所有消息是否继续");
 				break;
 
 			case EliminateMode.ChatListMessage:
@@ -173,9 +173,9 @@ public class DialoguePanel : BasePanel {
 		return this.NoticeMsgCount;
 	}
 
-	private void NetWorkQueryNoticeMsg(UnityAction<string> noticeJson, int lastmin) {
+	private void NetWorkQueryNoticeMsg(UnityAction<string> noticeJson, int lastMuid) {
 		WWWForm form = new WWWForm();
-		form.AddField("lastmuid", lastmin);
+		form.AddField("lastmuid", lastMuid);
 		form.AddField("uid", this._facade.playManager.userInfo.Uid);
 		form.AddField("typeid", this._facade.playManager.typeID);
 		form.AddField("type", "user");
@@ -251,8 +251,8 @@ public class DialoguePanel : BasePanel {
 		component.SetYunXinID(yunxinID, yunxinName, this, this.ChatMessageGroup);
 	}
 
-	public void LoadHistoryMag(string yunxinid, int limt, UnityAction<string> unityAction, UnityAction<string> Endmsg = null) {
-		this._facade.LoadMessage(yunxinid, limt, unityAction, Endmsg);
+	public void LoadHistoryMsg(string yunxinid, int limit, UnityAction<string> unityAction, UnityAction<string> Endmsg = null) {
+		this._facade.LoadMessage(yunxinid, limit, unityAction, Endmsg);
 	}
 
 	public void QueryMsglogByCustomCondition(string accountID, int limit, long msgAnchorTimetag, UnityAction<string> unityAction = null, UnityAction<string> Endmsg = null) {
@@ -282,7 +282,7 @@ public class DialoguePanel : BasePanel {
 		}
 	}
 
-	private void DeledateChatContacts(string yunxinID = null) {
+	private void DeleteChatContacts(string yunxinID = null) {
 		if (yunxinID == null) {
 			for (int i = 0; i < this.ChatlistPoolParent.childCount; i++) {
 				this.ChatlistPool.RecycleObject(this.ChatlistPoolParent.GetChild(i).gameObject);
@@ -292,9 +292,9 @@ public class DialoguePanel : BasePanel {
 			this.ChatboxNameList.Clear();
 			return;
 		}
-		Transform transform = this.ChatlistPoolParent.Find(yunxinID);
-		if (transform != null) {
-			this.ChatlistPool.RecycleObject(transform.gameObject);
+		Transform chatItem = this.ChatlistPoolParent.Find(yunxinID);
+		if (chatItem != null) {
+			this.ChatlistPool.RecycleObject(chatItem.gameObject);
 		}
 		this.RecentcontactsDic[yunxinID] = null;
 		this.RecentcontactsDic.Remove(yunxinID);
@@ -302,11 +302,11 @@ public class DialoguePanel : BasePanel {
 		this.ChatboxNameList.Remove(yunxinID);
 	}
 
-	private void ClearMag(string yunxinID) {
+	private void ClearMsg(string yunxinID) {
 		this._facade.ClearMsg(yunxinID, delegate {
 			if (this.RecentcontactsDic.ContainsKey(yunxinID)) {
 				Dispatcher.Run(delegate {
-					this.DeledateChatContacts(yunxinID);
+					this.DeleteChatContacts(yunxinID);
 				});
 			}
 		});
@@ -315,7 +315,7 @@ public class DialoguePanel : BasePanel {
 	private void ClearAllMsg() {
 		this._facade.ClearAllMsg(delegate {
 			Dispatcher.Run(delegate {
-				this.DeledateChatContacts(null);
+				this.DeleteChatContacts(null);
 			});
 		});
 	}
@@ -339,9 +339,9 @@ public class DialoguePanel : BasePanel {
 		this._facade.playManager.BinarySerilize<User.UserInfo.UserInfo>(this._facade.playManager.userInfo, Application.persistentDataPath + "/userinfo.dat");
 	}
 
-	private void eliminateChatMeaasge() {
+	private void eliminateChatMessage() {
 		this.eliminateMode = EliminateMode.ChatListMessage;
-		this.ClearMag(this.ChatMessageGroup.GetComponent<ShowChatPanel>().TargetYunXinID);
+		this.ClearMsg(this.ChatMessageGroup.GetComponent<ShowChatPanel>().TargetYunXinID);
 	}
 
 	private void eliminateChatListMessage() {

@@ -107,7 +107,7 @@ public class ShowChatPanel : MonoBehaviour
     /// </summary>
     private void UpdateChatRecordMsg(string YunXinId)
     {
-        dialogue_Panel.LoadHistoryMag(YunXinId, InitMsgCount, str =>
+        dialogue_Panel.LoadHistoryMsg(YunXinId, InitMsgCount, str =>
         {
             jsonData = JsonMapper.ToObject(str);
             UpdateChatInfo(jsonData);
