@@ -39,7 +39,7 @@ public class ChatBox : MonoBehaviour
             dialoguePanel.eliminateMode = EliminateMode.ChatMeaasge;
         });
         ShowChatPanel.msgAction += MsgCallBack;
-        DialoguePanel.ChatMsgReciveEntrust += Receivebroadcast;
+        DialoguePanel.ChatMsgReceiveEntrust += Receivebroadcast;
     }
     //调用SetYunXinId前，yunXinCharter已完成账户初始化
     public void SetYunXinID(string yunxinID,string yunxinName, DialoguePanel dialogue,CanvasGroup chatmessagegroup)
@@ -169,6 +169,6 @@ public class ChatBox : MonoBehaviour
     void OnDestroy()
     {
         ShowChatPanel.msgAction -= MsgCallBack;
-        DialoguePanel.ChatMsgReciveEntrust -= Receivebroadcast;
+        DialoguePanel.ChatMsgReceiveEntrust -= Receivebroadcast;
     }
 }

@@ -46,7 +46,7 @@ public class DialoguePanel : BasePanel {
 	private Transform ShowImgPanel;
 	private RawImage showRaw;
 	private Button showRawBtn;
-	public static Action<string> ChatMsgReciveEntrust;
+	public static Action<string> ChatMsgReceiveEntrust;
 	private void Awake() {
 		this.EliminateBtn = this.transform.Find("Img_Bg/Btn_Eliminate").GetComponent<Button>();
 		this.RecentcontactsDic = new Dictionary<string, string>();
@@ -140,7 +140,7 @@ public class DialoguePanel : BasePanel {
 	}
 
 	internal void LoadYunXin() {
-		this._facade.InitYunXin(this._facade.playManager.userInfo.YunXinAccid, this._facade.playManager.userInfo.YunXinToken, new Action<string>(this.MsgRecivedCallback), new Action(this.LoginInitChatRecord), new Action(this.OnKickedout));
+		this._facade.InitYunXin(this._facade.playManager.userInfo.YunXinAccid, this._facade.playManager.userInfo.YunXinToken, new Action<string>(this.MsgReceivedCallback), new Action(this.LoginInitChatRecord), new Action(this.OnKickedout));
 		this.NoticeMsgCount = this._facade.playManager.userInfo.NoticeMsgCount;
 		this.QueryNoticeMsg();
 	}
@@ -188,7 +188,7 @@ public class DialoguePanel : BasePanel {
 		}
 	}
 
-	private void MsgRecivedCallback(string str) {
+	private void MsgReceivedCallback(string str) {
 		this.ChatMsgjsonData = JsonMapper.ToObject(str);
 		string fromId = this.ChatMsgjsonData["from_id"].ToString();
 		string fromNick = this.ChatMsgjsonData["from_nick"].ToString();
@@ -199,8 +199,8 @@ public class DialoguePanel : BasePanel {
 			}
 			this.InitChatList(fromId, this.RecentcontactsDic[fromId]);
 		}
-		if (DialoguePanel.ChatMsgReciveEntrust != null) {
-			DialoguePanel.ChatMsgReciveEntrust(str);
+		if (DialoguePanel.ChatMsgReceiveEntrust != null) {
+			DialoguePanel.ChatMsgReceiveEntrust(str);
 		}
 		if (string.Equals(this.ChatMsgjsonData["msg_type"].ToString(), "1")) {
 			if (Facade.uIManager.CurrentPanel != UIPanelType.DialoguePanel) {

@@ -76,7 +76,7 @@ public class ShowChatPanel : MonoBehaviour
         Picure_btn.onClick.AddListener(()=> { SendChatImg(TargetYunXinID, TargetYunXinName); });
 
         // Both static events hold this instance until it is destroyed.
-        DialoguePanel.ChatMsgReciveEntrust += Receivebroadcast;
+        DialoguePanel.ChatMsgReceiveEntrust += Receivebroadcast;
         GameFacade.OpenChatPanelCallback +=  SetYunXinID;
 
     }
@@ -481,6 +481,6 @@ public class ShowChatPanel : MonoBehaviour
     private void OnDestroy()
     {
         GameFacade.OpenChatPanelCallback -= SetYunXinID;
-        DialoguePanel.ChatMsgReciveEntrust -= Receivebroadcast;
+        DialoguePanel.ChatMsgReceiveEntrust -= Receivebroadcast;
     }
 }

@@ -11,7 +11,7 @@ using NIM;
 /// </summary>
 public sealed class YunXinManager {
 
-    public YunXinManager(string accid, string token, Action<string> RecivedCallback,Action LoadHistoryMsgCallback,Action KickedoutCallback)
+    public YunXinManager(string accid, string token, Action<string> ReceivedCallback,Action LoadHistoryMsgCallback,Action KickedoutCallback)
     {
         // The app data path is set up before login.
         YunXinUserData.InitApp(YunXinUserData.AppDataPath(string.Empty));
@@ -19,9 +19,9 @@ public sealed class YunXinManager {
         YunXinUserData.RegisterKickoutCallback(KickedoutCallback);
         // The kick-out and auto-login callbacks are registered right after login is started.
         YunXinUserData.RegisterAutoLoginCallback();
-        // RecivedCallback is stored before the receive listener is turned on, so it is in place
+        // ReceivedCallback is stored before the receive listener is turned on, so it is in place
         // when messages start arriving.
-        YunXinUserData.MessageRecived.RecivedcallBack = RecivedCallback;
+        YunXinUserData.MessageRecived.ReceivedCallback = ReceivedCallback;
         YunXinUserData.MessageRecived.OnReceiveMessageHandleListener();
         YunXinUserData.MessageSend.OnSendMessageListener();
     }

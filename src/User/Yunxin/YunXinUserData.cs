@@ -506,7 +506,7 @@ namespace User.Yunxin
 
         internal sealed class MessageRecived
         {
-            internal static Action<string> RecivedcallBack;
+            internal static Action<string> ReceivedCallback;
             internal static void OnReceiveMessageHandleListener()
             {
                 Debug.Log("接收信息注册");
@@ -523,13 +523,13 @@ namespace User.Yunxin
             {
                 if (args != null && args.Message != null)
                 {
-                    // Only text and image messages reach RecivedcallBack; audio and video are
+                    // Only text and image messages reach ReceivedCallback; audio and video are
                     // ignored.
                     if (args.Message.MessageContent.MessageType == NIMMessageType.kNIMMessageTypeText)
                     {
-                        if (RecivedcallBack != null)
+                        if (ReceivedCallback != null)
                         {
-                            Dispatcher.Run(() => { RecivedcallBack(args.Message.MessageContent.SerializeWithIndented()); });
+                            Dispatcher.Run(() => { ReceivedCallback(args.Message.MessageContent.SerializeWithIndented()); });
                         }
                     }
                     else if (args.Message.MessageContent.MessageType == NIMMessageType.kNIMMessageTypeAudio)
@@ -542,9 +542,9 @@ namespace User.Yunxin
                     }
                     else if (args.Message.MessageContent.MessageType == NIMMessageType.kNIMMessageTypeImage)
                     {
-                        if (RecivedcallBack != null)
+                        if (ReceivedCallback != null)
                         {
-                            Dispatcher.Run(() => { RecivedcallBack(args.Message.MessageContent.SerializeWithIndented()); });
+                            Dispatcher.Run(() => { ReceivedCallback(args.Message.MessageContent.SerializeWithIndented()); });
                         }
                     }
                 }
