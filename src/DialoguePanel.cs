@@ -93,17 +93,17 @@ public class DialoguePanel : BasePanel {
 		this.EliminateBtn.onClick.AddListener(delegate {
 			switch (this.eliminateMode) {
 			case EliminateMode.TipsMessage:
-				this.ConfirmationInterface(new UnityAction(this.eliminateTipsMessage), "您将清空所有提示消息是否继续");
+				this.ConfirmationInterface(this.eliminateTipsMessage, "您将清空所有提示消息是否继续");
 				break;
 
 			case EliminateMode.ChatMeaasge:
 				this.InitGroup(CanvasGropType.ChatlistGroup);
 				this.eliminateMode = EliminateMode.ChatListMessage;
-				this.ConfirmationInterface(new UnityAction(this.eliminateChatMessage), "您将清空与“" + this.ChatMessageGroup.GetComponent<ShowChatPanel>().TargetYunXinName + "”的所有消息是否继续");
+				this.ConfirmationInterface(this.eliminateChatMessage, "您将清空与“" + this.ChatMessageGroup.GetComponent<ShowChatPanel>().TargetYunXinName + "”的所有消息是否继续");
 				break;
 
 			case EliminateMode.ChatListMessage:
-				this.ConfirmationInterface(new UnityAction(this.eliminateChatListMessage), "您将清空列表中所有消息是否继续");
+				this.ConfirmationInterface(this.eliminateChatListMessage, "您将清空列表中所有消息是否继续");
 				break;
 
 			default:
@@ -130,23 +130,23 @@ public class DialoguePanel : BasePanel {
 	}
 
 	public void ShowImgTexture(Texture texture) {
-		float screenWidth = (float)Screen.width;
-		float scale = screenWidth / (float)texture.width;
-		float height = scale * (float)texture.height;
+		float screenWidth = Screen.width;
+		float scale = screenWidth / texture.width;
+		float height = scale * texture.height;
 		Debug.Log(Screen.width + "----" + height);
 		this.showRaw.texture = texture;
-		this.showRaw.rectTransform.sizeDelta = new Vector2((float)Screen.width, height);
+		this.showRaw.rectTransform.sizeDelta = new Vector2(Screen.width, height);
 		this.ShowImgPanel.DOScale(1f, 0.1f);
 	}
 
 	internal void LoadYunXin() {
-		this._facade.InitYunXin(this._facade.playManager.userInfo.YunXinAccid, this._facade.playManager.userInfo.YunXinToken, new Action<string>(this.MsgReceivedCallback), new Action(this.LoginInitChatRecord), new Action(this.OnKickedout));
+		this._facade.InitYunXin(this._facade.playManager.userInfo.YunXinAccid, this._facade.playManager.userInfo.YunXinToken, this.MsgReceivedCallback, this.LoginInitChatRecord, this.OnKickedout);
 		this.NoticeMsgCount = this._facade.playManager.userInfo.NoticeMsgCount;
 		this.QueryNoticeMsg();
 	}
 
 	private void QueryNoticeMsg() {
-		this.NetWorkQueryNoticeMsg(new UnityAction<string>(this.QueryNoticeMsgCallback), this.NoticeMsgCount);
+		this.NetWorkQueryNoticeMsg(this.QueryNoticeMsgCallback, this.NoticeMsgCount);
 	}
 
 	private void QueryNoticeMsgCallback(string json) {
@@ -214,7 +214,7 @@ public class DialoguePanel : BasePanel {
 	private void OnKickedout() {
 		this.ClearQueryNoticeMsg();
 		this.ClearChatMessageList();
-		this._uIManager.PushPanel(UIPanelType.ConfirmPanel, null, null, new UnityAction(this.OnKickedoutCallback), "您的账号已在别处登录，请注意是否本人操作", false, new UnityAction(this.OnKickedoutCallback));
+		this._uIManager.PushPanel(UIPanelType.ConfirmPanel, null, null, this.OnKickedoutCallback, "您的账号已在别处登录，请注意是否本人操作", false, this.OnKickedoutCallback);
 	}
 
 	private void OnKickedoutCallback() {
@@ -229,13 +229,8 @@ public class DialoguePanel : BasePanel {
 			this.chatRecord = this._facade.playManager.BinaryDeSerilize<User.UserInfo.ChatRecord>(Application.persistentDataPath + "/" + this._facade.playManager.userInfo.YunXinAccid + ".dat");
 			this.RecentcontactsDic = this.chatRecord.RecentContactID ?? this.RecentcontactsDic;
 			if (this.RecentcontactsDic != null) {
-				using (Dictionary<string, string>.Enumerator enumerator = this.RecentcontactsDic.GetEnumerator()) {
-					while (enumerator.MoveNext()) {
-						KeyValuePair<string, string> current = enumerator.Current;
-						string key = current.Key;
-						string value = current.Value;
-						this.InitChatList(key, value);
-					}
+				foreach (KeyValuePair<string, string> contact in this.RecentcontactsDic) {
+					this.InitChatList(contact.Key, contact.Value);
 				}
 			}
 		}
@@ -247,8 +242,7 @@ public class DialoguePanel : BasePanel {
 		chatItem.transform.SetParent(this.ChatlistPoolParent, false);
 		chatItem.name = yunxinID;
 		this.ChatboxNameList.Add(chatItem.name);
-		ChatBox component = chatItem.GetComponent<ChatBox>();
-		component.SetYunXinID(yunxinID, yunxinName, this, this.ChatMessageGroup);
+		chatItem.GetComponent<ChatBox>().SetYunXinID(yunxinID, yunxinName, this, this.ChatMessageGroup);
 	}
 
 	public void LoadHistoryMsg(string yunxinid, int limit, UnityAction<string> unityAction, UnityAction<string> Endmsg = null) {
