@@ -23,7 +23,7 @@ public class ShowChatPanel : MonoBehaviour
 
     internal CanvasGroup group;
     internal Button Btn_Send;
-    internal Button Picure_btn;
+    internal Button Picture_btn;
     internal string TargetYunXinID; //获取对方YunxinID
     internal string TargetYunXinName;
     internal JsonData jsonData;
@@ -33,7 +33,7 @@ public class ShowChatPanel : MonoBehaviour
     internal InputField UserInputField;
     internal DialoguePanel dialogue_Panel;
     internal string endMsgTimetag;
-    internal bool iSQueryOrder;
+    internal bool canQueryEarlier;
 
     public static Action<string> msgAction;//通知HttpList刷新
 
@@ -58,7 +58,7 @@ public class ShowChatPanel : MonoBehaviour
         RightChatImgSmall = ChatMessageParent.GetComponent<RightSmallPool>();
 
         Btn_Send = this.transform.Find("Btn_Send").GetComponent<Button>();
-        Picure_btn= this.transform.Find("picture_btn").GetComponent<Button>();
+        Picture_btn= this.transform.Find("picture_btn").GetComponent<Button>();
         UserInputField = this.transform.Find("Inputbackground/inputfieldbg/UserInputField").GetComponent<InputField>();
         UserInputField.onEndEdit.AddListener(str=> { SendChatMsg(TargetYunXinID,TargetYunXinName); });
         MyYunxinID = GameFacade.Instance.playManager.userInfo.YunXinAccid ;
@@ -73,7 +73,7 @@ public class ShowChatPanel : MonoBehaviour
         });
         ChatMessageScrollRect.onValueChanged.AddListener(pos => { SlideQueryEarlierMsg(ChatMessageScrollRect); });
         Btn_Send.onClick.AddListener(() => { SendChatMsg(TargetYunXinID,TargetYunXinName); });
-        Picure_btn.onClick.AddListener(()=> { SendChatImg(TargetYunXinID, TargetYunXinName); });
+        Picture_btn.onClick.AddListener(()=> { SendChatImg(TargetYunXinID, TargetYunXinName); });
 
         // Both static events hold this instance until it is destroyed.
         DialoguePanel.ChatMsgReceiveEntrust += Receivebroadcast;
@@ -113,8 +113,8 @@ public class ShowChatPanel : MonoBehaviour
             UpdateChatInfo(jsonData);
         },
         Endmsg=> {
-            JsonData Endmasg = JsonMapper.ToObject(Endmsg);
-            endMsgTimetag = Endmasg["time"].ToString();
+            JsonData endMsgData = JsonMapper.ToObject(Endmsg);
+            endMsgTimetag = endMsgData["time"].ToString();
         }
         );
     }
@@ -127,17 +127,17 @@ public class ShowChatPanel : MonoBehaviour
         // verticalNormalizedPosition is 1 at the top edge and rises above 1 only while the content
         // is dragged past the top, so reaching exactly 1 arms the query and going past it fires
         // once.
-        float mtu = scrollRect.verticalNormalizedPosition;
-        if (mtu == 1)
+        float verticalPos = scrollRect.verticalNormalizedPosition;
+        if (verticalPos == 1)
         {
-            iSQueryOrder = true;
+            canQueryEarlier = true;
         }
         //滑动到最顶上并且松手
-        if (mtu > 1 && iSQueryOrder)
+        if (verticalPos > 1 && canQueryEarlier)
         {
             // Cleared before the query so further scroll events during the same overscroll do not
             // start a second load; the list has to come back to exactly 1 to re-arm.
-            iSQueryOrder = false;
+            canQueryEarlier = false;
             QueryEarlierMsg();
         }
     }
@@ -159,8 +159,8 @@ public class ShowChatPanel : MonoBehaviour
                 UpdateChatInfo(jsonData, IsLastSibling: false);
             },
             Endmsg => {
-                JsonData Endmasg = JsonMapper.ToObject(Endmsg);
-                endMsgTimetag = Endmasg["time"].ToString();
+                JsonData endMsgData = JsonMapper.ToObject(Endmsg);
+                endMsgTimetag = endMsgData["time"].ToString();
             }
             );
     }
@@ -393,10 +393,10 @@ public class ShowChatPanel : MonoBehaviour
     ///</summary>
     private void SendChatImg(string yunxinId, string yunxinName)
     {
-        Texture2D tet= ToolsConfig.Tools.TakeLeafletPhoto();
-        if (tet!=null)
+        Texture2D photo= ToolsConfig.Tools.TakeLeafletPhoto();
+        if (photo!=null)
         {
-            ImgMessageTransmitShow(RightChatImgSmall,tet);
+            ImgMessageTransmitShow(RightChatImgSmall,photo);
             // The photo is already shown locally here, so when no saved path exists the preview
             // stays on screen without being sent.
             if (ToolsConfig.Tools.SendPhotoPath == null) { return; }
