@@ -68,17 +68,17 @@ public class ChatBox : MonoBehaviour
                 return;
             }
             jsonData = JsonMapper.ToObject(str);
-            string msgSring = jsonData["msg_body"].ToString();
-            Debug.Log(msgSring);
+            string msgString = jsonData["msg_body"].ToString();
+            Debug.Log(msgString);
             // Long messages are cut to 15 characters, e.g. a 20-character text shows its first 15
             // followed by "...".
-            if (msgSring.Length > 15)
+            if (msgString.Length > 15)
             {
-                LatelyMsgText.text = msgSring.Substring(0, 15) + "...";
+                LatelyMsgText.text = msgString.Substring(0, 15) + "...";
             }
             else
             {
-                LatelyMsgText.text = msgSring;
+                LatelyMsgText.text = msgString;
             }
         }, null);
     }
@@ -115,9 +115,8 @@ public class ChatBox : MonoBehaviour
     /// <returns></returns>
     public string DateStringFromNow(string dt)
     {
-        string d = dt;
         DateTime time = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1)); // 当地时区
-        long lTime = long.Parse(d + "0000");
+        long lTime = long.Parse(dt + "0000");
         TimeSpan toNow = new TimeSpan(lTime);
 
         DateTime targetAdd = time.Add(toNow);

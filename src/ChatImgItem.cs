@@ -13,7 +13,7 @@ public class ChatImgItem : MonoBehaviour
     //信息的图片
     private RawImage img;
     //用户的头像
-    private RawImage headRmg;
+    private RawImage headRawImg;
     private Text txt_Time;
     private Button ImgBtn;
 
@@ -22,7 +22,7 @@ public class ChatImgItem : MonoBehaviour
     {
         if (type == ChatItemType.Right)
         {
-            headRmg = transform.Find("Img_Head/ImgHead").GetComponent<RawImage>();
+            headRawImg = transform.Find("Img_Head/ImgHead").GetComponent<RawImage>();
             UserInfoPanel.headImgCallback += SetheadImg;
         }
         img = transform.Find("Img_Head/ImgMask/RawImage").GetComponent<RawImage>();
@@ -43,7 +43,7 @@ public class ChatImgItem : MonoBehaviour
     /// <param name="headimg"></param>
     private void SetheadImg(Texture headimg)
     {
-        headRmg.texture = headimg;
+        headRawImg.texture = headimg;
     }
 
     public void SetUrlAndTime(string url, string time, DialoguePanel dialogue)
@@ -82,13 +82,13 @@ public class ChatImgItem : MonoBehaviour
         UnityEngine.Networking.DownloadHandlerTexture downloadTexture = new UnityEngine.Networking.DownloadHandlerTexture(true);
         uwr.downloadHandler = downloadTexture;  //在发送请求处理过程中自动创建一个纹理
         yield return uwr.SendWebRequest();      //发送请求
-        Texture2D t = null;
+        Texture2D texture = null;
         if (!(uwr.isNetworkError || uwr.isHttpError))
         {
-            t = downloadTexture.texture;
+            texture = downloadTexture.texture;
             if (actionResult != null)
             {
-                actionResult(t);
+                actionResult(texture);
                 uwr.Abort();
                 uwr.Dispose();
             }

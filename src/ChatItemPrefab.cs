@@ -15,12 +15,12 @@ public class ChatItemPrefab : MonoBehaviour
     private Text txt_Content;
     private Text txt_Time;
 
-    private RawImage headRmg;
+    private RawImage headRawImg;
 
     //内容区字体最大长度
     private float chatItemTextMaxWidth = 650;
     //只有一行时文字背景延长值
-    private float oneLineTextBgWight = 40;
+    private float oneLineTextBgWidth = 40;
     //只有一行时背景高度
     private float oneLineTextHeight = 45;
     //只有一行时子物体的高度
@@ -31,7 +31,7 @@ public class ChatItemPrefab : MonoBehaviour
     {
         if (type == ChatItemType.Right)
         {
-            headRmg = transform.Find("headimg/Image").GetComponent<RawImage>();
+            headRawImg = transform.Find("headimg/Image").GetComponent<RawImage>();
             UserInfoPanel.headImgCallback += SetheadImg;
         }
         textImgBg = transform.Find("Img_Head/Text_BG").GetComponent<RectTransform>();
@@ -50,7 +50,7 @@ public class ChatItemPrefab : MonoBehaviour
     /// <param name="headimg"></param>
     private void SetheadImg(Texture headimg)
     {
-        headRmg.texture = headimg;
+        headRawImg.texture = headimg;
     }
 
     public void SetContent(string content, string time)
@@ -75,9 +75,9 @@ public class ChatItemPrefab : MonoBehaviour
         {
             sizeFitter.horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
             sizeFitter.verticalFit= ContentSizeFitter.FitMode.Unconstrained;
-            float BgWightLength = textPos.sizeDelta.x+ oneLineTextBgWight;
+            float BgWidthLength = textPos.sizeDelta.x+ oneLineTextBgWidth;
             float BgHeightLength = textPos.sizeDelta.y + oneLineTextHeight;
-            textImgBg.sizeDelta = new Vector2(BgWightLength, BgHeightLength);
+            textImgBg.sizeDelta = new Vector2(BgWidthLength, BgHeightLength);
 
         }
         
@@ -88,13 +88,13 @@ public class ChatItemPrefab : MonoBehaviour
     /// </summary>
     private void SetItemSize()
     {
-        float BgWightLength = textImgBg.sizeDelta.x;
+        float BgWidthLength = textImgBg.sizeDelta.x;
         float BgHeightLength = textPos.sizeDelta.y + oneLineTextHeight;
-        textImgBg.sizeDelta = new Vector2(BgWightLength, BgHeightLength);
-        // j is the text height in 45-unit lines, e.g. text 135 tall gives a background 180 tall, j
-        // = 3, and a row height of 200 + 2*45 = 290.
-        int j = (int)((BgHeightLength - oneLineTextHeight) / oneLineTextHeight);
-        GetComponent<RectTransform>().sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, oneLineItemHeight + (j-1)*oneLineTextHeight);
+        textImgBg.sizeDelta = new Vector2(BgWidthLength, BgHeightLength);
+        // lines is the text height in 45-unit lines, e.g. text 135 tall gives a background 180 tall,
+        // lines = 3, and a row height of 200 + 2*45 = 290.
+        int lines = (int)((BgHeightLength - oneLineTextHeight) / oneLineTextHeight);
+        GetComponent<RectTransform>().sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, oneLineItemHeight + (lines-1)*oneLineTextHeight);
     }
 
     /// <summary>
