@@ -56,8 +56,7 @@ public class Notice : MonoBehaviour
     /// </summary>
     void Update()
     {
-        float preferredWidth = contentText.preferredWidth;
-        if (preferredWidth >= chatItemTextMaxWidth)
+        if (contentText.preferredWidth >= chatItemTextMaxWidth)
         {
             sizeFitter.horizontalFit = ContentSizeFitter.FitMode.Unconstrained;            
             sizeFitter.verticalFit = ContentSizeFitter.FitMode.PreferredSize;
@@ -76,6 +75,6 @@ public class Notice : MonoBehaviour
         float height =textPos.sizeDelta.y;
         // Example: text height 60 gives 1 extra line, so the item is 150+30 = 180 tall.
         int line = (int)((height-oneLineHeight) / oneLineHeight);
-        GetComponent<RectTransform>().sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, 150 + (line * 30));
+        GetComponent<RectTransform>().sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, 150 + (line * oneLineHeight));
     }
 }
