@@ -6,7 +6,7 @@ using User.Yunxin;
 using NIM;
 
 /// <summary>
-/// Class comment: thin wrapper around YunXinUserData. Building one logs in and starts the message
+/// Thin wrapper around YunXinUserData. Building one logs in and starts the message
 /// listeners.
 /// </summary>
 public sealed class YunXinManager {
@@ -32,24 +32,24 @@ public sealed class YunXinManager {
     /// <summary>
     /// 发送图片 给想要发送的人
     /// </summary>
-    /// <param name="someoneName"></param>
-    public void SendPhotoToSomeOne(string someoneName,string imgPath)
+    /// <param name="accid"></param>
+    public void SendPhotoToSomeOne(string accid,string imgPath)
     {
-        YunXinUserData.MessageSend.MessageImg(someoneName, imgPath);
+        YunXinUserData.MessageSend.MessageImg(accid, imgPath);
     }
 
     /// <summary>
     /// 发送文字，给想要发送的人
     /// </summary>
-    /// <param name="someoneName"></param>
+    /// <param name="accid"></param>
     /// <param name="message"></param>
-    public void SendMessgeToSomeOne(string someoneName,string message)
+    public void SendMessgeToSomeOne(string accid,string message)
     {
         // Text is only sent once UserAccount is set. Otherwise the call does nothing and reports
         // nothing.
         if (!string.IsNullOrEmpty(YunXinUserData.UserAccount))
         {
-            YunXinUserData.MessageSend.MessageText(someoneName, message);
+            YunXinUserData.MessageSend.MessageText(accid, message);
         }
      
     }
@@ -58,13 +58,13 @@ public sealed class YunXinManager {
     /// 加载该账号的聊天记录
     /// </summary>
     /// <param name="accid"></param>
-    /// <param name="limt"></param>
+    /// <param name="limit"></param>
     /// <param name="callback"></param>
-    /// <param name="EngMasg"></param>
-    public void LoadMessage(string accid, int limt,UnityAction<string> callback = null, UnityAction<string> EngMasg = null)
+    /// <param name="Endmsg"></param>
+    public void LoadMessage(string accid, int limit,UnityAction<string> callback = null, UnityAction<string> Endmsg = null)
     {
         // Both callbacks are optional and are passed through as given.
-        YunXinUserData.ChatsRecord.MessageRecord(accid,limt,callback,EngMasg);
+        YunXinUserData.ChatsRecord.MessageRecord(accid,limit,callback,Endmsg);
     }
 
     public void ClearMsg(string yunxinaccID,UnityAction unityAction)

@@ -18,16 +18,16 @@ namespace User.Yunxin
          private const string AppKey = "YOUR_APP_KEY";
          private const string AppSecret = "YOUR_APP_SECRET";
         private static MessagePanel message = new MessagePanel();
-        private static string _userAccout = null;
+        private static string _userAccount = null;
 
-        internal static string UserAccount { get => _userAccout; set => _userAccout = value; }
+        internal static string UserAccount { get => _userAccount; set => _userAccount = value; }
 
 
 
-        internal static bool InitApp(string appdatePath)
+        internal static bool InitApp(string appDataPath)
         {
             // Init runs once; the message, the log and the return value all show its result.
-            bool inited = ClientAPI.Init(appdatePath, string.Empty);
+            bool inited = ClientAPI.Init(appDataPath, string.Empty);
             message.ShowMessageSync(inited ? "初始化成功" : "初始化失败");
             Debug.Log(inited ? "初始化成功" : "初始化失败");
             return inited;
@@ -75,7 +75,7 @@ namespace User.Yunxin
 
         internal static void LoginApp(string Account, string Token, Action action)
         {
-             _userAccout= Account;
+             _userAccount= Account;
 
             Debug.Log("开始登陆环节");
             // The account is stored before the login result arrives, so UserAccount holds it even
@@ -297,7 +297,7 @@ namespace User.Yunxin
             private static int rand = 0;
             private static string randtime;
 
-            internal static void MessageText(string ReceiveID, string Messgae)
+            internal static void MessageText(string ReceiveID, string text)
             {
                 NIMTextMessage message = new NIMTextMessage();
 
@@ -308,15 +308,15 @@ namespace User.Yunxin
                 // 1970-01-01, and 10,000,000 ticks make one second.
                 message.TimeStamp = (DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000;
                 rand = UnityEngine.Random.Range(0, 10000);
-                DateTime startTime1 = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+                DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
                 // This measures seconds from a local-time 1970 midnight, so it differs from the
                 // UTC timestamp above by the zone offset.
-                randtime = ((long)(DateTime.Now - startTime1).TotalSeconds).ToString();
+                randtime = ((long)(DateTime.Now - startTime).TotalSeconds).ToString();
                 // The message ID is the MD5 of a random number from 0 to 9999 followed by the
                 // local epoch seconds, so two sends in the same second share an ID only when the
                 // random part also matches.
                 message.ClientMsgID = Md5Sum(string.Concat(rand, randtime));
-                message.TextContent = Messgae;
+                message.TextContent = text;
                 message.Roaming = true;
                 message.SavedOffline = true;
                 message.ServerSaveHistory = true;
@@ -338,8 +338,8 @@ namespace User.Yunxin
                 message.MessageType = NIMMessageType.kNIMMessageTypeImage;
                 message.TimeStamp = (DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000;
                 rand = UnityEngine.Random.Range(0, 10000);
-                DateTime startTime1 = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
-                randtime = ((long)(DateTime.Now - startTime1).TotalSeconds).ToString();
+                DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+                randtime = ((long)(DateTime.Now - startTime).TotalSeconds).ToString();
                 message.ClientMsgID = Md5Sum(string.Concat(rand, randtime));
                 message.LocalFilePath = Imgpath;
                 NIMImageAttachment imgAttachment = new NIMImageAttachment();
@@ -667,8 +667,7 @@ namespace User.Yunxin
                 System.DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0, 0, 0));
                 // The result is in milliseconds (10,000 ticks each), measured from local-time
                 // 1970, so a UTC+8 clock yields values 28,800,000 ms above the UTC epoch count.
-                long t = (time.Ticks - startTime.Ticks) / 10000;            //除10000调整为13位      
-                return t;
+                return (time.Ticks - startTime.Ticks) / 10000;            //除10000调整为13位      
             }
 
 
