@@ -15,16 +15,13 @@ namespace NimUtility
         /// </summary>
         public IntPtr ToIntPtr()
         {
-            IntPtr ptr = DelegateConverter.ConvertToIntPtr(this);
-            return ptr;
+            return DelegateConverter.ConvertToIntPtr(this);
         }
 
         public static DelegateBaton<T> FromIntPtr(IntPtr ptr)
         {
-            object obj = DelegateConverter.ConvertFromIntPtr(ptr);
             // Returns null when the pointer holds a baton of a different T.
-            DelegateBaton<T> baton = obj as DelegateBaton<T>;
-            return baton;
+            return DelegateConverter.ConvertFromIntPtr(ptr) as DelegateBaton<T>;
         }
     }
 }

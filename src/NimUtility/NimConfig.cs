@@ -5,7 +5,7 @@ using UnityEngine;
 namespace NimUtility
 {
     /// <summary>
-    /// Class comment: SDK start-up settings, read and written through NimJsonObject.
+    /// SDK start-up settings, read and written through NimJsonObject.
     /// </summary>
     public class NimConfig : NimJsonObject<NimConfig>
     {

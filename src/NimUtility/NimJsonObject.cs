@@ -31,8 +31,7 @@ namespace NimUtility
                 return null;
             try
             {
-                T t = JsonParser.Deserialize<T>(json);
-                return t;
+                return JsonParser.Deserialize<T>(json);
             }
             catch (Exception)
             {

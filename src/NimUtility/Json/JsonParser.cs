@@ -18,7 +18,7 @@ namespace NimUtility.Json
         /// <returns></returns>
         public static T Deserialize<T>(string json)
         {
-            // Class comment: any parse error and any null or empty input all give default(T), so
+            // Any parse error and any null or empty input all give default(T), so
             // callers cannot tell them apart.
             try
             {
@@ -30,8 +30,7 @@ namespace NimUtility.Json
                     // Every method here adds JExtConverter, so serialized and parsed text go
                     // through the same converter.
                     set.Converters.Add(new JExtConverter());
-                    var t = JsonConvert.DeserializeObject<T>(json, set);
-                    return t;
+                    return JsonConvert.DeserializeObject<T>(json, set);
                 }
             }
             catch (JsonException)
@@ -56,8 +55,7 @@ namespace NimUtility.Json
                 set.NullValueHandling = NullValueHandling.Ignore;
                 set.Converters.Add(new JExtConverter());
                 set.Converters.Add(new JsonKeyValuePairConverter());
-                var result = JsonConvert.DeserializeObject<IDictionary<string, object>>(json, set);
-                return result;
+                return JsonConvert.DeserializeObject<IDictionary<string, object>>(json, set);
             }
             catch (JsonException )
             {
