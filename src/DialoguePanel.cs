@@ -46,7 +46,7 @@ public class DialoguePanel : BasePanel {
 	private Transform ShowImgPanel;
 	private RawImage showRaw;
 	private Button showRawBtn;
-	public static Action<string> ChatMsgReciveEntrust;
+	public static Action<string> ChatMsgReceiveEntrust;
 	private void Awake() {
 		this.EliminateBtn = this.transform.Find("Img_Bg/Btn_Eliminate").GetComponent<Button>();
 		this.RecentcontactsDic = new Dictionary<string, string>();
@@ -93,17 +93,17 @@ public class DialoguePanel : BasePanel {
 		this.EliminateBtn.onClick.AddListener(delegate {
 			switch (this.eliminateMode) {
 			case EliminateMode.TipsMessage:
-				this.ConfirmationInterface(new UnityAction(this.eliminateTipsMessage), "您将清空所有提示消息是否继续");
+				this.ConfirmationInterface(this.eliminateTipsMessage, "您将清空所有提示消息是否继续");
 				break;
 
 			case EliminateMode.ChatMeaasge:
 				this.InitGroup(CanvasGropType.ChatlistGroup);
 				this.eliminateMode = EliminateMode.ChatListMessage;
-				this.ConfirmationInterface(new UnityAction(this.eliminateChatMeaasge), "您将清空与“" + this.ChatMessageGroup.GetComponent<ShowChatPanel>().TargetYunXinName + "”的所有消息是否继续");
+				this.ConfirmationInterface(this.eliminateChatMessage, "您将清空与“" + this.ChatMessageGroup.GetComponent<ShowChatPanel>().TargetYunXinName + "”的所有消息是否继续");
 				break;
 
 			case EliminateMode.ChatListMessage:
-				this.ConfirmationInterface(new UnityAction(this.eliminateChatListMessage), "您将清空列表中所有消息是否继续");
+				this.ConfirmationInterface(this.eliminateChatListMessage, "您将清空列表中所有消息是否继续");
 				break;
 
 			default:
@@ -130,23 +130,23 @@ public class DialoguePanel : BasePanel {
 	}
 
 	public void ShowImgTexture(Texture texture) {
-		float screenWidth = (float)Screen.width;
-		float scale = screenWidth / (float)texture.width;
-		float height = scale * (float)texture.height;
+		float screenWidth = Screen.width;
+		float scale = screenWidth / texture.width;
+		float height = scale * texture.height;
 		Debug.Log(Screen.width + "----" + height);
 		this.showRaw.texture = texture;
-		this.showRaw.rectTransform.sizeDelta = new Vector2((float)Screen.width, height);
+		this.showRaw.rectTransform.sizeDelta = new Vector2(Screen.width, height);
 		this.ShowImgPanel.DOScale(1f, 0.1f);
 	}
 
 	internal void LoadYunXin() {
-		this._facade.InitYunXin(this._facade.playManager.userInfo.YunXinAccid, this._facade.playManager.userInfo.YunXinToken, new Action<string>(this.MsgRecivedCallback), new Action(this.LoginInitChatRecord), new Action(this.OnKickedout));
+		this._facade.InitYunXin(this._facade.playManager.userInfo.YunXinAccid, this._facade.playManager.userInfo.YunXinToken, this.MsgReceivedCallback, this.LoginInitChatRecord, this.OnKickedout);
 		this.NoticeMsgCount = this._facade.playManager.userInfo.NoticeMsgCount;
 		this.QueryNoticeMsg();
 	}
 
 	private void QueryNoticeMsg() {
-		this.NetWorkQueryNoticeMsg(new UnityAction<string>(this.QueryNoticeMsgCallback), this.NoticeMsgCount);
+		this.NetWorkQueryNoticeMsg(this.QueryNoticeMsgCallback, this.NoticeMsgCount);
 	}
 
 	private void QueryNoticeMsgCallback(string json) {
@@ -173,9 +173,9 @@ public class DialoguePanel : BasePanel {
 		return this.NoticeMsgCount;
 	}
 
-	private void NetWorkQueryNoticeMsg(UnityAction<string> noticeJson, int lastmin) {
+	private void NetWorkQueryNoticeMsg(UnityAction<string> noticeJson, int lastMuid) {
 		WWWForm form = new WWWForm();
-		form.AddField("lastmuid", lastmin);
+		form.AddField("lastmuid", lastMuid);
 		form.AddField("uid", this._facade.playManager.userInfo.Uid);
 		form.AddField("typeid", this._facade.playManager.typeID);
 		form.AddField("type", "user");
@@ -188,7 +188,7 @@ public class DialoguePanel : BasePanel {
 		}
 	}
 
-	private void MsgRecivedCallback(string str) {
+	private void MsgReceivedCallback(string str) {
 		this.ChatMsgjsonData = JsonMapper.ToObject(str);
 		string fromId = this.ChatMsgjsonData["from_id"].ToString();
 		string fromNick = this.ChatMsgjsonData["from_nick"].ToString();
@@ -199,8 +199,8 @@ public class DialoguePanel : BasePanel {
 			}
 			this.InitChatList(fromId, this.RecentcontactsDic[fromId]);
 		}
-		if (DialoguePanel.ChatMsgReciveEntrust != null) {
-			DialoguePanel.ChatMsgReciveEntrust(str);
+		if (DialoguePanel.ChatMsgReceiveEntrust != null) {
+			DialoguePanel.ChatMsgReceiveEntrust(str);
 		}
 		if (string.Equals(this.ChatMsgjsonData["msg_type"].ToString(), "1")) {
 			if (Facade.uIManager.CurrentPanel != UIPanelType.DialoguePanel) {
@@ -214,7 +214,7 @@ public class DialoguePanel : BasePanel {
 	private void OnKickedout() {
 		this.ClearQueryNoticeMsg();
 		this.ClearChatMessageList();
-		this._uIManager.PushPanel(UIPanelType.ConfirmPanel, null, null, new UnityAction(this.OnKickedoutCallback), "您的账号已在别处登录，请注意是否本人操作", false, new UnityAction(this.OnKickedoutCallback));
+		this._uIManager.PushPanel(UIPanelType.ConfirmPanel, null, null, this.OnKickedoutCallback, "您的账号已在别处登录，请注意是否本人操作", false, this.OnKickedoutCallback);
 	}
 
 	private void OnKickedoutCallback() {
@@ -229,13 +229,8 @@ public class DialoguePanel : BasePanel {
 			this.chatRecord = this._facade.playManager.BinaryDeSerilize<User.UserInfo.ChatRecord>(Application.persistentDataPath + "/" + this._facade.playManager.userInfo.YunXinAccid + ".dat");
 			this.RecentcontactsDic = this.chatRecord.RecentContactID ?? this.RecentcontactsDic;
 			if (this.RecentcontactsDic != null) {
-				using (Dictionary<string, string>.Enumerator enumerator = this.RecentcontactsDic.GetEnumerator()) {
-					while (enumerator.MoveNext()) {
-						KeyValuePair<string, string> current = enumerator.Current;
-						string key = current.Key;
-						string value = current.Value;
-						this.InitChatList(key, value);
-					}
+				foreach (KeyValuePair<string, string> contact in this.RecentcontactsDic) {
+					this.InitChatList(contact.Key, contact.Value);
 				}
 			}
 		}
@@ -247,12 +242,11 @@ public class DialoguePanel : BasePanel {
 		chatItem.transform.SetParent(this.ChatlistPoolParent, false);
 		chatItem.name = yunxinID;
 		this.ChatboxNameList.Add(chatItem.name);
-		ChatBox component = chatItem.GetComponent<ChatBox>();
-		component.SetYunXinID(yunxinID, yunxinName, this, this.ChatMessageGroup);
+		chatItem.GetComponent<ChatBox>().SetYunXinID(yunxinID, yunxinName, this, this.ChatMessageGroup);
 	}
 
-	public void LoadHistoryMag(string yunxinid, int limt, UnityAction<string> unityAction, UnityAction<string> Endmsg = null) {
-		this._facade.LoadMessage(yunxinid, limt, unityAction, Endmsg);
+	public void LoadHistoryMsg(string yunxinid, int limit, UnityAction<string> unityAction, UnityAction<string> Endmsg = null) {
+		this._facade.LoadMessage(yunxinid, limit, unityAction, Endmsg);
 	}
 
 	public void QueryMsglogByCustomCondition(string accountID, int limit, long msgAnchorTimetag, UnityAction<string> unityAction = null, UnityAction<string> Endmsg = null) {
@@ -282,7 +276,7 @@ public class DialoguePanel : BasePanel {
 		}
 	}
 
-	private void DeledateChatContacts(string yunxinID = null) {
+	private void DeleteChatContacts(string yunxinID = null) {
 		if (yunxinID == null) {
 			for (int i = 0; i < this.ChatlistPoolParent.childCount; i++) {
 				this.ChatlistPool.RecycleObject(this.ChatlistPoolParent.GetChild(i).gameObject);
@@ -292,9 +286,9 @@ public class DialoguePanel : BasePanel {
 			this.ChatboxNameList.Clear();
 			return;
 		}
-		Transform transform = this.ChatlistPoolParent.Find(yunxinID);
-		if (transform != null) {
-			this.ChatlistPool.RecycleObject(transform.gameObject);
+		Transform chatItem = this.ChatlistPoolParent.Find(yunxinID);
+		if (chatItem != null) {
+			this.ChatlistPool.RecycleObject(chatItem.gameObject);
 		}
 		this.RecentcontactsDic[yunxinID] = null;
 		this.RecentcontactsDic.Remove(yunxinID);
@@ -302,11 +296,11 @@ public class DialoguePanel : BasePanel {
 		this.ChatboxNameList.Remove(yunxinID);
 	}
 
-	private void ClearMag(string yunxinID) {
+	private void ClearMsg(string yunxinID) {
 		this._facade.ClearMsg(yunxinID, delegate {
 			if (this.RecentcontactsDic.ContainsKey(yunxinID)) {
 				Dispatcher.Run(delegate {
-					this.DeledateChatContacts(yunxinID);
+					this.DeleteChatContacts(yunxinID);
 				});
 			}
 		});
@@ -315,7 +309,7 @@ public class DialoguePanel : BasePanel {
 	private void ClearAllMsg() {
 		this._facade.ClearAllMsg(delegate {
 			Dispatcher.Run(delegate {
-				this.DeledateChatContacts(null);
+				this.DeleteChatContacts(null);
 			});
 		});
 	}
@@ -339,9 +333,9 @@ public class DialoguePanel : BasePanel {
 		this._facade.playManager.BinarySerilize<User.UserInfo.UserInfo>(this._facade.playManager.userInfo, Application.persistentDataPath + "/userinfo.dat");
 	}
 
-	private void eliminateChatMeaasge() {
+	private void eliminateChatMessage() {
 		this.eliminateMode = EliminateMode.ChatListMessage;
-		this.ClearMag(this.ChatMessageGroup.GetComponent<ShowChatPanel>().TargetYunXinID);
+		this.ClearMsg(this.ChatMessageGroup.GetComponent<ShowChatPanel>().TargetYunXinID);
 	}
 
 	private void eliminateChatListMessage() {
