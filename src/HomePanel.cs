@@ -106,7 +106,7 @@ public class HomePanel : BasePanel
                 {
                     SearchNuringPool.RecycleObject(SearchNuringParent.GetChild(i).gameObject);
                 }
-                SearchNursingjson = (JsonData)JsonMapper.ToObject(callback);
+                SearchNursingjson = JsonMapper.ToObject(callback);
                 SearchNursingCount = InstantiateSeasrch(SearchNuringParent);
                 Debug.Log(SearchNursingCount);
             }, 0);
@@ -127,7 +127,7 @@ public class HomePanel : BasePanel
                   {
                       SearchNuringPool.RecycleObject(SearchNuringParent.GetChild(i).gameObject);
                   }
-                  SearchNursingjson = (JsonData)JsonMapper.ToObject(callback);
+                  SearchNursingjson = JsonMapper.ToObject(callback);
                   SearchNursingCount = InstantiateSeasrch(SearchNuringParent);
                   Debug.Log(SearchNursingCount);
               }, 0);
@@ -238,7 +238,7 @@ public class HomePanel : BasePanel
                     {
                         MoreNursingPool.RecycleObject(MoreNursingStationParent.GetChild(i).gameObject);
                     }
-                    MoreNursingjson = (JsonData)JsonMapper.ToObject(str);
+                    MoreNursingjson = JsonMapper.ToObject(str);
                     MoreNursingStationCount = Instantiate(MoreNursingStationParent);
                     Debug.Log(MoreNursingStationCount);
                 });
@@ -277,7 +277,7 @@ public class HomePanel : BasePanel
 
     void GetPropagandaImageCallback(string callback)
     {
-        Propagandajson = (JsonData)JsonMapper.ToObject(callback);
+        Propagandajson = JsonMapper.ToObject(callback);
         for (int i = 0; i < Propagandajson["data"].Count; i++)
         {
             GameObject obj = PropagandaIMagePool.GetObject();
@@ -302,7 +302,7 @@ public class HomePanel : BasePanel
     void GetRecommendNursingCallback(string callback)
     {
         Debug.Log("加载推荐的护理机构" + callback);
-        RecommenNursingdjson = (JsonData)JsonMapper.ToObject(callback);
+        RecommenNursingdjson = JsonMapper.ToObject(callback);
         for (int i = 0; i < RecommenNursingdjson["data"].Count; i++)
         {
             // The list of recommended slots is fixed in the scene. If the response has more
@@ -456,7 +456,7 @@ public class HomePanel : BasePanel
     /// <returns></returns>
     bool judgeJsonData(string json)
     {
-        MoreNursingjson = (JsonData)JsonMapper.ToObject(json);
+        MoreNursingjson = JsonMapper.ToObject(json);
         // Once a page comes back empty, paging on this list stays off until the More button is
         // pressed again.
         AlsoMoreNursingStation = MoreNursingjson["data"].Count == 0 ? false : true;    //判断之后有没有数据
@@ -474,7 +474,7 @@ public class HomePanel : BasePanel
     /// <returns></returns>
     bool judgeSearchJsonData(string json)
     {
-        SearchNursingjson = (JsonData)JsonMapper.ToObject(json);
+        SearchNursingjson = JsonMapper.ToObject(json);
         // An empty page turns search paging off. A new search from the input or the button turns
         // it back on.
         AlsoSearchNursing = SearchNursingjson["data"].Count == 0 ? false : true;    //判断之后有没有数据
@@ -488,7 +488,7 @@ public class HomePanel : BasePanel
 
     bool judgeProductSearchJsonData(string json)
     {
-        ProductSearchJson = (JsonData)JsonMapper.ToObject(json);
+        ProductSearchJson = JsonMapper.ToObject(json);
         // An empty page turns product paging off. ShowproductPanel turns it back on.
         AlsoproductSearch = ProductSearchJson["data"].Count == 0 ? false : true;    //判断之后有没有数据
         if (ProductSearchJson["data"].Count == 0)     //Json数据为空
@@ -520,7 +520,7 @@ public class HomePanel : BasePanel
     void GetSelectedNursingCallback(string callback)
     {
         Debug.Log("查询精选护理机构");
-        SelectedNursingjson = (JsonData)JsonMapper.ToObject(callback);
+        SelectedNursingjson = JsonMapper.ToObject(callback);
         for (int i = 0; i < SelectedNursingjson["data"].Count; i++)
         {
             GameObject obj = selectiveNursingPool.GetObject();
