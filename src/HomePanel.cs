@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public class HomePanel : BasePanel
 {
-    internal Button Btn_Order, Btn_Dialogua, Btn_UserInfo;
+    internal Button Btn_Order, Btn_Dialogue, Btn_UserInfo;
     internal CanvasGroup group;
     //滑动面板
     internal ScrollRect main_Scrollrect;
@@ -32,7 +32,7 @@ public class HomePanel : BasePanel
     //轮播图
     internal Transform PropagandaImgParent;
     internal JsonData Propagandajson;
-    internal JsonData RecommenNursingdjson;//推荐护理机构
+    internal JsonData RecommendNursingjson;//推荐护理机构
     internal JsonData SelectedNursingjson;//精选护理机构
     internal JsonData ProductSearchJson;//查询机构
     internal JsonData MoreNursingjson;//更多护理机构
@@ -58,7 +58,7 @@ public class HomePanel : BasePanel
     const string SelectedURL = "user/choice"; /*精选端口*/
     const string ProductURL = "user/goods_typeall";/*产品类型端口*/
     const string MoreURL = "user/nursing_sel";/*查看更多端口*/
-    const string SerachUrl = "user/nursing_likesel";/*搜索相关机构端口*/
+    const string SearchUrl = "user/nursing_likesel";/*搜索相关机构端口*/
 
     Transform RecommendNursingStationParent, SelectedNursingStationParent, MoreNursingStationParent, SearchNuringParent;
 
@@ -87,7 +87,7 @@ public class HomePanel : BasePanel
         SearchScrollView.onValueChanged.AddListener(
             (Vector2 vec2) =>
             {
-                UpdateSeachScrollView(SearchScrollView);
+                UpdateSearchScrollView(SearchScrollView);
             }
         );
         SearchInput.onEndEdit.AddListener((string str) =>
@@ -99,7 +99,7 @@ public class HomePanel : BasePanel
             // Slides the search panel into view. Going back moves it to x = 1125, off screen to
             // the right.
             SearchPanel.transform.DOLocalMoveX(0, 0.2f);
-            Facade.QuerySearchNursingStation(SerachUrl, SearchInput.text, (string callback) =>
+            Facade.QuerySearchNursingStation(SearchUrl, SearchInput.text, (string callback) =>
             {
                 Debug.Log(SearchInput.text);
                 for (int i = 0; i < SearchNuringParent.childCount; i++)
@@ -107,7 +107,7 @@ public class HomePanel : BasePanel
                     SearchNuringPool.RecycleObject(SearchNuringParent.GetChild(i).gameObject);
                 }
                 SearchNursingjson = JsonMapper.ToObject(callback);
-                SearchNursingCount = InstantiateSeasrch(SearchNuringParent);
+                SearchNursingCount = InstantiateSearch(SearchNuringParent);
                 Debug.Log(SearchNursingCount);
             }, 0);
             AlsoSearchNursing = true;
@@ -121,14 +121,14 @@ public class HomePanel : BasePanel
             }
             SearchPanel.transform.DOLocalMoveX(0, 0.2f);
 
-            Facade.QuerySearchNursingStation(SerachUrl, SearchInput.text, (string callback) =>
+            Facade.QuerySearchNursingStation(SearchUrl, SearchInput.text, (string callback) =>
               {
                   for (int i = 0; i < SearchNuringParent.childCount; i++)
                   {
                       SearchNuringPool.RecycleObject(SearchNuringParent.GetChild(i).gameObject);
                   }
                   SearchNursingjson = JsonMapper.ToObject(callback);
-                  SearchNursingCount = InstantiateSeasrch(SearchNuringParent);
+                  SearchNursingCount = InstantiateSearch(SearchNuringParent);
                   Debug.Log(SearchNursingCount);
               }, 0);
             AlsoSearchNursing = true;
@@ -169,7 +169,7 @@ public class HomePanel : BasePanel
         //主页滑动面板切换
         main_Scrollrect.onValueChanged.AddListener(SearchToolShowChange);
         //底部四个UI
-        Btn_Dialogua = transform.Find(head + "Btn_List/Btn_List/Btn_Dialogue").GetComponent<Button>();
+        Btn_Dialogue = transform.Find(head + "Btn_List/Btn_List/Btn_Dialogue").GetComponent<Button>();
         Btn_Order = transform.Find(head + "Btn_List/Btn_List/Btn_Order").GetComponent<Button>();
         Btn_UserInfo = transform.Find(head + "Btn_List/Btn_List/Btn_UserInfo").GetComponent<Button>();
 
@@ -220,7 +220,7 @@ public class HomePanel : BasePanel
             SearchPanel.transform.DOLocalMoveX(1125, 0.2f);
             MoreNursingPanel.DOLocalMoveX(1125, 0.3f);
         });
-        Btn_Dialogua.onClick.AddListener(() =>
+        Btn_Dialogue.onClick.AddListener(() =>
         {
             Facade.uIManager.PushPanel(UIPanelType.DialoguePanel);
             SearchPanel.transform.DOLocalMoveX(1125, 0.2f);
@@ -302,12 +302,12 @@ public class HomePanel : BasePanel
     void GetRecommendNursingCallback(string callback)
     {
         Debug.Log("加载推荐的护理机构" + callback);
-        RecommenNursingdjson = JsonMapper.ToObject(callback);
-        for (int i = 0; i < RecommenNursingdjson["data"].Count; i++)
+        RecommendNursingjson = JsonMapper.ToObject(callback);
+        for (int i = 0; i < RecommendNursingjson["data"].Count; i++)
         {
             // The list of recommended slots is fixed in the scene. If the response has more
             // entries than there are slots, the index goes out of range.
-            RecommendNursingList[i].GetNursingStationInfo(RecommenNursingdjson["data"][i]);
+            RecommendNursingList[i].GetNursingStationInfo(RecommendNursingjson["data"][i]);
         }
     }
 
@@ -339,7 +339,7 @@ public class HomePanel : BasePanel
         }
     }
     //更新搜索护理机构
-    void UpdateSeachScrollView(ScrollRect scrollRect)
+    void UpdateSearchScrollView(ScrollRect scrollRect)
     {
         if (string.IsNullOrEmpty(SearchInput.text))
         {
@@ -349,12 +349,12 @@ public class HomePanel : BasePanel
         if (IsArrive < 0 && !iSQuerySearchNursing && AlsoSearchNursing)
         {
             iSQuerySearchNursing = true;
-            Facade.QuerySearchNursingStation(SerachUrl, SearchInput.text, (string str) =>
+            Facade.QuerySearchNursingStation(SearchUrl, SearchInput.text, (string str) =>
              {
                  if (judgeSearchJsonData(str))
                  {
                      Debug.Log("刷新更多护理机构");
-                     int count = InstantiateSeasrch(SearchNuringParent);
+                     int count = InstantiateSearch(SearchNuringParent);
                      SearchNursingCount += count;
                  };
                  CountDownVisit();
@@ -425,7 +425,7 @@ public class HomePanel : BasePanel
     /// On an empty result it shows a message. The loading overlay is hidden on every path, even
     /// when it is already hidden inside the loop.
     /// </summary>
-    int InstantiateSeasrch(Transform pos)
+    int InstantiateSearch(Transform pos)
     {
         if (SearchNursingjson["data"].Count > 0)//大于0有数据
         {
