@@ -318,10 +318,10 @@ public class HomePanel : BasePanel
 
         // verticalNormalizedPosition drops below 0 only when the content is overscrolled past the
         // bottom, so a page request fires on the bottom bounce and not at the exact edge.
-        float IsArrive = scrollRect.verticalNormalizedPosition;//小于0代表滑动到底部
+        float normalizedPos = scrollRect.verticalNormalizedPosition;//小于0代表滑动到底部
         // Three guards: past the bottom, no request in flight, and the last page was non-empty.
         // Without the in-flight flag every scroll frame of the bounce would send another request.
-        if (IsArrive < 0 && !iSQueryNursingStation && AlsoMoreNursingStation)
+        if (normalizedPos < 0 && !iSQueryNursingStation && AlsoMoreNursingStation)
         {
             iSQueryNursingStation = true;
             Facade.LoadingMoreNursingStation(MoreURL, (string str) =>
@@ -345,8 +345,8 @@ public class HomePanel : BasePanel
         {
             return;
         }
-        float IsArrive = scrollRect.verticalNormalizedPosition;//小于0代表滑动到底部
-        if (IsArrive < 0 && !iSQuerySearchNursing && AlsoSearchNursing)
+        float normalizedPos = scrollRect.verticalNormalizedPosition;//小于0代表滑动到底部
+        if (normalizedPos < 0 && !iSQuerySearchNursing && AlsoSearchNursing)
         {
             iSQuerySearchNursing = true;
             Facade.QuerySearchNursingStation(SearchUrl, SearchInput.text, (string str) =>
@@ -546,10 +546,10 @@ public class HomePanel : BasePanel
         SearchtoolBg.color = new Color(SearchtoolBg.color.r, SearchtoolBg.color.g, SearchtoolBg.color.b, per);
     }
 
-    void ProductSearchScrollerView(ScrollRect vec2)
+    void ProductSearchScrollerView(ScrollRect scrollRect)
     {
-        float IsArrive = vec2.verticalNormalizedPosition;//小于0代表滑动到底部
-        if (IsArrive < 0 && !iSQueryproductSearch && AlsoproductSearch)
+        float normalizedPos = scrollRect.verticalNormalizedPosition;//小于0代表滑动到底部
+        if (normalizedPos < 0 && !iSQueryproductSearch && AlsoproductSearch)
         {
             iSQueryproductSearch = true;
             Facade.productSearch(ProductURL, ItemTitleText.text, (string str) =>
