@@ -10,7 +10,7 @@ public class NursingInfoPanel : BasePanel {
 
     internal CanvasGroup group;
     internal ScrollRect NursingInfoScrollView;
-    internal Button baclBtn;//返回按钮
+    internal Button backBtn;//返回按钮
     internal Button BuyBtn;//购买按钮
     /******************护理服务信息******************/
     internal Text nursingNameText;//套餐名称
@@ -19,9 +19,9 @@ public class NursingInfoPanel : BasePanel {
     internal Text AllEvaluationCount;//全部评论
     /*******************更多评论（start）********************/
     internal Button MoreEvaluationBtn;//更多评论按钮
-    internal RawImage fristEvaluationheadImg;//评价头像
-    internal Text fristEvaluationNametext;//评价用户名字
-    internal Text fristEvaluationContent;//评价内容
+    internal RawImage firstEvaluationheadImg;//评价头像
+    internal Text firstEvaluationNametext;//评价用户名字
+    internal Text firstEvaluationContent;//评价内容
     JsonData Evaluationjson;
     const string MoreEvaluationUrl = "user/order_evaluationsel";
     internal Transform MoreEvaluationPanel;
@@ -91,9 +91,9 @@ public class NursingInfoPanel : BasePanel {
         EvaluationParent = transform.Find(head + "Service evaluation").gameObject;
         AllEvaluationCount = transform.Find(head + "Service evaluation/TitleText").GetComponent<Text>();
         MoreEvaluationBtn = AllEvaluationCount.transform.Find("More").GetComponent<Button>();//更多评论按钮
-        fristEvaluationheadImg = transform.Find(head + "Service evaluation/Evaluation/headmask/head").GetComponent<RawImage>();//评价头像
-        fristEvaluationNametext = transform.Find(head + "Service evaluation/Evaluation/Name").GetComponent<Text>();//评价用户名字
-        fristEvaluationContent = transform.Find(head + "Service evaluation/Evaluation/Text").GetComponent<Text>();//评价内容
+        firstEvaluationheadImg = transform.Find(head + "Service evaluation/Evaluation/headmask/head").GetComponent<RawImage>();//评价头像
+        firstEvaluationNametext = transform.Find(head + "Service evaluation/Evaluation/Name").GetComponent<Text>();//评价用户名字
+        firstEvaluationContent = transform.Find(head + "Service evaluation/Evaluation/Text").GetComponent<Text>();//评价内容
         /*******************更多评论（start）********************/
         MoreEvaluationPanel = transform.Find("Img_Bg/evaluationScroll View");
         BackmoreBtn = MoreEvaluationPanel.Find("SearchTitle/Back").GetComponent<Button>();
@@ -140,8 +140,8 @@ public class NursingInfoPanel : BasePanel {
         DesInfoText = transform.Find(head + "DesInfo/introduceText").GetComponent<Text>();
         /***********************提示信息（end）********************/
         /*******************护理界面关闭按钮*******************/
-        baclBtn = transform.Find("Img_Bg/Title/Return").GetComponent<Button>();//返回按钮
-        baclBtn.onClick.AddListener(() =>
+        backBtn = transform.Find("Img_Bg/Title/Return").GetComponent<Button>();//返回按钮
+        backBtn.onClick.AddListener(() =>
         {
             _uIManager.PopPanel();
             PhoneNumText.text = string.Empty;
@@ -198,9 +198,9 @@ public class NursingInfoPanel : BasePanel {
             string pname = Evaluationjson["data"][0]["pname"].ToString();
             Facade.NetWorkAccessTexture(Evaluationjson["data"][0]["head_portrait"].ToString(), tex =>
             {
-                fristEvaluationheadImg.texture = tex;
-                fristEvaluationNametext.text = pname;
-                fristEvaluationContent.text = evaluation;
+                firstEvaluationheadImg.texture = tex;
+                firstEvaluationNametext.text = pname;
+                firstEvaluationContent.text = evaluation;
             });
             Facade.HideLoading();
         }, 0);
