@@ -23,7 +23,7 @@ public class NursingShopInfoPanel : BasePanel
 
     internal  Text DesText;
 
-    internal Transform PropagandaCount;
+    internal Transform PropagandaImgParent;
     private List<RawImage> PropagandaPhotos = new List<RawImage>();
 
     internal Transform NursingStationPhotosParent;
@@ -60,15 +60,15 @@ public class NursingShopInfoPanel : BasePanel
         CommentNumberText = transform.Find(head + "NursingShopScroll View/Viewport/Content/desBg/Comment number").GetComponent<Text>();
         StarsFillImg = transform.Find(head + "NursingShopScroll View/Viewport/Content/desBg/Stars/fill").GetComponent<Image>();
         DesText = transform.Find(head + "NursingShopScroll View/Viewport/Content/desBg/des").GetComponent<Text>();
-        PropagandaCount = transform.Find(head + "NursingShopScroll View/Viewport/Content/PropagandaArea/PropagandaScrollview/Viewport/Content");
+        PropagandaImgParent = transform.Find(head + "NursingShopScroll View/Viewport/Content/PropagandaArea/PropagandaScrollview/Viewport/Content");
 
         NursingStationPhotosParent = NursingShopScroll.transform.Find("Viewport/Content");
         NursingStationPhotosPool = NursingShopScroll.GetComponent<SmallPool>();
 
 
-        for (int i = 0; i < PropagandaCount.childCount; i++)
+        for (int i = 0; i < PropagandaImgParent.childCount; i++)
         {
-            PropagandaPhotos.Add(PropagandaCount.GetChild(i).GetComponent<RawImage>());
+            PropagandaPhotos.Add(PropagandaImgParent.GetChild(i).GetComponent<RawImage>());
         }
 
         serviceTypeBtn.onClick.AddListener(delegate ()
@@ -136,7 +136,7 @@ public class NursingShopInfoPanel : BasePanel
        
 
         int carouselCount = NursingPropagandaImgjs["data"]["carousel"].Count;
-        int propagandaCount = NursingPropagandaImgjs["data"]["introduceimg"].Count;
+        int introduceImgCount = NursingPropagandaImgjs["data"]["introduceimg"].Count;
 
         JsonData jsonintroduceimg = NursingPropagandaImgjs["data"]["introduceimg"];
         // The services button is only enabled once the detail reply arrives; OnEnter disables it.
@@ -146,8 +146,8 @@ public class NursingShopInfoPanel : BasePanel
         for (int i = 0; i < carouselCount; i++)
         {
             // One carousel slot is used per entry, so the response must not hold more entries than
-            // PropagandaCount has children.
-            PropagandaCount.GetChild(i).GetComponent<LoadTexture>().SetTextture(NursingPropagandaImgjs["data"]["carousel"][i]["img"].ToString());
+            // PropagandaImgParent has children.
+            PropagandaImgParent.GetChild(i).GetComponent<LoadTexture>().SetTextture(NursingPropagandaImgjs["data"]["carousel"][i]["img"].ToString());
             // The callback fires once, after the last carousel slot is set.
             if (i == carouselCount-1)
             {
@@ -156,7 +156,7 @@ public class NursingShopInfoPanel : BasePanel
         }
         //护理站照片赋值
 
-            for (int i = 0; i < propagandaCount; i++)
+            for (int i = 0; i < introduceImgCount; i++)
             {
                 GameObject tempNursingStation = NursingStationPhotosPool.GetObject();
                 tempNursingStation.SetActive(true);
