@@ -21,7 +21,7 @@ public class NursingStation : MonoBehaviour
     private string nid;                                //护理站id
     private string jsonStr;
     private string nname;                              //护理站名称
-    private string adress;                             //护理站坐标位置
+    private string address;                            //护理站坐标位置
     private string score = "0";                        //护理站评分
     private string order_evaluationnum;                //护理站评价
     private string commentnum;                         //护理站评论
@@ -64,7 +64,7 @@ public class NursingStation : MonoBehaviour
 
         if (js["nursing_address"] != null)
         {
-            this.adress = (js["nursing_address"] != null) ? js["nursing_address"].ToString() : string.Empty;
+            this.address = (js["nursing_address"] != null) ? js["nursing_address"].ToString() : string.Empty;
         }
 
         if (js["score"] != null)
@@ -94,7 +94,7 @@ public class NursingStation : MonoBehaviour
         //护理站名称
         NursingStationnameText.text = nname;
         //护理站坐标
-        NursingStationCoordinateText.text = adress;
+        NursingStationCoordinateText.text = address;
         //护理站评价
         NursingStationevaluationText.text = order_evaluationnum + "·好评";
         //评分

@@ -17,7 +17,7 @@ public class SelectiveNursingStation : MonoBehaviour
     LoadTexture loadTexture;
     private GameFacade facade;
     private string jsonStr;
-    private string adress;                             //护理站坐标位置
+    private string address;                            //护理站坐标位置
     private string score = "0";                        //护理站评分
     private string order_evaluationnum;                //护理站评价
     private string commentnum;                         //护理站评论
@@ -57,7 +57,7 @@ public class SelectiveNursingStation : MonoBehaviour
         // previous station's data.
         if (js["nursing_address"] != null)
         {
-            this.adress = js["nursing_address"].ToString();
+            this.address = js["nursing_address"].ToString();
         }
 
         if (js["score"] != null)
@@ -87,7 +87,7 @@ public class SelectiveNursingStation : MonoBehaviour
         //护理站名称
         NursingNameText.text = _nname;
         //护理站坐标
-        addressText.text = this.adress;
+        addressText.text = this.address;
         //评分
         StarsFill.fillAmount = float.Parse(this.score) / 10;
         //护理站评价
