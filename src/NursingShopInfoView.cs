@@ -62,14 +62,14 @@ public class NursingShopInfoView : MonoBehaviour
         content.sizeDelta = new Vector2(width - 1125, view.rect.height);
 
         //设置目标点
-        float suplus = content.rect.width - view.rect.width;
+        float surplus = content.rect.width - view.rect.width;
         // rect.content and content must be the same object, since both child counts are taken as
         // equal.
         for (int i = 0; i < rect.content.transform.childCount; i++)
         {
-            // One normalized target per page, evenly spaced when suplus is (pages - 1) view
+            // One normalized target per page, evenly spaced when surplus is (pages - 1) view
             // widths. Four pages give 0, 1/3, 2/3 and 1.
-            posList.Add(view.rect.width * i / suplus);
+            posList.Add(view.rect.width * i / surplus);
         }
 
         IsInit = true;

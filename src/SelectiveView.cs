@@ -64,14 +64,14 @@ public class SelectiveView : MonoBehaviour
         content.sizeDelta = new Vector2(width - 1125, view.rect.height);
 
         //设置目标点
-        float suplus = content.rect.width - view.rect.width;
+        float surplus = content.rect.width - view.rect.width;
         // Assumes content is this ScrollRect's content, since its child count also set the strip
         // width.
         for (int i = 0; i < rect.content.transform.childCount; i++)
         {
-            // Normalized scroll position of page i. When suplus is (pages - 1) view widths, three
+            // Normalized scroll position of page i. When surplus is (pages - 1) view widths, three
             // pages give 0, 0.5 and 1.
-            posList.Add(view.rect.width * i / suplus);
+            posList.Add(view.rect.width * i / surplus);
         }
 
         IsInit = true;
