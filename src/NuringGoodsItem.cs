@@ -18,7 +18,7 @@ public class NuringGoodsItem:MonoBehaviour
     private GameFacade facade;
     private string gid;
     string gname;
-    private string jsondate;
+    private string jsondata;
 
     void Awake()
     {
@@ -29,11 +29,11 @@ public class NuringGoodsItem:MonoBehaviour
         openNursinginfobtn = GetComponent<Button>();
         headName = GetComponentInChildren<Text>();
 
-        // The click sends jsondate as it is at click time, so the detail panel gets the item from
+        // The click sends jsondata as it is at click time, so the detail panel gets the item from
         // the most recent SetInitInfo call.
         openNursinginfobtn.onClick.AddListener(delegate
         {
-            facade.uIManager.PushPanel(UIPanelType.NursingInfoPanel, jsondate);
+            facade.uIManager.PushPanel(UIPanelType.NursingInfoPanel, jsondata);
         });
     }
 
@@ -47,7 +47,7 @@ public class NuringGoodsItem:MonoBehaviour
         headName.text = gname;
         // The whole entry is serialized so the detail panel receives every field the list
         // returned, not only gid and gname.
-        jsondate = res.ToJson();
+        jsondata = res.ToJson();
         //获取商品封面
         WWWForm updateform = new WWWForm();
         updateform.AddField("gid", gid);

@@ -21,7 +21,7 @@ public class ProductNursingItem : MonoBehaviour
     private GameFacade facade;
     private string gid;
     string gname;
-    private string jsondate;
+    private string jsondata;
 
     void Awake()
     {
@@ -40,7 +40,7 @@ public class ProductNursingItem : MonoBehaviour
 
         openNursinginfobtn.onClick.AddListener(delegate
         {
-            facade.uIManager.PushPanel(UIPanelType.NursingInfoPanel, jsondate);
+            facade.uIManager.PushPanel(UIPanelType.NursingInfoPanel, jsondata);
         });
     }
 
@@ -67,7 +67,7 @@ public class ProductNursingItem : MonoBehaviour
         // The score is out of 10 and maps to the star fill, so "8.5" gives a fillAmount of 0.85. A
         // non-numeric score makes float.Parse throw, and the JSON is then not stored.
         StarsFill.fillAmount = float.Parse(score) / 10;
-        jsondate = res.ToJson();
+        jsondata = res.ToJson();
 
         //获取商品封面
         WWWForm updateform = new WWWForm();
