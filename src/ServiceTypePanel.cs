@@ -137,7 +137,7 @@ public class ServiceTypePanel : BasePanel
     /// All seven labels are reset to black before the chosen one is tinted, so exactly one label is
     /// pink afterwards.
     /// </summary>
-    private void ChanageNuringTextColor(Text pinkText)
+    private void ChangeNuringTextColor(Text pinkText)
     {
         RecommendNuringText.color = black;
         HomeNuringText.color = black;
@@ -162,7 +162,7 @@ public class ServiceTypePanel : BasePanel
             // to the list and never clears it. Without this, switching back to a category would
             // show its items twice.
             ShowNuringList("Recommend title", "Recommend Itemlist");
-            ChanageNuringTextColor(RecommendNuringText);
+            ChangeNuringTextColor(RecommendNuringText);
             // The gtid sent here must match the case in GetAllGoods for this category's list. For
             // example, "3" is activity nursing and "2" is home care, which is not the order of the
             // fields.
@@ -178,7 +178,7 @@ public class ServiceTypePanel : BasePanel
                 nuringGoodsItemPool.RecycleObject(ActivityNursingObjList.transform.GetChild(i).gameObject);
             }
             ShowNuringList("Activity nursing title", "Activity nursing Itemlist");
-            ChanageNuringTextColor(ActivityNursingText);
+            ChangeNuringTextColor(ActivityNursingText);
             GetGoodstypes("3");
         }
     }
@@ -191,7 +191,7 @@ public class ServiceTypePanel : BasePanel
                 nuringGoodsItemPool.RecycleObject(HomeNuringObjList.transform.GetChild(i).gameObject);
             }
             ShowNuringList("Home nuring title", "Home nuring Itemlist");
-            ChanageNuringTextColor(HomeNuringText);
+            ChangeNuringTextColor(HomeNuringText);
             GetGoodstypes("2");
         }
     }
@@ -204,7 +204,7 @@ public class ServiceTypePanel : BasePanel
                 nuringGoodsItemPool.RecycleObject(RehabilitationguidanceObjList.transform.GetChild(i).gameObject);
             }
             ShowNuringList("Rehabilitation guidance title", "Rehabilitation guidance Itemlist");
-            ChanageNuringTextColor(RehabilitationguidanceText);
+            ChangeNuringTextColor(RehabilitationguidanceText);
             GetGoodstypes("4");
         }
     }
@@ -217,7 +217,7 @@ public class ServiceTypePanel : BasePanel
                 nuringGoodsItemPool.RecycleObject(HomebathObjList.transform.GetChild(i).gameObject);
             }
             ShowNuringList("Home bath title", "Home bath Itemlist");
-            ChanageNuringTextColor(HomebathText);
+            ChangeNuringTextColor(HomebathText);
             GetGoodstypes("5");
         }
     }
@@ -230,7 +230,7 @@ public class ServiceTypePanel : BasePanel
                 nuringGoodsItemPool.RecycleObject(physiotherapyObjList.transform.GetChild(i).gameObject);
             }
             ShowNuringList("physiotherapy title", "physiotherapy Itemlist");
-            ChanageNuringTextColor(physiotherapyText);
+            ChangeNuringTextColor(physiotherapyText);
             GetGoodstypes("6");
         }
     }
@@ -243,7 +243,7 @@ public class ServiceTypePanel : BasePanel
                 nuringGoodsItemPool.RecycleObject(ValueaddedserviceObjList.transform.GetChild(i).gameObject);
             }
             ShowNuringList("Value added service title", "Value added service Itemlist");
-            ChanageNuringTextColor(ValueaddedserviceText);
+            ChangeNuringTextColor(ValueaddedserviceText);
             GetGoodstypes("7");
         }
     }
@@ -252,12 +252,12 @@ public class ServiceTypePanel : BasePanel
     /// match exactly are shown. The strings passed in must match the hierarchy names, so renaming a
     /// child in the scene silently leaves the view blank.
     /// </summary>
-    private void ShowNuringList(string title, string itemlis)
+    private void ShowNuringList(string title, string itemList)
     {
         for (int i = 0; i < nuringList.Count; i++)
         {
             nuringList[i].SetActive(false);
-            if (nuringList[i].name == title || nuringList[i].name == itemlis)
+            if (nuringList[i].name == title || nuringList[i].name == itemList)
             {
                 nuringList[i].SetActive(true);
             }
