@@ -99,6 +99,6 @@ public class EvaluationPrefabs : MonoBehaviour
         // Counts lines beyond the first. Example: text height 90 gives (90-30)/30 = 2, so the item
         // is 100+60 = 160 tall.
         int line = (int)((height - oneLineHeight) / oneLineHeight);
-        GetComponent<RectTransform>().sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, 100 + (line * 30));
+        GetComponent<RectTransform>().sizeDelta = new Vector2(GetComponent<RectTransform>().sizeDelta.x, 100 + (line * oneLineHeight));
     }
 }
