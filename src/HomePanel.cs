@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public class HomePanel : BasePanel
 {
-    internal Button Btn_Order, Btn_Dialogua, Btn_UserInfo;
+    internal Button Btn_Order, Btn_Dialogue, Btn_UserInfo;
     internal CanvasGroup group;
     //滑动面板
     internal ScrollRect main_Scrollrect;
@@ -32,7 +32,7 @@ public class HomePanel : BasePanel
     //轮播图
     internal Transform PropagandaImgParent;
     internal JsonData Propagandajson;
-    internal JsonData RecommenNursingdjson;//推荐护理机构
+    internal JsonData RecommendNursingjson;//推荐护理机构
     internal JsonData SelectedNursingjson;//精选护理机构
     internal JsonData ProductSearchJson;//查询机构
     internal JsonData MoreNursingjson;//更多护理机构
@@ -58,7 +58,7 @@ public class HomePanel : BasePanel
     const string SelectedURL = "user/choice"; /*精选端口*/
     const string ProductURL = "user/goods_typeall";/*产品类型端口*/
     const string MoreURL = "user/nursing_sel";/*查看更多端口*/
-    const string SerachUrl = "user/nursing_likesel";/*搜索相关机构端口*/
+    const string SearchUrl = "user/nursing_likesel";/*搜索相关机构端口*/
 
     Transform RecommendNursingStationParent, SelectedNursingStationParent, MoreNursingStationParent, SearchNuringParent;
 
@@ -87,7 +87,7 @@ public class HomePanel : BasePanel
         SearchScrollView.onValueChanged.AddListener(
             (Vector2 vec2) =>
             {
-                UpdateSeachScrollView(SearchScrollView);
+                UpdateSearchScrollView(SearchScrollView);
             }
         );
         SearchInput.onEndEdit.AddListener((string str) =>
@@ -99,15 +99,15 @@ public class HomePanel : BasePanel
             // Slides the search panel into view. Going back moves it to x = 1125, off screen to
             // the right.
             SearchPanel.transform.DOLocalMoveX(0, 0.2f);
-            Facade.QuerySearchNursingStation(SerachUrl, SearchInput.text, (string callback) =>
+            Facade.QuerySearchNursingStation(SearchUrl, SearchInput.text, (string callback) =>
             {
                 Debug.Log(SearchInput.text);
                 for (int i = 0; i < SearchNuringParent.childCount; i++)
                 {
                     SearchNuringPool.RecycleObject(SearchNuringParent.GetChild(i).gameObject);
                 }
-                SearchNursingjson = (JsonData)JsonMapper.ToObject(callback);
-                SearchNursingCount = InstantiateSeasrch(SearchNuringParent);
+                SearchNursingjson = JsonMapper.ToObject(callback);
+                SearchNursingCount = InstantiateSearch(SearchNuringParent);
                 Debug.Log(SearchNursingCount);
             }, 0);
             AlsoSearchNursing = true;
@@ -121,14 +121,14 @@ public class HomePanel : BasePanel
             }
             SearchPanel.transform.DOLocalMoveX(0, 0.2f);
 
-            Facade.QuerySearchNursingStation(SerachUrl, SearchInput.text, (string callback) =>
+            Facade.QuerySearchNursingStation(SearchUrl, SearchInput.text, (string callback) =>
               {
                   for (int i = 0; i < SearchNuringParent.childCount; i++)
                   {
                       SearchNuringPool.RecycleObject(SearchNuringParent.GetChild(i).gameObject);
                   }
-                  SearchNursingjson = (JsonData)JsonMapper.ToObject(callback);
-                  SearchNursingCount = InstantiateSeasrch(SearchNuringParent);
+                  SearchNursingjson = JsonMapper.ToObject(callback);
+                  SearchNursingCount = InstantiateSearch(SearchNuringParent);
                   Debug.Log(SearchNursingCount);
               }, 0);
             AlsoSearchNursing = true;
@@ -169,7 +169,7 @@ public class HomePanel : BasePanel
         //主页滑动面板切换
         main_Scrollrect.onValueChanged.AddListener(SearchToolShowChange);
         //底部四个UI
-        Btn_Dialogua = transform.Find(head + "Btn_List/Btn_List/Btn_Dialogue").GetComponent<Button>();
+        Btn_Dialogue = transform.Find(head + "Btn_List/Btn_List/Btn_Dialogue").GetComponent<Button>();
         Btn_Order = transform.Find(head + "Btn_List/Btn_List/Btn_Order").GetComponent<Button>();
         Btn_UserInfo = transform.Find(head + "Btn_List/Btn_List/Btn_UserInfo").GetComponent<Button>();
 
@@ -220,7 +220,7 @@ public class HomePanel : BasePanel
             SearchPanel.transform.DOLocalMoveX(1125, 0.2f);
             MoreNursingPanel.DOLocalMoveX(1125, 0.3f);
         });
-        Btn_Dialogua.onClick.AddListener(() =>
+        Btn_Dialogue.onClick.AddListener(() =>
         {
             Facade.uIManager.PushPanel(UIPanelType.DialoguePanel);
             SearchPanel.transform.DOLocalMoveX(1125, 0.2f);
@@ -238,7 +238,7 @@ public class HomePanel : BasePanel
                     {
                         MoreNursingPool.RecycleObject(MoreNursingStationParent.GetChild(i).gameObject);
                     }
-                    MoreNursingjson = (JsonData)JsonMapper.ToObject(str);
+                    MoreNursingjson = JsonMapper.ToObject(str);
                     MoreNursingStationCount = Instantiate(MoreNursingStationParent);
                     Debug.Log(MoreNursingStationCount);
                 });
@@ -277,7 +277,7 @@ public class HomePanel : BasePanel
 
     void GetPropagandaImageCallback(string callback)
     {
-        Propagandajson = (JsonData)JsonMapper.ToObject(callback);
+        Propagandajson = JsonMapper.ToObject(callback);
         for (int i = 0; i < Propagandajson["data"].Count; i++)
         {
             GameObject obj = PropagandaIMagePool.GetObject();
@@ -302,12 +302,12 @@ public class HomePanel : BasePanel
     void GetRecommendNursingCallback(string callback)
     {
         Debug.Log("加载推荐的护理机构" + callback);
-        RecommenNursingdjson = (JsonData)JsonMapper.ToObject(callback);
-        for (int i = 0; i < RecommenNursingdjson["data"].Count; i++)
+        RecommendNursingjson = JsonMapper.ToObject(callback);
+        for (int i = 0; i < RecommendNursingjson["data"].Count; i++)
         {
             // The list of recommended slots is fixed in the scene. If the response has more
             // entries than there are slots, the index goes out of range.
-            RecommendNursingList[i].GetNursingStationInfo(RecommenNursingdjson["data"][i]);
+            RecommendNursingList[i].GetNursingStationInfo(RecommendNursingjson["data"][i]);
         }
     }
 
@@ -318,10 +318,10 @@ public class HomePanel : BasePanel
 
         // verticalNormalizedPosition drops below 0 only when the content is overscrolled past the
         // bottom, so a page request fires on the bottom bounce and not at the exact edge.
-        float IsArrive = scrollRect.verticalNormalizedPosition;//小于0代表滑动到底部
+        float normalizedPos = scrollRect.verticalNormalizedPosition;//小于0代表滑动到底部
         // Three guards: past the bottom, no request in flight, and the last page was non-empty.
         // Without the in-flight flag every scroll frame of the bounce would send another request.
-        if (IsArrive < 0 && !iSQueryNursingStation && AlsoMoreNursingStation)
+        if (normalizedPos < 0 && !iSQueryNursingStation && AlsoMoreNursingStation)
         {
             iSQueryNursingStation = true;
             Facade.LoadingMoreNursingStation(MoreURL, (string str) =>
@@ -339,22 +339,22 @@ public class HomePanel : BasePanel
         }
     }
     //更新搜索护理机构
-    void UpdateSeachScrollView(ScrollRect scrollRect)
+    void UpdateSearchScrollView(ScrollRect scrollRect)
     {
         if (string.IsNullOrEmpty(SearchInput.text))
         {
             return;
         }
-        float IsArrive = scrollRect.verticalNormalizedPosition;//小于0代表滑动到底部
-        if (IsArrive < 0 && !iSQuerySearchNursing && AlsoSearchNursing)
+        float normalizedPos = scrollRect.verticalNormalizedPosition;//小于0代表滑动到底部
+        if (normalizedPos < 0 && !iSQuerySearchNursing && AlsoSearchNursing)
         {
             iSQuerySearchNursing = true;
-            Facade.QuerySearchNursingStation(SerachUrl, SearchInput.text, (string str) =>
+            Facade.QuerySearchNursingStation(SearchUrl, SearchInput.text, (string str) =>
              {
                  if (judgeSearchJsonData(str))
                  {
                      Debug.Log("刷新更多护理机构");
-                     int count = InstantiateSeasrch(SearchNuringParent);
+                     int count = InstantiateSearch(SearchNuringParent);
                      SearchNursingCount += count;
                  };
                  CountDownVisit();
@@ -425,7 +425,7 @@ public class HomePanel : BasePanel
     /// On an empty result it shows a message. The loading overlay is hidden on every path, even
     /// when it is already hidden inside the loop.
     /// </summary>
-    int InstantiateSeasrch(Transform pos)
+    int InstantiateSearch(Transform pos)
     {
         if (SearchNursingjson["data"].Count > 0)//大于0有数据
         {
@@ -456,7 +456,7 @@ public class HomePanel : BasePanel
     /// <returns></returns>
     bool judgeJsonData(string json)
     {
-        MoreNursingjson = (JsonData)JsonMapper.ToObject(json);
+        MoreNursingjson = JsonMapper.ToObject(json);
         // Once a page comes back empty, paging on this list stays off until the More button is
         // pressed again.
         AlsoMoreNursingStation = MoreNursingjson["data"].Count == 0 ? false : true;    //判断之后有没有数据
@@ -474,7 +474,7 @@ public class HomePanel : BasePanel
     /// <returns></returns>
     bool judgeSearchJsonData(string json)
     {
-        SearchNursingjson = (JsonData)JsonMapper.ToObject(json);
+        SearchNursingjson = JsonMapper.ToObject(json);
         // An empty page turns search paging off. A new search from the input or the button turns
         // it back on.
         AlsoSearchNursing = SearchNursingjson["data"].Count == 0 ? false : true;    //判断之后有没有数据
@@ -488,7 +488,7 @@ public class HomePanel : BasePanel
 
     bool judgeProductSearchJsonData(string json)
     {
-        ProductSearchJson = (JsonData)JsonMapper.ToObject(json);
+        ProductSearchJson = JsonMapper.ToObject(json);
         // An empty page turns product paging off. ShowproductPanel turns it back on.
         AlsoproductSearch = ProductSearchJson["data"].Count == 0 ? false : true;    //判断之后有没有数据
         if (ProductSearchJson["data"].Count == 0)     //Json数据为空
@@ -520,7 +520,7 @@ public class HomePanel : BasePanel
     void GetSelectedNursingCallback(string callback)
     {
         Debug.Log("查询精选护理机构");
-        SelectedNursingjson = (JsonData)JsonMapper.ToObject(callback);
+        SelectedNursingjson = JsonMapper.ToObject(callback);
         for (int i = 0; i < SelectedNursingjson["data"].Count; i++)
         {
             GameObject obj = selectiveNursingPool.GetObject();
@@ -546,10 +546,10 @@ public class HomePanel : BasePanel
         SearchtoolBg.color = new Color(SearchtoolBg.color.r, SearchtoolBg.color.g, SearchtoolBg.color.b, per);
     }
 
-    void ProductSearchScrollerView(ScrollRect vec2)
+    void ProductSearchScrollerView(ScrollRect scrollRect)
     {
-        float IsArrive = vec2.verticalNormalizedPosition;//小于0代表滑动到底部
-        if (IsArrive < 0 && !iSQueryproductSearch && AlsoproductSearch)
+        float normalizedPos = scrollRect.verticalNormalizedPosition;//小于0代表滑动到底部
+        if (normalizedPos < 0 && !iSQueryproductSearch && AlsoproductSearch)
         {
             iSQueryproductSearch = true;
             Facade.productSearch(ProductURL, ItemTitleText.text, (string str) =>
