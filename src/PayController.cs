@@ -10,14 +10,14 @@ using UnityEngine;
 /// </summary>
 public class PayController : MonoBehaviour
 {
-    public static PayController instacne;
+    public static PayController instance;
     public Action<PayResultState> WechatCallback;
     public Action<string> AliCallback;
     private static AndroidJavaObject activity;
     void Awake()
     {
         // The last instance to wake replaces the static reference.
-        instacne = this;
+        instance = this;
         AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         // Needs the Android player; the activity is fetched once here and shared statically.
         activity = ajc.GetStatic<AndroidJavaObject>("currentActivity");

@@ -57,10 +57,10 @@ public class PayPanel : BasePanel
                     Facade.ShowMessage("请选择支付方式");
                     break;
                 case payType.WechatPay:
-                    PayController.instacne.WeChatPay("null", Facade.homeManager.oid, WechatPayCallback);
+                    PayController.instance.WeChatPay("null", Facade.homeManager.oid, WechatPayCallback);
                     break;
                 case payType.AliPay:
-                    PayController.instacne.AliPayClick("null", Facade.homeManager.oid, AliPayCallback);
+                    PayController.instance.AliPayClick("null", Facade.homeManager.oid, AliPayCallback);
                     break;
                 default:
                     break;
