@@ -20,7 +20,7 @@ public class NursingOrderDetailsPanel : BasePanel
     private CanvasGroup group;
 
     /// <summary>
-    /// Set from outside before the edit form is saved; EditySpareAddress sends it as "uiid" to pick
+    /// Set from outside before the edit form is saved; EditSpareAddress sends it as "uiid" to pick
     /// the record to update.
     /// </summary>
     internal string EditAdressUiid;
@@ -36,7 +36,7 @@ public class NursingOrderDetailsPanel : BasePanel
     internal Text Patientname;
     internal Text Patientphone;
 
-    internal Text OrderPanmeText;
+    internal Text OrderPnameText;
     internal Text OrderPageText;
     internal Text OrderPsexText;
 
@@ -73,12 +73,12 @@ public class NursingOrderDetailsPanel : BasePanel
     const string userSpareaddressUrl = "user/userinfo_sel";
 
     const string head = "Img_Bg/OrderDetailsScroll View/Viewport/Content/";
-    internal Button AddadddressBtn;
+    internal Button AddAddressBtn;
     internal Transform ContactsParent;
     internal SmallPool ContactsPool;
 
     /// <summary>
-    /// Shared by QuerySpareAddress and EditySpareAddress: the edit request adds its fields onto the
+    /// Shared by QuerySpareAddress and EditSpareAddress: the edit request adds its fields onto the
     /// form last built by QuerySpareAddress, so the address list must have been opened at least
     /// once before an edit is saved.
     /// </summary>
@@ -93,7 +93,7 @@ public class NursingOrderDetailsPanel : BasePanel
         Patientname = transform.Find(head + "nameaddress/nameTitle").GetComponent<Text>();
         Patientphone = transform.Find(head + "nameaddress/phoneTitle").GetComponent<Text>();
 
-        OrderPanmeText= transform.Find(head + "nameaddress/Patientname/name").GetComponent<Text>();
+        OrderPnameText= transform.Find(head + "nameaddress/Patientname/name").GetComponent<Text>();
         OrderPageText = transform.Find(head + "nameaddress/PatientAge/Age").GetComponent<Text>();
         OrderPsexText = transform.Find(head + "nameaddress/PatientGender/Gender").GetComponent<Text>();
 
@@ -102,7 +102,7 @@ public class NursingOrderDetailsPanel : BasePanel
         SelectaddressBtn = transform.Find("Img_Bg/OrderDetailsScroll View/Viewport/Content/nameaddress").GetComponent<Button>();
         AddressmanagerPanel = transform.Find("Img_Bg/Addressmanager");
         backSelectaddressBtn = AddressmanagerPanel.Find("Title/Bg/Return").GetComponent<Button>();
-        AddadddressBtn = AddressmanagerPanel.Find("Btnbg/Purchase service").GetComponent<Button>();
+        AddAddressBtn = AddressmanagerPanel.Find("Btnbg/Purchase service").GetComponent<Button>();
        
         ContactsParent = AddressmanagerPanel.Find("Scroll View/Viewport/Content");
         SelectaddressBtn.onClick.AddListener(delegate ()
@@ -148,7 +148,7 @@ public class NursingOrderDetailsPanel : BasePanel
            // toggles are not required.
            if(!string.IsNullOrEmpty(hourTimeText.text) && !string.IsNullOrEmpty(dataTimeText.text)
                 && !string.IsNullOrEmpty(Patientaddress.text)&&!string.IsNullOrEmpty(Patientname.text)&&!string.IsNullOrEmpty(Patientphone.text)&&
-                !string.IsNullOrEmpty(OrderPanmeText.text)&& !string.IsNullOrEmpty(OrderPageText.text)&& !string.IsNullOrEmpty(OrderPsexText.text))
+                !string.IsNullOrEmpty(OrderPnameText.text)&& !string.IsNullOrEmpty(OrderPageText.text)&& !string.IsNullOrEmpty(OrderPsexText.text))
             {
                 AddOrder();
             }
@@ -201,7 +201,7 @@ public class NursingOrderDetailsPanel : BasePanel
                     SaveNewAddSpare();
                     break;
                 case AddressType.Edit:
-                    EditySpareAddress();
+                    EditSpareAddress();
                     break;
                 default:
                     break;
@@ -238,7 +238,7 @@ public class NursingOrderDetailsPanel : BasePanel
         });
 
         // Clears every form field so a new address never inherits values from an earlier edit.
-        AddadddressBtn.onClick.AddListener(delegate ()
+        AddAddressBtn.onClick.AddListener(delegate ()
         {
             addressType = AddressType.Add;
             Contactsname.text = string.Empty;
@@ -318,10 +318,10 @@ public class NursingOrderDetailsPanel : BasePanel
 
             for (int i = 0; i < json["data"].Count; i++)
             {
-                GameObject TempContractsItem = ContactsPool.GetObject();
-                TempContractsItem.SetActive(true);
-                TempContractsItem.transform.SetParent(ContactsParent, false);
-                SelectAddress tempSelectAddress = TempContractsItem.GetComponent<SelectAddress>();
+                GameObject TempContactsItem = ContactsPool.GetObject();
+                TempContactsItem.SetActive(true);
+                TempContactsItem.transform.SetParent(ContactsParent, false);
+                SelectAddress tempSelectAddress = TempContactsItem.GetComponent<SelectAddress>();
                 tempSelectAddress.GetInitInfo(json["data"][i]["uiid"].ToString(),
                                               json["data"][i]["name"].ToString(),
                                               json["data"][i]["phone"].ToString(),
@@ -448,7 +448,7 @@ public class NursingOrderDetailsPanel : BasePanel
     /// <summary>
     /// Saves changes to the address picked for editing; as when adding, gender is sent as 1 or 2.
     /// </summary>
-    internal void EditySpareAddress()
+    internal void EditSpareAddress()
     {
         if (string.IsNullOrEmpty(Contactsname.text) || string.IsNullOrEmpty(ContactsPhone.text) ||
            string.IsNullOrEmpty(addressInput.text)||
@@ -526,7 +526,7 @@ public class NursingOrderDetailsPanel : BasePanel
         Debug.Log(illness);
 
 
-        wWWForm.AddField("pname", OrderPanmeText.text);
+        wWWForm.AddField("pname", OrderPnameText.text);
         wWWForm.AddField("age", OrderPageText.text);
         // Any gender text other than "男" or "女" leaves out the "sex" field.
         if(string.Equals(OrderPsexText.text, "男"))
@@ -578,7 +578,7 @@ public class NursingOrderDetailsPanel : BasePanel
         Patientname.text      = string.Empty;
         Patientphone.text     = string.Empty;
 
-        OrderPanmeText.text   = string.Empty;
+        OrderPnameText.text   = string.Empty;
         OrderPageText.text    = string.Empty;
         OrderPsexText.text    = string.Empty;
 

@@ -69,7 +69,7 @@ public class SelectAddress : MonoBehaviour
                 detailsPanel.Patientaddress.text = contactsAddress.text;
                 detailsPanel.Patientname.text = contactsName.text;
                 detailsPanel.Patientphone.text = contactsPhone.text;
-                detailsPanel.OrderPanmeText.text = pname;
+                detailsPanel.OrderPnameText.text = pname;
                 detailsPanel.OrderPageText.text = page;
                 detailsPanel.OrderPsexText.text = psex;
                 detailsPanel.RefreshSpareAddress();
