@@ -170,7 +170,7 @@ public class NursingOrderDetailsPanel : BasePanel
 
         TogglesParent = transform.Find("Img_Bg/OrderDetailsScroll View/Viewport/Content/Shortcut selection_ToggleGroup");
 
-        // Listeners are added once here; ReturnInitStation only resets the toggles and never adds
+        // Listeners are added once here; ReturnInitState only resets the toggles and never adds
         // more.
         ChooseillnessToggle();
 
@@ -572,7 +572,7 @@ public class NursingOrderDetailsPanel : BasePanel
     /// prompt, and all condition toggles off with their grey label colour (78/255 for each
     /// channel).
     /// </summary>
-    void ReturnInitStation()
+    void ReturnInitState()
     {
         Patientaddress.text   = "请选择服务地址";
         Patientname.text      = string.Empty;
@@ -609,7 +609,7 @@ public class NursingOrderDetailsPanel : BasePanel
         base.OnEnter();
         // Scrolls the form back to the top on every entry.
         OrderDetailsscroll.content.localPosition = Vector3.zero;
-        ReturnInitStation();
+        ReturnInitState();
         group.alpha = 1;
         group.blocksRaycasts = true;
     }
