@@ -514,11 +514,11 @@ public class NursingOrderDetailsPanel : BasePanel
         {
             if (i == ConditionList.Count-1)
             {
-                illness += ConditionList[i].ToString();
+                illness += ConditionList[i];
             }
             else
             {
-                illness += ConditionList[i].ToString() + ",";
+                illness += ConditionList[i] + ",";
             }
            
         }
