@@ -49,7 +49,7 @@ public class NursingOrderDetailsPanel : BasePanel
 
     internal Button opendatapanel;
 
-    internal GameObject DataPanel;
+    internal GameObject DateOptionPanel;
 
     internal InputField DescriptionField;
 
@@ -123,18 +123,18 @@ public class NursingOrderDetailsPanel : BasePanel
         dataTimeText = transform.Find("Img_Bg/OrderDetailsScroll View/Viewport/Content/service time/dataTime").GetComponent<Text>();
         hourTimeText = transform.Find("Img_Bg/OrderDetailsScroll View/Viewport/Content/service time/dataTime/hourTime").GetComponent<Text>();
         opendatapanel = transform.Find("Img_Bg/OrderDetailsScroll View/Viewport/Content/service time").GetComponent<Button>();
-        DataPanel = transform.Find("Img_Bg/DateOption").gameObject;
+        DateOptionPanel = transform.Find("Img_Bg/DateOption").gameObject;
 
         opendatapanel.onClick.AddListener(delegate ()
         {
-            DataPanel.SetActive(true);
+            DateOptionPanel.SetActive(true);
         });
         // The picker's confirm hands the picked day (DayUI's top slot) and the typed hour to the form.
-        DataPanel.transform.Find("SureBtn").GetComponent<Button>().onClick.AddListener(delegate ()
+        DateOptionPanel.transform.Find("SureBtn").GetComponent<Button>().onClick.AddListener(delegate ()
         {
             SetServiceTimeDay(DayUI.instance.text1.text);
             SetServiceHour(DatePickerControl.instance.time.hour.text);
-            DataPanel.SetActive(false);
+            DateOptionPanel.SetActive(false);
         });
 
         backBtn.onClick.AddListener(delegate ()
