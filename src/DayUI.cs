@@ -310,35 +310,35 @@ public class DayUI : MonoBehaviour, IDragHandler
 
     void InitDayNum()
     {
-        int maxDaty;
-        int nowDaty;
+        int maxDay;
+        int nowDay;
         // Picks the labels by how many days remain in this month so the window can spill into the
         // next month. Example: on the 30th of a 31-day month the labels are 30, 31 and next
         // month's 1.
-        maxDaty = DateTime.DaysInMonth(yearnum, monthnum);
-        nowDaty = DateTime.Now.Day;
+        maxDay = DateTime.DaysInMonth(yearnum, monthnum);
+        nowDay = DateTime.Now.Day;
         // Last day of the month: both lower slots show days 1 and 2 of the next month.
-        if (maxDaty == DateTime.Now.Day)
+        if (maxDay == DateTime.Now.Day)
         {
             text1.text = monthnum + "月" + t1 + "日";
             text2.text = (monthnum % 12 + 1) + "月" + 1 + "日";
             text3.text = (monthnum % 12 + 1) + "月" + 2 + "日";
         }
-        else if (maxDaty > nowDaty)
+        else if (maxDay > nowDay)
         {
-            if (maxDaty - nowDaty > 2)
+            if (maxDay - nowDay > 2)
             {
                 text1.text = monthnum + "月" + t1 + "日";
                 text2.text = monthnum + "月" + (t1 + 1) + "日";
                 text3.text = monthnum + "月" + (t1 + 2) + "日";
             }
-            else if (maxDaty - nowDaty == 2)
+            else if (maxDay - nowDay == 2)
             {
                 text1.text = monthnum + "月" + t1 + "日";
                 text2.text = monthnum + "月" + (t1 + 1) + "日";
                 text3.text = monthnum + "月" + (t1 + 2) + "日";
             }
-            else if (maxDaty - nowDaty == 1)
+            else if (maxDay - nowDay == 1)
             {
                 text1.text = monthnum + "月" + t1 + "日";
                 text2.text = monthnum + "月" + (t1 + 1) + "日";
