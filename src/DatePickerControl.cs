@@ -45,7 +45,7 @@ public class DatePickerControl : MonoBehaviour
     /// <summary>
     /// After a step forward.
     /// </summary>
-    public void diaMin()
+    public void AfterDayAdd()
     {
         ShowDate();
     }
@@ -53,7 +53,7 @@ public class DatePickerControl : MonoBehaviour
     /// <summary>
     /// After a step back.
     /// </summary>
-    public void diaMax()
+    public void AfterDaySub()
     {
         ShowDate();
     }

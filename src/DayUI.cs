@@ -200,7 +200,7 @@ public class DayUI : MonoBehaviour, IDragHandler
                 break;
         }
         // Called after every forward step.
-        DatePickerControl.instance.diaMin();
+        DatePickerControl.instance.AfterDayAdd();
     }
 
     private void ChangeDaySub()
@@ -268,7 +268,7 @@ public class DayUI : MonoBehaviour, IDragHandler
 
         }
         // Called after every back step.
-        DatePickerControl.instance.diaMax();
+        DatePickerControl.instance.AfterDaySub();
     }
     //滑动日期判断
     public void OnDrag(PointerEventData eventData)
