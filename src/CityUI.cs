@@ -98,7 +98,7 @@ public class CityUI : MonoBehaviour, IDragHandler {
 
         // Every 0.05 s the press point catches up with the drag point, so one long swipe steps
         // repeatedly instead of once.
-        InvokeRepeating("Func", 0f, 0.05f);
+        InvokeRepeating("CatchUpDragStart", 0f, 0.05f);
     }
     void OnGUI()
     {
@@ -131,7 +131,7 @@ public class CityUI : MonoBehaviour, IDragHandler {
         CountryUI.instance.ChangeProvinceAndCityToCountyName(provinceNum, t2);
     }
 
-    void Func()
+    void CatchUpDragStart()
     {
         first = second;//防止滑动一下就自动跑掉了。
     }

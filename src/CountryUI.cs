@@ -105,10 +105,10 @@ public class CountryUI : MonoBehaviour, IDragHandler
         // before Start.
         ShowCountryName();
 
-        // The method name is passed as a string, so renaming Func without changing this literal
+        // The method name is passed as a string, so renaming CatchUpDragStart without changing this literal
         // stops the repeat with no compile error. The 0.05 s period sets how often the drag
         // reference point is refreshed and so how fast a long drag scrolls.
-        InvokeRepeating("Func", 0, 0.05f);
+        InvokeRepeating("CatchUpDragStart", 0, 0.05f);
     }
 
     /// <summary>
@@ -971,7 +971,7 @@ public class CountryUI : MonoBehaviour, IDragHandler
     }
 
     //滑动
-    private void Func()
+    private void CatchUpDragStart()
     {
         // InvokeRepeating calls this every 0.05 s. It moves the reference point up to the latest
         // drag position, so OnDrag compares against where the pointer was at most one tick ago,
@@ -994,7 +994,7 @@ public class CountryUI : MonoBehaviour, IDragHandler
         }
         if (Event.current.type == EventType.MouseDrag)
         {
-            // Only the latest drag position is kept. Func later copies it into first.
+            // Only the latest drag position is kept. CatchUpDragStart later copies it into first.
             second = Event.current.mousePosition;
         }
     }
@@ -1027,12 +1027,12 @@ public class CountryUI : MonoBehaviour, IDragHandler
 
     /// <summary>
     /// Called by the EventSystem while the pointer drags over this object. The movement amount
-    /// comes from the first and second fields fed by OnGUI and Func, not from eventData.
+    /// comes from the first and second fields fed by OnGUI and CatchUpDragStart, not from eventData.
     /// </summary>
     public void OnDrag(PointerEventData eventData)
     {
         // OnGUI reports mouse positions with y growing downward. A pointer that has moved at least
-        // 5 units up since the last Func tick therefore advances the list, and one that has moved
+        // 5 units up since the last CatchUpDragStart tick therefore advances the list, and one that has moved
         // 5 or more down steps it back. Any smaller movement changes nothing, which damps jitter.
         if (first.y - second.y >= 5)
         {

@@ -74,7 +74,7 @@ public class DayUI : MonoBehaviour, IDragHandler
         });
         yearnum = DateTime.Now.Year;
         InitDayNum();
-        InvokeRepeating("Func", 0f, 0.05f);
+        InvokeRepeating("CatchUpDragStart", 0f, 0.05f);
     }
 
     void OnGUI()
@@ -291,7 +291,7 @@ public class DayUI : MonoBehaviour, IDragHandler
         }
         ShowDayNum();
     }
-    void Func()
+    void CatchUpDragStart()
     {
         first = second;//防止滑动自动丢失。
     }

@@ -54,7 +54,7 @@ public class MonthUI : MonoBehaviour, IDragHandler
         text2.color = black;
         text3.color = mohu;
         ShowMonthNum();
-        InvokeRepeating("Func", 0f, 0.05f);
+        InvokeRepeating("CatchUpDragStart", 0f, 0.05f);
     }
     //上下滑动数据判断
     public void OnDrag(PointerEventData eventData)
@@ -73,7 +73,7 @@ public class MonthUI : MonoBehaviour, IDragHandler
         MonthToDay();
         DayUI.instance.ShowDayNum();
     }
-    public void Func()
+    public void CatchUpDragStart()
     {
         first = second;
     }

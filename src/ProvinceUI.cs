@@ -53,7 +53,7 @@ public class ProvinceUI : MonoBehaviour,IDragHandler {
   
         // Every 0.05 s the press point catches up with the drag point, so one long swipe steps
         // repeatedly instead of once.
-        InvokeRepeating("Func",0f,0.05f);
+        InvokeRepeating("CatchUpDragStart",0f,0.05f);
     }
     void OnGUI()
     {
@@ -92,7 +92,7 @@ public class ProvinceUI : MonoBehaviour,IDragHandler {
       
     }
  
-    void Func()
+    void CatchUpDragStart()
     {
         first = second;//防止滑动一下就自动跑掉了。
     }

@@ -54,9 +54,9 @@ public class YearUI : MonoBehaviour
         text2.color = black;
         text3.color = mohu;
         ShowYearNum();
-        InvokeRepeating("Func", 0f, 0.05f);
+        InvokeRepeating("CatchUpDragStart", 0f, 0.05f);
     }
-    void Func()
+    void CatchUpDragStart()
     {
         first = second;
     }
