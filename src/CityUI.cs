@@ -72,7 +72,7 @@ public class CityUI : MonoBehaviour, IDragHandler {
 
     //上下滑动数据中
     Color mohu = new Color32(1, 1, 1, 125);
-    Color black = new Color32(255, 111, 99, 255);
+    Color highlight = new Color32(255, 111, 99, 255);
 
     //屏幕滑动数据获取
     Vector2 first = Vector2.zero;
@@ -91,7 +91,7 @@ public class CityUI : MonoBehaviour, IDragHandler {
     }
     void Start () {
         text1.color = mohu;
-        text2.color = black;
+        text2.color = highlight;
         text3.color = mohu;
         // Shows whatever provinceNum holds now; ProvinceUI.Start may run before or after this.
         ShowCityName();

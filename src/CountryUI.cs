@@ -23,7 +23,7 @@ public class CountryUI : MonoBehaviour, IDragHandler
     /// The alpha value of 125 out of 255 gives the side labels roughly half opacity.
     /// </summary>
     private Color mohu = new Color32(1, 1, 1, 125);
-    private Color black = new Color32(255, 111, 99, 255);
+    private Color highlight = new Color32(255, 111, 99, 255);
 
     Vector2 first = Vector2.zero;
     Vector2 second = Vector2.zero;
@@ -95,10 +95,10 @@ public class CountryUI : MonoBehaviour, IDragHandler
     // Start is called before the first frame update
     void Start()
     {
-        // The centre label uses the colour in the field named black, and the two side labels use
+        // The centre label uses the colour in the field named highlight, and the two side labels use
         // mohu, whose alpha of 125 out of 255 draws them partly see-through.
         text1.color = mohu;
-        text2.color = black;
+        text2.color = highlight;
         text3.color = mohu;
 
         // This first draw uses provinceNum and cityNum as set in the Inspector or by other code

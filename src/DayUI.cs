@@ -26,7 +26,7 @@ public class DayUI : MonoBehaviour, IDragHandler
 
     //上下滑动数据中
     Color mohu = new Color32(1, 1, 1, 125);
-    Color black = new Color32(255, 111, 99, 255);
+    Color highlight = new Color32(255, 111, 99, 255);
 
     //屏幕滑动数据获取
     Vector2 first = Vector2.zero;
@@ -48,7 +48,7 @@ public class DayUI : MonoBehaviour, IDragHandler
 
     void Start()
     {
-        text1.color = black;
+        text1.color = highlight;
         text2.color = mohu;
         text3.color = mohu;
         monthnum = DateTime.Now.Month;

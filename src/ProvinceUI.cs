@@ -23,7 +23,7 @@ public class ProvinceUI : MonoBehaviour,IDragHandler {
 
     //上下滑动数据中
     Color mohu = new Color32(1, 1, 1, 125);
-    Color black = new Color32(255, 111, 99, 255);
+    Color highlight = new Color32(255, 111, 99, 255);
 
     //屏幕滑动数据获取
     Vector2 first = Vector2.zero;
@@ -47,7 +47,7 @@ public class ProvinceUI : MonoBehaviour,IDragHandler {
         CityUI.instance.provinceNum = t2;//city初始化
         CountryUI.instance.provinceNum = t2;//country初始化
         text1.color = mohu;
-        text2.color = black;
+        text2.color = highlight;
         text3.color = mohu;
         ShowProvinceName();
   
