@@ -363,9 +363,9 @@ public class NursingOrderDetailsPanel : BasePanel
 
             Toggle temptoggle = TogglesParent.GetChild(i).GetComponent<Toggle>();
 
-            temptoggle.onValueChanged.AddListener(delegate (bool boo) {
+            temptoggle.onValueChanged.AddListener(delegate (bool isOn) {
                 Text tempText = temptoggle.transform.GetChild(1).GetComponent<Text>();
-                if (boo)
+                if (isOn)
                 {
                     // Duplicate labels are kept out, so each condition appears at most once in the
                     // order.

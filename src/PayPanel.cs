@@ -38,14 +38,14 @@ public class PayPanel : BasePanel
         aliToggle=transform.Find(head + "payScroll View/Viewport/Content/PayType/ali/Toggle").GetComponent<Toggle>();
         // Turning either toggle off sets the method back to Default, so the pay button asks the
         // user to choose until one is on.
-        wechatToggle.onValueChanged.AddListener((bool boo) =>
+        wechatToggle.onValueChanged.AddListener((bool isOn) =>
         {
-            if(boo) pay = payType.WechatPay;
+            if(isOn) pay = payType.WechatPay;
             else pay = payType.Default;
         });
-        aliToggle.onValueChanged.AddListener((bool boo) =>
+        aliToggle.onValueChanged.AddListener((bool isOn) =>
         {
-            if (boo) pay = payType.AliPay;
+            if (isOn) pay = payType.AliPay;
             else pay = payType.Default;
         });
         PayBtn = transform.Find(head + "Btnbg/payBtn").GetComponent<Button>();
