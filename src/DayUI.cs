@@ -26,7 +26,7 @@ public class DayUI : MonoBehaviour, IDragHandler
 
     //上下滑动数据中
     Color mohu = new Color32(1, 1, 1, 125);
-    Color black = new Color32(255, 111, 99, 255);
+    Color highlight = new Color32(255, 111, 99, 255);
 
     //屏幕滑动数据获取
     Vector2 first = Vector2.zero;
@@ -48,7 +48,7 @@ public class DayUI : MonoBehaviour, IDragHandler
 
     void Start()
     {
-        text1.color = black;
+        text1.color = highlight;
         text2.color = mohu;
         text3.color = mohu;
         monthnum = DateTime.Now.Month;
@@ -74,7 +74,7 @@ public class DayUI : MonoBehaviour, IDragHandler
         });
         yearnum = DateTime.Now.Year;
         InitDayNum();
-        InvokeRepeating("Func", 0f, 0.05f);
+        InvokeRepeating("CatchUpDragStart", 0f, 0.05f);
     }
 
     void OnGUI()
@@ -200,7 +200,7 @@ public class DayUI : MonoBehaviour, IDragHandler
                 break;
         }
         // Called after every forward step.
-        DatePickerControl.instance.diaMin();
+        DatePickerControl.instance.AfterDayAdd();
     }
 
     private void ChangeDaySub()
@@ -268,7 +268,7 @@ public class DayUI : MonoBehaviour, IDragHandler
 
         }
         // Called after every back step.
-        DatePickerControl.instance.diaMax();
+        DatePickerControl.instance.AfterDaySub();
     }
     //滑动日期判断
     public void OnDrag(PointerEventData eventData)
@@ -291,7 +291,7 @@ public class DayUI : MonoBehaviour, IDragHandler
         }
         ShowDayNum();
     }
-    void Func()
+    void CatchUpDragStart()
     {
         first = second;//防止滑动自动丢失。
     }
@@ -310,35 +310,35 @@ public class DayUI : MonoBehaviour, IDragHandler
 
     void InitDayNum()
     {
-        int maxDaty;
-        int nowDaty;
+        int maxDay;
+        int nowDay;
         // Picks the labels by how many days remain in this month so the window can spill into the
         // next month. Example: on the 30th of a 31-day month the labels are 30, 31 and next
         // month's 1.
-        maxDaty = DateTime.DaysInMonth(yearnum, monthnum);
-        nowDaty = DateTime.Now.Day;
+        maxDay = DateTime.DaysInMonth(yearnum, monthnum);
+        nowDay = DateTime.Now.Day;
         // Last day of the month: both lower slots show days 1 and 2 of the next month.
-        if (maxDaty == DateTime.Now.Day)
+        if (maxDay == DateTime.Now.Day)
         {
             text1.text = monthnum + "月" + t1 + "日";
             text2.text = (monthnum % 12 + 1) + "月" + 1 + "日";
             text3.text = (monthnum % 12 + 1) + "月" + 2 + "日";
         }
-        else if (maxDaty > nowDaty)
+        else if (maxDay > nowDay)
         {
-            if (maxDaty - nowDaty > 2)
+            if (maxDay - nowDay > 2)
             {
                 text1.text = monthnum + "月" + t1 + "日";
                 text2.text = monthnum + "月" + (t1 + 1) + "日";
                 text3.text = monthnum + "月" + (t1 + 2) + "日";
             }
-            else if (maxDaty - nowDaty == 2)
+            else if (maxDay - nowDay == 2)
             {
                 text1.text = monthnum + "月" + t1 + "日";
                 text2.text = monthnum + "月" + (t1 + 1) + "日";
                 text3.text = monthnum + "月" + (t1 + 2) + "日";
             }
-            else if (maxDaty - nowDaty == 1)
+            else if (maxDay - nowDay == 1)
             {
                 text1.text = monthnum + "月" + t1 + "日";
                 text2.text = monthnum + "月" + (t1 + 1) + "日";
