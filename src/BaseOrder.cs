@@ -14,7 +14,7 @@ public class BaseOrder
         this.facade = facade;
     }
     
-    public virtual void OnIint() { }
+    public virtual void OnInit() { }
     
     public virtual void Update() { }
     

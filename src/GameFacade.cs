@@ -201,7 +201,7 @@ public class GameFacade : MonoBehaviour
 
         // Order manager initialises first and map manager last. The same set is updated and
         // destroyed in a different order.
-        orderManager.OnIint();
+        orderManager.OnInit();
         netManager.OnInit();
         uIManager.OnInit();
         playManager.OnInit();
