@@ -17,17 +17,17 @@ public class OrderInfoPanel : BasePanel
     internal Button BackBtn;
     internal Button ChatBtn;
     internal Button MapBtn;
-    internal Text NuringTimeText;
+    internal Text NursingTimeText;
     internal Text PlaceOrderTimeText;
     internal Text OrderNumText;
-    internal Text CreatTimeTetx;
+    internal Text CreatTimeText;
     internal Text PatientNameText;
     internal Text PatientPhoneText;
     internal Text PatientInfoText;
     internal Button ConfirmedOrderBtn;
-    internal Text nuringforwdTitle;
+    internal Text nursingForwardTitle;
     internal GameObject Confirmationbox;
-    internal Text nursingtnameText;
+    internal Text nursingNameText;
     internal Text nursingphoneText;
     internal Button phonenumDial;
     internal Text nursingdicText;
@@ -38,10 +38,10 @@ public class OrderInfoPanel : BasePanel
     internal Button AcceptanceChatBtn;
 
     internal Button CancelOrderBtn;
-    internal Text AcceptanceNuringTimeText;
+    internal Text AcceptanceNursingTimeText;
     internal Text AcceptancePlaceOrderTimeText;
     internal Text AcceptanceOrderNumText;
-    internal Text AcceptanceCreatTimeTetx;
+    internal Text AcceptanceCreatTimeText;
     internal Text AcceptancePatientNameText;
     internal Text AcceptancePatientPhoneText;
     internal Text AcceptancePatientInfoText;
@@ -69,10 +69,10 @@ public class OrderInfoPanel : BasePanel
         AcceptedParent = transform.Find(head + "Accepted");
         ChatBtn = AcceptedParent.Find("Confirmation box/chatbg/chat").GetComponent<Button>();
         MapBtn = AcceptedParent.Find("orderstation/mapBg").GetComponent<Button>();
-        NuringTimeText = AcceptedParent.Find("orderstation/nuringTime/nuringtime").GetComponent<Text>();
+        NursingTimeText = AcceptedParent.Find("orderstation/nuringTime/nuringtime").GetComponent<Text>();
         PlaceOrderTimeText = AcceptedParent.Find("orderstation/ordercreatTime/creattime").GetComponent<Text>();
         OrderNumText = AcceptedParent.Find("orderstation/Orderinfo/ordernum/Text").GetComponent<Text>();
-        CreatTimeTetx = AcceptedParent.Find("orderstation/Orderinfo/creattime/Text").GetComponent<Text>();
+        CreatTimeText = AcceptedParent.Find("orderstation/Orderinfo/creattime/Text").GetComponent<Text>();
         PatientNameText = AcceptedParent.Find("orderstation/Orderinfo/patientname/Text").GetComponent<Text>();
         PatientPhoneText = AcceptedParent.Find("orderstation/Orderinfo/patientphone/Text").GetComponent<Text>();
         PatientInfoText = AcceptedParent.Find("orderstation/Orderinfo/patientinfo/Text").GetComponent<Text>();
@@ -84,7 +84,7 @@ public class OrderInfoPanel : BasePanel
             });
         Confirmationbox = AcceptedParent.Find("Confirmation box").gameObject;
         //护理员的信息
-        nuringforwdTitle = AcceptedParent.Find("orderstation/mapBg/nuringforwd").GetComponent<Text>();
+        nursingForwardTitle = AcceptedParent.Find("orderstation/mapBg/nuringforwd").GetComponent<Text>();
         // The map button pushes MapInfoPanel, while the map itself is driven through
         // mapPanel.InvokeGPSMap when the order is shown.
         MapBtn.onClick.AddListener(() => { _uIManager.PushPanel(UIPanelType.MapInfoPanel); });
@@ -94,7 +94,7 @@ public class OrderInfoPanel : BasePanel
             Facade.OpenChatPanel(TargetYunXinID, TargetYunXinName);
         });
 
-        nursingtnameText = AcceptedParent.Find("orderstation/Mapinfo/nursingtname/Text").GetComponent<Text>();
+        nursingNameText = AcceptedParent.Find("orderstation/Mapinfo/nursingtname/Text").GetComponent<Text>();
         nursingphoneText = AcceptedParent.Find("orderstation/Mapinfo/nursingphone/Text").GetComponent<Text>();
         phonenumDial = nursingphoneText.GetComponent<Button>();
         nursingdicText = AcceptedParent.Find("orderstation/Mapinfo/nursingdic/Text").GetComponent<Text>();
@@ -107,10 +107,10 @@ public class OrderInfoPanel : BasePanel
         phonenumDial.onClick.AddListener(()=> { Application.OpenURL("tel://" + nursingphoneText.text); });
         //订单处在等待被智护订单中显示的界面
         AcceptanceParent = transform.Find(head + "Acceptance");
-        AcceptanceNuringTimeText = AcceptanceParent.Find("orderstation/nuringTime/nuringtime").GetComponent<Text>();
+        AcceptanceNursingTimeText = AcceptanceParent.Find("orderstation/nuringTime/nuringtime").GetComponent<Text>();
         AcceptancePlaceOrderTimeText = AcceptanceParent.Find("orderstation/ordercreatTime/creattime").GetComponent<Text>();
         AcceptanceOrderNumText = AcceptanceParent.Find("orderstation/Orderinfo/ordernum/Text").GetComponent<Text>();
-        AcceptanceCreatTimeTetx = AcceptanceParent.Find("orderstation/Orderinfo/creattime/Text").GetComponent<Text>();
+        AcceptanceCreatTimeText = AcceptanceParent.Find("orderstation/Orderinfo/creattime/Text").GetComponent<Text>();
         AcceptancePatientNameText = AcceptanceParent.Find("orderstation/Orderinfo/patientname/Text").GetComponent<Text>();
         AcceptancePatientPhoneText = AcceptanceParent.Find("orderstation/Orderinfo/patientphone/Text").GetComponent<Text>();
         AcceptancePatientInfoText = AcceptanceParent.Find("orderstation/Orderinfo/patientinfo/Text").GetComponent<Text>();
@@ -150,7 +150,7 @@ public class OrderInfoPanel : BasePanel
     {
         // Until the lookup succeeds this order has no carer to chat with, not the last order's.
         TargetYunXinID = TargetYunXinName = null;
-        nursingtnameText.text = string.Empty;
+        nursingNameText.text = string.Empty;
         WWWForm form = new WWWForm();
         form.AddField("type", "user");
         form.AddField("typeid", Facade.playManager.typeID);
@@ -163,7 +163,7 @@ public class OrderInfoPanel : BasePanel
             {
                 TargetYunXinID = tempdata["data"]["accid"].ToString();
                 TargetYunXinName = tempdata["data"]["aname"].ToString();
-                nursingtnameText.text = TargetYunXinName;
+                nursingNameText.text = TargetYunXinName;
             }
         }, false);
     }
@@ -190,22 +190,22 @@ public class OrderInfoPanel : BasePanel
             // The map opens only while the order is still running.
             MapBtn.interactable = IsOrderState() ? false : true;
             mapPanel.InvokeGPSMap(orderinfo);
-            NuringTimeText.text = orderinfo.ServiceTime;
+            NursingTimeText.text = orderinfo.ServiceTime;
             PlaceOrderTimeText.text = orderinfo.OrderStartTime;
             OrderNumText.text = orderinfo.OrderNumber;
-            CreatTimeTetx.text = orderinfo.OrderStartTime;
+            CreatTimeText.text = orderinfo.OrderStartTime;
             PatientNameText.text = orderinfo.PatientName;
             PatientPhoneText.text = orderinfo.PatientPhone;
             PatientInfoText.text = orderinfo.PatientName + "\n" + orderinfo.PatienSex + "\n" + orderinfo.PatienAge;
-            nuringforwdTitle.text = IsOrderState()?"订单已经结束":"护理员正在前往中";
+            nursingForwardTitle.text = IsOrderState()?"订单已经结束":"护理员正在前往中";
         }
         else
         {
             AcceptanceParent.gameObject.SetActive(true);
-            AcceptanceNuringTimeText.text = orderinfo.ServiceTime;
+            AcceptanceNursingTimeText.text = orderinfo.ServiceTime;
             AcceptancePlaceOrderTimeText.text = orderinfo.OrderStartTime;
             AcceptanceOrderNumText.text = orderinfo.OrderNumber;
-            AcceptanceCreatTimeTetx.text = orderinfo.OrderStartTime;
+            AcceptanceCreatTimeText.text = orderinfo.OrderStartTime;
             AcceptancePatientNameText.text = orderinfo.PatientName;
             AcceptancePatientPhoneText.text = orderinfo.PatientPhone;
             AcceptancePatientInfoText.text = orderinfo.PatientName + "\n" + orderinfo.PatienSex + "\n" + orderinfo.PatienAge;
@@ -223,8 +223,8 @@ public class OrderInfoPanel : BasePanel
         Facade.OnNetworkAccess(CurrTimeUrl, form, (str) =>
         {
             var result = getTime(str);
-            var codertime = DateTime.Parse(orderinfo.ServiceStopTime);
-            ConfirmedOrderBtn.interactable = DateTime.Compare(result, codertime) > 0 ? true : false;
+            var serviceStopTime = DateTime.Parse(orderinfo.ServiceStopTime);
+            ConfirmedOrderBtn.interactable = DateTime.Compare(result, serviceStopTime) > 0 ? true : false;
         }, false);
     }
     public bool IsOrderState()
