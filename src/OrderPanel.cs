@@ -217,9 +217,8 @@ public class OrderPanel : BasePanel
         {
             jd = JsonMapper.ToObject(str);
             Instantiate(AllOrderPoolParent);
-            var cImg = jd["data"].Count;
             // The offset grows by the rows received; with 10 rows the next request starts at 10.
-            AllOrderCount += cImg;
+            AllOrderCount += jd["data"].Count;
         }, AllOrderCount);
     }
     private void InitNursingOrder()
@@ -230,8 +229,7 @@ public class OrderPanel : BasePanel
         {
             jd = JsonMapper.ToObject(str);
             Instantiate(NursingOrderPoolParent);
-            var cImg = jd["data"].Count;
-            StayNuringOrderCount += cImg;
+            StayNuringOrderCount += jd["data"].Count;
         }, StayNuringOrderCount);
     }
     private void InitConfirmOrder()
@@ -242,8 +240,7 @@ public class OrderPanel : BasePanel
         {
             jd = JsonMapper.ToObject(str);
             Instantiate(ConfirmOrderPoolParent);
-            var cImg = jd["data"].Count;
-            StayConfirmOrderCount += cImg;
+            StayConfirmOrderCount += jd["data"].Count;
         }, StayConfirmOrderCount);
     }
     private void InitSearchOrder()
@@ -257,8 +254,7 @@ public class OrderPanel : BasePanel
         {
             jd = JsonMapper.ToObject(str);
             Instantiate(CompletedOrderPoolParent);
-            var cImg = jd["data"].Count;
-            CompletedOrderCount += cImg;
+            CompletedOrderCount += jd["data"].Count;
         }, CompletedOrderCount);
     }
 
@@ -379,8 +375,7 @@ public class OrderPanel : BasePanel
                     {
                         if (judgeJsonData(str))
                         {
-                            var cImg = Instantiate(AllOrderPoolParent);
-                            AllOrderCount += cImg;
+                            AllOrderCount += Instantiate(AllOrderPoolParent);
                         }
                         CountDownVisit();
                     }, AllOrderCount);
@@ -390,8 +385,7 @@ public class OrderPanel : BasePanel
                     {
                         if (judgeJsonData(str))
                         {
-                            var cImg = Instantiate(NursingOrderPoolParent);
-                            StayNuringOrderCount += cImg;
+                            StayNuringOrderCount += Instantiate(NursingOrderPoolParent);
                         }
                         CountDownVisit();
                     }, StayNuringOrderCount);
@@ -401,8 +395,7 @@ public class OrderPanel : BasePanel
                     {
                         if (judgeJsonData(str))
                         {
-                            var cImg = Instantiate(ConfirmOrderPoolParent);
-                            StayConfirmOrderCount += cImg;
+                            StayConfirmOrderCount += Instantiate(ConfirmOrderPoolParent);
                         }
                         CountDownVisit();
                     }, StayConfirmOrderCount);
@@ -412,8 +405,7 @@ public class OrderPanel : BasePanel
                     {
                         if (judgeJsonData(str))
                         {
-                            var cImg = Instantiate(CompletedOrderPoolParent);
-                            CompletedOrderCount += cImg;
+                            CompletedOrderCount += Instantiate(CompletedOrderPoolParent);
                         }
                         CountDownVisit();
                     }, CompletedOrderCount);
@@ -451,8 +443,7 @@ public class OrderPanel : BasePanel
             {
                 if (SearchjudgeJsonData(str))
                 {
-                    var cImg = SearchInstantiate(searchOrderparent);
-                    SearchOrderCount += cImg;
+                    SearchOrderCount += SearchInstantiate(searchOrderparent);
                 }
                 CountDownVisit();
             }, SearchOrderCount);
