@@ -27,7 +27,7 @@ public class OrderPanel : BasePanel
     /// <summary>
     /// Cleared once a search page comes back empty, so later scrolling stops asking for more.
     /// </summary>
-    bool AlsoSearchorder;    //还有没有搜索订单
+    bool HasMoreSearchOrder;    //还有没有搜索订单
     internal Toggle Toggle_AllOrder, Toggle_ToBeNursing, Toggle_ToBeConfirmed, Toggle_Completed;
     internal ScrollRect AllOrderScrollView;
     internal ScrollRect ToBeNursingOrderScrollView;
@@ -53,7 +53,7 @@ public class OrderPanel : BasePanel
     /// of rows each reply adds.
     /// </summary>
     internal int AllOrderCount = 0;
-    internal int StayNuringOrderCount = 0;
+    internal int StayNursingOrderCount = 0;
     internal int StayConfirmOrderCount = 0;
     internal int StayEvaluatedOrderCount = 0;
     internal int CompletedOrderCount = 0;
@@ -84,7 +84,7 @@ public class OrderPanel : BasePanel
         // search page.
         SearchScrollView.onValueChanged.AddListener((Vector2 vec2) =>
         {
-            UpdateSeachScrollView(SearchScrollView);
+            UpdateSearchScrollView(SearchScrollView);
         });
         SearchInput.onEndEdit.AddListener((string str) =>
         {
@@ -107,7 +107,7 @@ public class OrderPanel : BasePanel
             }, 0);
             // Set before the reply arrives, so scrolling can ask for a further page until one
             // comes back empty.
-            AlsoSearchorder = true;
+            HasMoreSearchOrder = true;
         });
         SearchBtn.onClick.AddListener(() =>
         {
@@ -124,7 +124,7 @@ public class OrderPanel : BasePanel
                 SearchOrderCount = SearchInstantiate(searchOrderparent);
                 Debug.Log(SearchOrderCount);
             }, 0);
-            AlsoSearchorder = true;
+            HasMoreSearchOrder = true;
         });
         backSearchBtn.onClick.AddListener(() =>
         {
@@ -229,8 +229,8 @@ public class OrderPanel : BasePanel
         {
             jd = JsonMapper.ToObject(str);
             Instantiate(NursingOrderPoolParent);
-            StayNuringOrderCount += jd["data"].Count;
-        }, StayNuringOrderCount);
+            StayNursingOrderCount += jd["data"].Count;
+        }, StayNursingOrderCount);
     }
     private void InitConfirmOrder()
     {
@@ -317,7 +317,7 @@ public class OrderPanel : BasePanel
         CompletedOrderCount = 0;
         StayConfirmOrderCount = 0;
         StayEvaluatedOrderCount = 0;
-        StayNuringOrderCount = 0;
+        StayNursingOrderCount = 0;
         active.SetActive(true);
         // Permits paging again after an earlier empty page stopped it.
         IsSendCount = true;
@@ -346,7 +346,7 @@ public class OrderPanel : BasePanel
     private bool SearchjudgeJsonData(string json)
     {
         SearchOrderjson = JsonMapper.ToObject(json);
-        AlsoSearchorder = SearchOrderjson["data"].Count == 0 ? false : true;
+        HasMoreSearchOrder = SearchOrderjson["data"].Count == 0 ? false : true;
         if (SearchOrderjson["data"].Count == 0)
         {
             Facade.ShowMessage("没有消息了");
@@ -385,10 +385,10 @@ public class OrderPanel : BasePanel
                     {
                         if (judgeJsonData(str))
                         {
-                            StayNuringOrderCount += Instantiate(NursingOrderPoolParent);
+                            StayNursingOrderCount += Instantiate(NursingOrderPoolParent);
                         }
                         CountDownVisit();
-                    }, StayNuringOrderCount);
+                    }, StayNursingOrderCount);
                     break;
                 case OrderType.confirmorder:
                     Facade.QueryOrder(OrderType.confirmorder, (str) =>
@@ -430,13 +430,13 @@ public class OrderPanel : BasePanel
         }
     }
 
-    private void UpdateSeachScrollView(ScrollRect scrollRect)
+    private void UpdateSearchScrollView(ScrollRect scrollRect)
     {
         if (string.IsNullOrEmpty(SearchInput.text)) return;
         float value = scrollRect.verticalNormalizedPosition;
         // Here the check is strictly below 0, so the view has to be dragged past the bottom,
         // unlike the tab lists where 0 is enough.
-        if (value < 0 && !iSQuerySearchorder && AlsoSearchorder)
+        if (value < 0 && !iSQuerySearchorder && HasMoreSearchOrder)
         {
             iSQuerySearchorder = true;
             Facade.QuerySearchOrder(SearchInput.text,(str) =>
