@@ -23,8 +23,8 @@ public class OrderEvaluationPanel : BasePanel
     private const string NursingInfoUrl = "user/order_attendinfo";
     private const string UploadEvaluationURL = "user/order_evaluation";
     private const string head = "Img_Bg/Scroll View/Viewport/Content/";
-    private string illness;
-    private List<string> ConditionList = new List<string>();
+    private string evaluationType;
+    private List<string> ImpressionList = new List<string>();
     #region Mono
     private void Awake()
     {
@@ -47,7 +47,7 @@ public class OrderEvaluationPanel : BasePanel
     }
     #endregion
     /// <summary>
-    /// Each toggle's second child Text is the tag sent to the server, so ConditionList holds tag
+    /// Each toggle's second child Text is the tag sent to the server, so ImpressionList holds tag
     /// text, never indexes, and toggle order does not matter.
     /// </summary>
     private void Evaluationimpression()
@@ -55,16 +55,16 @@ public class OrderEvaluationPanel : BasePanel
         for (int i = 0; i < TogglesParent.childCount; i++)
         {
             var temptoggle = TogglesParent.GetChild(i).GetComponent<Toggle>();
-            temptoggle.onValueChanged.AddListener(X=> 
+            temptoggle.onValueChanged.AddListener(isOn=> 
             {
                 var tempText = temptoggle.transform.GetChild(1).GetComponent<Text>();
-                if (X)
+                if (isOn)
                 {
                     // The Contains check keeps a tag from being listed twice if isOn is set to
                     // true again.
-                    if (!ConditionList.Contains(temptoggle.transform.GetChild(1).GetComponent<Text>().text))
+                    if (!ImpressionList.Contains(temptoggle.transform.GetChild(1).GetComponent<Text>().text))
                     {      
-                        ConditionList.Add(tempText.text);
+                        ImpressionList.Add(tempText.text);
                         tempText.color = Color.white;
                         Debug.Log("添加印象+" + tempText.text);
                     }
@@ -73,9 +73,9 @@ public class OrderEvaluationPanel : BasePanel
                 {
                     // Turning off a toggle that was never on (as InitResume does) finds no entry
                     // and leaves the list and colour untouched.
-                    if (ConditionList.Contains(temptoggle.transform.GetChild(1).GetComponent<Text>().text))
+                    if (ImpressionList.Contains(temptoggle.transform.GetChild(1).GetComponent<Text>().text))
                     {           
-                        ConditionList.Remove(tempText.text);
+                        ImpressionList.Remove(tempText.text);
                         tempText.color = new Color(78f/255, 78f / 255, 78f / 255);
                         Debug.Log("移除印象+" + tempText.text);
                     }
@@ -94,20 +94,20 @@ public class OrderEvaluationPanel : BasePanel
         form.AddField("evaluatopn", evaluationInput.text);
         form.AddField("type", "user");
         form.AddField("typeid", Facade.playManager.typeID);
-        illness = string.Empty;
-        for (int i = 0; i < ConditionList.Count; i++)
+        evaluationType = string.Empty;
+        for (int i = 0; i < ImpressionList.Count; i++)
         {
-            if (i == ConditionList.Count - 1)
+            if (i == ImpressionList.Count - 1)
             {
-                illness += ConditionList[i].ToString();
+                evaluationType += ImpressionList[i].ToString();
             }
             else
             {
-                illness += ConditionList[i].ToString() + ",";
+                evaluationType += ImpressionList[i].ToString() + ",";
             }
         }
      
-        form.AddField("evaluation_type", illness);
+        form.AddField("evaluation_type", evaluationType);
         // Sliders all at zero mean nothing was rated, so submission stops here before any request
         // is sent.
         if (ServiceattitudeSlider.value + ProfessionallevelSlider.value + OverallevaluationSlider.value == 0)
@@ -164,7 +164,7 @@ public class OrderEvaluationPanel : BasePanel
         OverallevaluationSlider.value = 0;
         evaluationInput.text = string.Empty;
         PnameText.text = string.Empty;
-        ConditionList.Clear();
+        ImpressionList.Clear();
         for (int i = 0; i < TogglesParent.childCount; i++)
         {
             var temptoggle = TogglesParent.GetChild(i).GetComponent<Toggle>();
