@@ -99,11 +99,11 @@ public class OrderEvaluationPanel : BasePanel
         {
             if (i == ImpressionList.Count - 1)
             {
-                evaluationType += ImpressionList[i].ToString();
+                evaluationType += ImpressionList[i];
             }
             else
             {
-                evaluationType += ImpressionList[i].ToString() + ",";
+                evaluationType += ImpressionList[i] + ",";
             }
         }
      
