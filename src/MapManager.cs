@@ -116,7 +116,7 @@ public class MapManager :BaseManager {
         onlineMaps.zoom = SetZoom(Dic);
         // The quotient is passed on as seconds. For example, 10000 m / 5.5555558 gives about 1800
         // s, which is 0 h 30 m.
-        ConverTimer(Dic / 5.555555820465088, stringfirstposition, stringsecondposition);
+        ConvertTimer(Dic / 5.555555820465088, stringfirstposition, stringsecondposition);
 
 
     }
@@ -242,7 +242,7 @@ public class MapManager :BaseManager {
         return Convert.ToDouble(result).ToString("0.00") + "米";
     }
 
-    private static void ConverTimer(double secondTime, string[] pos1, string[] pos2) //h:m:s 时分秒 
+    private static void ConvertTimer(double secondTime, string[] pos1, string[] pos2) //h:m:s 时分秒 
     {
         int minute = 60;     //初始化 分钟为60
         int hour = 60 * 60;   //初始化 小时为3600
