@@ -236,10 +236,10 @@ public class MapManager :BaseManager {
             
             double kResult = result / 1000;
             
-            return Convert.ToDouble(kResult).ToString("0.00") + "公里";
+            return kResult.ToString("0.00") + "公里";
         }
         
-        return Convert.ToDouble(result).ToString("0.00") + "米";
+        return result.ToString("0.00") + "米";
     }
 
     private static void ConvertTimer(double secondTime, string[] pos1, string[] pos2) //h:m:s 时分秒 

@@ -99,11 +99,11 @@ class mapTest : MonoBehaviour
         if (result > 1000)
         {
             var dis = result / 1000;
-            return Convert.ToDouble(dis).ToString("0.00") + "公里";
+            return dis.ToString("0.00") + "公里";
         }
         else
         {
-            return Convert.ToDouble(result).ToString("0.00") + "米";
+            return result.ToString("0.00") + "米";
         }
     }
     //停止定位
