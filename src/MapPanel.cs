@@ -5,14 +5,14 @@ using UnityEngine.Events;
 
 public class MapPanel : MonoBehaviour
 {
-    internal OrderInfoPanel nursingInfoPanel;
+    internal OrderInfoPanel orderInfoPanel;
     JsonData data;
     const string CoordinateURL = "user/jwd_sel";
     OrderInfo orderInfo;
 
     void Start()
     {
-        nursingInfoPanel = GetComponent<OrderInfoPanel>();
+        orderInfoPanel = GetComponent<OrderInfoPanel>();
     }
 
     //司机已经接单
@@ -29,10 +29,10 @@ public class MapPanel : MonoBehaviour
     {
         WWWForm form = new WWWForm();
         form.AddField("type", "user");
-        form.AddField("typeid", nursingInfoPanel.Facade.playManager.typeID);
+        form.AddField("typeid", orderInfoPanel.Facade.playManager.typeID);
         form.AddField("aid", orderInfo.Attendant);//已接单司机id
 
-        nursingInfoPanel.Facade.OnNetworkAccess(CoordinateURL, form, GetAttendantCallback, false);
+        orderInfoPanel.Facade.OnNetworkAccess(CoordinateURL, form, GetAttendantCallback, false);
     }
 
     void GetAttendantCallback(string js)
@@ -52,7 +52,7 @@ public class MapPanel : MonoBehaviour
             {
                 Debug.Log(jwdArr[0] + "纬度");
                 Debug.Log(jwdArr[1] + "经度");
-                nursingInfoPanel.Facade.StartMaps(jwdArr[0], jwdArr[1], nursingInfoPanel.Facade.onlineMaps);
+                orderInfoPanel.Facade.StartMaps(jwdArr[0], jwdArr[1], orderInfoPanel.Facade.onlineMaps);
             }
         }
 
@@ -69,6 +69,6 @@ public class MapPanel : MonoBehaviour
     /// </summary>
     private void OnDisable()
     {
-        nursingInfoPanel.Facade.StopGPS();
+        orderInfoPanel.Facade.StopGPS();
     }
 }
