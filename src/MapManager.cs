@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 using NimUtility.Json;
 
 /// <summary>
-/// Class comment: gets the phone's GPS fix, puts the user and the target on an Online Maps view,
+/// Gets the phone's GPS fix, puts the user and the target on an Online Maps view,
 /// and reports distance and travel time through MapInfoCallback.
 /// </summary>
 public class MapManager :BaseManager {
