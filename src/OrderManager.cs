@@ -5,8 +5,8 @@ using LitJson;
 public class OrderManager : BaseOrder
 {
     #region 字段信息
-    private const string AllOrder = "user/user_order";
-    private const string searchOrder = "user/order_likesel";
+    private const string AllOrderUrl = "user/user_order";
+    private const string SearchOrderUrl = "user/order_likesel";
     WWWForm wWWForm;
     #endregion
 
@@ -48,7 +48,7 @@ public class OrderManager : BaseOrder
         // The server receives the enum member's name, so renaming an OrderType member changes the
         // query.
         wWWForm.AddField("orderquery", orderType.ToString());
-        facade.OnNetworkAccess(OrderManager.AllOrder, wWWForm, QueryAllOrderCallback);
+        facade.OnNetworkAccess(OrderManager.AllOrderUrl, wWWForm, QueryAllOrderCallback);
     }
 
     /// <summary>
@@ -69,7 +69,7 @@ public class OrderManager : BaseOrder
         wWWForm.AddField("limit", limit);
         wWWForm.AddField("type", "user");
         wWWForm.AddField("typeid", facade.playManager.typeID);
-        facade.OnNetworkAccess(OrderManager.searchOrder, wWWForm, QueryAllOrderCallback);
+        facade.OnNetworkAccess(OrderManager.SearchOrderUrl, wWWForm, QueryAllOrderCallback);
 
     }
 
