@@ -87,7 +87,7 @@ public class AllOrder : MonoBehaviour {
         OrderMoneyText.text = "价格：" + orderInfo.OrderMoney + "¥";
 
         //订单已完成
-        if (IsOrderState() && orderInfo.IsOrderConfirm && !orderInfo.IsOrderCancel)
+        if (IsOrderOver() && orderInfo.IsOrderConfirm && !orderInfo.IsOrderCancel)
         {
             // Duration 0 places the price at once on the hidden button's height.
             OrderMoneyText.transform.DOLocalMoveY(IsOrderConfirmBtn.transform.localPosition.y, 0);
@@ -96,7 +96,7 @@ public class AllOrder : MonoBehaviour {
             orderStateText.text = "已完成";
         }
         //等待商家确认
-        else if (!orderInfo.IsOrderConfirm && !orderInfo.IsOrderCancel && IsOrderState())
+        else if (!orderInfo.IsOrderConfirm && !orderInfo.IsOrderCancel && IsOrderOver())
         {
             OrderMoneyText.transform.DOLocalMoveY(OrderMoneyInitPos.y, 0);
             OrderStayConfirmState();
@@ -104,7 +104,7 @@ public class AllOrder : MonoBehaviour {
             orderStateText.text = "待确认";
         }
         //已下单未开始
-        else if (orderInfo.IsOrderPay && !IsOrderState() && !orderInfo.IsNursingPlan && !orderInfo.IsOrderCancel)
+        else if (orderInfo.IsOrderPay && !IsOrderOver() && !orderInfo.IsNursingPlan && !orderInfo.IsOrderCancel)
         {
             OrderMoneyText.transform.DOLocalMoveY(IsOrderConfirmBtn.transform.localPosition.y, 0);
             OrderConfirmState();
@@ -112,7 +112,7 @@ public class AllOrder : MonoBehaviour {
             orderStateText.text = "待护理";
         }
         //订单护理中
-        else if (orderInfo.IsOrderPay && orderInfo.IsNursingPlan  && !orderInfo.IsOrderCancel && !IsOrderState())
+        else if (orderInfo.IsOrderPay && orderInfo.IsNursingPlan  && !orderInfo.IsOrderCancel && !IsOrderOver())
         {
             OrderMoneyText.transform.DOLocalMoveY(IsOrderConfirmBtn.transform.localPosition.y, 0);
             OrderConfirmState();
@@ -122,7 +122,7 @@ public class AllOrder : MonoBehaviour {
     }
 
     //判断订单是否已完成
-    public bool IsOrderState()
+    public bool IsOrderOver()
     {
         return (orderInfo.IsOrderOver )? true : false;
     }

@@ -182,13 +182,13 @@ public class OrderInfoPanel : BasePanel
         if (orderinfo.IsOrderRectrpt)//True 已经被接受
         {
             // A finished, uncancelled order hides the confirmation box; any other shows it.
-            Confirmationbox.SetActive(!(IsOrderState()&&!orderInfo.IsOrderCancel));
+            Confirmationbox.SetActive(!(IsOrderOver()&&!orderInfo.IsOrderCancel));
             //进行时间对比
             TimeContrast();
             AcceptedParent.gameObject.SetActive(true);
             Facade.onlineMaps.gameObject.SetActive(true);
             // The map opens only while the order is still running.
-            MapBtn.interactable = IsOrderState() ? false : true;
+            MapBtn.interactable = IsOrderOver() ? false : true;
             mapPanel.InvokeGPSMap(orderinfo);
             NursingTimeText.text = orderinfo.ServiceTime;
             PlaceOrderTimeText.text = orderinfo.OrderStartTime;
@@ -197,7 +197,7 @@ public class OrderInfoPanel : BasePanel
             PatientNameText.text = orderinfo.PatientName;
             PatientPhoneText.text = orderinfo.PatientPhone;
             PatientInfoText.text = orderinfo.PatientName + "\n" + orderinfo.PatienSex + "\n" + orderinfo.PatienAge;
-            nursingForwardTitle.text = IsOrderState()?"订单已经结束":"护理员正在前往中";
+            nursingForwardTitle.text = IsOrderOver()?"订单已经结束":"护理员正在前往中";
         }
         else
         {
@@ -227,7 +227,7 @@ public class OrderInfoPanel : BasePanel
             ConfirmedOrderBtn.interactable = DateTime.Compare(result, serviceStopTime) > 0 ? true : false;
         }, false);
     }
-    public bool IsOrderState()
+    public bool IsOrderOver()
     {
         return orderinfo.IsOrderOver ? true : false;
     }
