@@ -145,7 +145,7 @@ public class AllOrder : MonoBehaviour {
         IsOrderConfirmBtn.gameObject.SetActive(false);
     }
 
-    string TransformationDataTime(string str)
+    string TransformationDateTime(string str)
     {
         // DateTime.Parse uses the current culture and throws FormatException on text it cannot
         // read.
