@@ -27,7 +27,7 @@ public class OrderPanel : BasePanel
     /// <summary>
     /// Cleared once a search page comes back empty, so later scrolling stops asking for more.
     /// </summary>
-    bool HasMoreSearchOrder;    //还有没有搜索订单
+    bool AlsoSearchorder;    //还有没有搜索订单
     internal Toggle Toggle_AllOrder, Toggle_ToBeNursing, Toggle_ToBeConfirmed, Toggle_Completed;
     internal ScrollRect AllOrderScrollView;
     internal ScrollRect ToBeNursingOrderScrollView;
@@ -107,7 +107,7 @@ public class OrderPanel : BasePanel
             }, 0);
             // Set before the reply arrives, so scrolling can ask for a further page until one
             // comes back empty.
-            HasMoreSearchOrder = true;
+            AlsoSearchorder = true;
         });
         SearchBtn.onClick.AddListener(() =>
         {
@@ -124,7 +124,7 @@ public class OrderPanel : BasePanel
                 SearchOrderCount = SearchInstantiate(searchOrderparent);
                 Debug.Log(SearchOrderCount);
             }, 0);
-            HasMoreSearchOrder = true;
+            AlsoSearchorder = true;
         });
         backSearchBtn.onClick.AddListener(() =>
         {
@@ -346,7 +346,7 @@ public class OrderPanel : BasePanel
     private bool SearchjudgeJsonData(string json)
     {
         SearchOrderjson = JsonMapper.ToObject(json);
-        HasMoreSearchOrder = SearchOrderjson["data"].Count == 0 ? false : true;
+        AlsoSearchorder = SearchOrderjson["data"].Count == 0 ? false : true;
         if (SearchOrderjson["data"].Count == 0)
         {
             Facade.ShowMessage("没有消息了");
@@ -436,7 +436,7 @@ public class OrderPanel : BasePanel
         float value = scrollRect.verticalNormalizedPosition;
         // Here the check is strictly below 0, so the view has to be dragged past the bottom,
         // unlike the tab lists where 0 is enough.
-        if (value < 0 && !iSQuerySearchorder && HasMoreSearchOrder)
+        if (value < 0 && !iSQuerySearchorder && AlsoSearchorder)
         {
             iSQuerySearchorder = true;
             Facade.QuerySearchOrder(SearchInput.text,(str) =>
