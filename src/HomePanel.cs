@@ -288,7 +288,7 @@ public class HomePanel : BasePanel
             raw.DOFade(0, 0);
             obj.transform.SetParent(PropagandaImgParent, false);
             LoadTexture script = raw.GetComponent<LoadTexture>();
-            script.SetTextture(Propagandajson["data"][i]["img"].ToString());
+            script.SetTexture(Propagandajson["data"][i]["img"].ToString());
             raw.DOFade(1, 0.3f);
             // The static callback fires once after the last banner is placed. It is never called
             // when the data is empty, and it must be assigned before this reply arrives.

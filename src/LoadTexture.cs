@@ -8,20 +8,20 @@ using UnityEngine.UI;
 /// </summary>
 public class LoadTexture : MonoBehaviour
 {
-    internal RawImage texture;                           //显示图片
+    internal RawImage rawImage;                           //显示图片
 
     private string Textureurl;                                //图片地址
     private GameFacade facade;
     void Awake()
     {
-        texture = GetComponent<RawImage>();
+        rawImage = GetComponent<RawImage>();
         facade = GameFacade.Instance;
     }
 
     /// <summary>
     /// 设置图片
     /// </summary>
-    public void SetTextture(string url)
+    public void SetTexture(string url)
     {
         // Inactive objects cannot start coroutines, so a request made while inactive is dropped
         // and its URL is not kept.
@@ -29,23 +29,23 @@ public class LoadTexture : MonoBehaviour
         {
             // The fade runs with zero duration, hiding the old picture at once. The callback fades
             // the new one in over 0.2 s.
-            texture.DOFade(0, 0);
+            rawImage.DOFade(0, 0);
             Textureurl = url;
-            StatLoad();
+            StartLoad();
         }
     }
 
     /// <summary>
     /// 加载图片
     /// </summary>
-    void StatLoad()
+    void StartLoad()
     {
-        // The loading panel shown here is hidden in callback once a texture arrives, or in Temp
+        // The loading panel shown here is hidden in callback once a texture arrives, or in DownloadTexture
         // when none can be had.
         if (!string.IsNullOrEmpty(Textureurl)&&this.gameObject.activeSelf)
         {
             facade.ShowLoadingPanel();
-            StartCoroutine(Temp(Textureurl, callback));
+            StartCoroutine(DownloadTexture(Textureurl, callback));
         }
     }
 
@@ -56,8 +56,8 @@ public class LoadTexture : MonoBehaviour
     {
         Textureurl = string.Empty;
         facade.HideLoading();
-        texture.texture = actionResult;
-        texture.DOFade(1, 0.2f);
+        rawImage.texture = actionResult;
+        rawImage.DOFade(1, 0.2f);
 
 
     }
@@ -67,7 +67,7 @@ public class LoadTexture : MonoBehaviour
     /// </summary>
     /// <param name="url">图片路径</param>
     /// <param name="actionResult">回传结果</param>
-    public IEnumerator Temp(string url, System.Action<Texture2D> actionResult)
+    public IEnumerator DownloadTexture(string url, System.Action<Texture2D> actionResult)
     {
         UnityWebRequest uwr = new UnityWebRequest(url);
         DownloadHandlerTexture downloadTexture = new DownloadHandlerTexture(true);
@@ -75,13 +75,13 @@ public class LoadTexture : MonoBehaviour
         // DownloadHandlerTexture(true) keeps the texture readable on the CPU side.
         yield return uwr.SendWebRequest();
 
-        Texture2D t = null;
+        Texture2D texture = null;
         if (!(uwr.isNetworkError || uwr.isHttpError))
         {
-            t = downloadTexture.texture;
+            texture = downloadTexture.texture;
             if (actionResult != null)
             {
-                actionResult(t);
+                actionResult(texture);
                 uwr.Abort();
                 uwr.Dispose();
             }

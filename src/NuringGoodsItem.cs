@@ -62,7 +62,7 @@ public class NuringGoodsItem:MonoBehaviour
                 JsonData item = JsonMapper.ToObject(str);
                 if (item["data"].Count != 0)
                 {
-                    loadTexture.SetTextture(item["data"][0]["img"].ToString());
+                    loadTexture.SetTexture(item["data"][0]["img"].ToString());
                 }
             }
         });

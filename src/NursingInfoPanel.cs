@@ -231,7 +231,7 @@ public class NursingInfoPanel : BasePanel {
                     prb.SetActive(true);
                     prb.transform.SetParent(PropagandaAreaParent,false);
                     LoadTexture lt = prb.GetComponent<LoadTexture>();
-                    lt.SetTextture(json["data"][i]["img"].ToString());
+                    lt.SetTexture(json["data"][i]["img"].ToString());
                     Facade.HideLoading();
                     if (i == json["data"].Count - 1)
                     {

@@ -147,7 +147,7 @@ public class NursingShopInfoPanel : BasePanel
         {
             // One carousel slot is used per entry, so the response must not hold more entries than
             // PropagandaCount has children.
-            PropagandaCount.GetChild(i).GetComponent<LoadTexture>().SetTextture(NursingPropagandaImgjs["data"]["carousel"][i]["img"].ToString());
+            PropagandaCount.GetChild(i).GetComponent<LoadTexture>().SetTexture(NursingPropagandaImgjs["data"]["carousel"][i]["img"].ToString());
             // The callback fires once, after the last carousel slot is set.
             if (i == carouselCount-1)
             {
@@ -162,7 +162,7 @@ public class NursingShopInfoPanel : BasePanel
                 tempNursingStation.SetActive(true);
                 LoadTexture temploadTexture = tempNursingStation.GetComponent<LoadTexture>();
                 tempNursingStation.transform.SetParent(NursingStationPhotosParent);
-                temploadTexture.SetTextture(jsonintroduceimg[i]["img"].ToString());
+                temploadTexture.SetTexture(jsonintroduceimg[i]["img"].ToString());
             }
     }
 

@@ -102,7 +102,7 @@ public class NursingStation : MonoBehaviour
         //护理站图片Url
         if (js["cover"] != null)
         {
-            loadTexture.SetTextture(js["cover"].ToString());
+            loadTexture.SetTexture(js["cover"].ToString());
 
         }
         // This JSON for the detail panel carries only nid, nname, score, introduce, commentnum and

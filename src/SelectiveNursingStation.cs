@@ -95,7 +95,7 @@ public class SelectiveNursingStation : MonoBehaviour
         if (js["cover"] != null)
         {
             //护理站图片Url
-            loadTexture.SetTextture(js["cover"].ToString());
+            loadTexture.SetTexture(js["cover"].ToString());
 
         }
         // This has the same fields as NursingStation's jsonStr. Address and evaluation count are

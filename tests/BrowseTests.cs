@@ -64,7 +64,7 @@ namespace Tests
             Assert.Equal(new[] { "松江康乐护理站", "闵行仁爱护理站", "浦东颐和护理站", "静安福寿护理站" }, featured.Select(s => Text(s, "name")));
             Assert.Equal("64·超赞服务", Text(featured[2], "Score"));
             // A banner picture the server does not serve is asked for once and takes its spinner away.
-            phone.Find(Banners).GetComponentInChildren<LoadTexture>().SetTextture(Backend.Url + "none.png");
+            phone.Find(Banners).GetComponentInChildren<LoadTexture>().SetTexture(Backend.Url + "none.png");
             phone.Until(() => phone.Top == "HomePanel", 5, "the spinner gone");
         }
 
