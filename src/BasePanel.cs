@@ -15,9 +15,9 @@ public class OrderInfo
     /// passes null for the icon and relies on this order for the remaining twenty-four values.
     /// </summary>
     public OrderInfo(string icon = null, string ordernum = null, string patientname = null, string orderstarttime = null
-        , string orderendtime = null, string ordermoney = null, bool isorderover = false, bool isorderrectrpt = false
+        , string orderendtime = null, string ordermoney = null, bool isorderover = false, bool isorderreceipt = false
         , bool isordercancel = false, bool isorderdispatch = false, bool isorderpay = false, bool isorderconfirm = false
-        , bool isorderevaluation = false, string orderresiduedegree = null, string patientphone = null, string patienage = null, string patiensex = null, string attendant = null, string servicetime = null, string oid = null
+        , bool isorderevaluation = false, string orderresiduedegree = null, string patientphone = null, string patientage = null, string patientsex = null, string attendant = null, string servicetime = null, string oid = null
         , string paytype = null, bool isnursingplan = false, string servicestoptime = null, string gname = null, string applicablepeople = null)
     {
         OrderIconRawimgURL = icon;
@@ -27,7 +27,7 @@ public class OrderInfo
         OrderEndTime = orderendtime;
         OrderMoney = ordermoney;
         IsOrderOver = isorderover;
-        IsOrderRectrpt = isorderrectrpt;
+        IsOrderReceipt = isorderreceipt;
         IsOrderCancel = isordercancel;
         IsOrderDispatch = isorderdispatch;
         IsOrderPay = isorderpay;
@@ -35,8 +35,8 @@ public class OrderInfo
         IsOrderEvaluation = isorderevaluation;
         OrderResiduedegree = orderresiduedegree;
         PatientPhone = patientphone;
-        PatienAge = patienage;
-        PatienSex = patiensex;
+        PatientAge = patientage;
+        PatientSex = patientsex;
         Attendant = attendant;
         ServiceTime = servicetime;
         Oid = oid;
@@ -80,11 +80,11 @@ public class OrderInfo
     /// <summary>
     /// 病人年龄
     /// </summary>
-    public string PatienAge { get; set; }
+    public string PatientAge { get; set; }
     /// <summary>
     /// 病人性别
     /// </summary>
-    public string PatienSex { get; set; }
+    public string PatientSex { get; set; }
     /// <summary>
     /// 订单生成时间
     /// </summary>
@@ -114,7 +114,7 @@ public class OrderInfo
     /// <summary>
     /// 是否收货
     /// </summary>
-    public bool IsOrderRectrpt { get; set; }
+    public bool IsOrderReceipt { get; set; }
     /// <summary>
     /// 是否取消订单
     /// </summary>

@@ -102,7 +102,7 @@ public class GameFacade : MonoBehaviour
     /// <summary>
     /// 是否收货
     /// </summary>
-    private bool isorderrectrpt;
+    private bool isorderreceipt;
     /// <summary>
     /// 是否取消订单
     /// </summary>
@@ -136,7 +136,7 @@ public class GameFacade : MonoBehaviour
     /// <summary>
     /// 病人性别
     /// </summary>
-    private string PatienSex;
+    private string PatientSex;
     /// <summary>
     /// 陪护姓名
     /// </summary>
@@ -144,7 +144,7 @@ public class GameFacade : MonoBehaviour
     /// <summary>
     /// 病人年龄
     /// </summary>
-    private string PatienAge;
+    private string PatientAge;
     /// <summary>
     /// 服务时间
     /// </summary>
@@ -476,8 +476,8 @@ public class GameFacade : MonoBehaviour
     /// <returns>OrderInfo</returns>
     public OrderInfo InitOrderInfo(JsonData js)
     {
-        oid = Patientname = OrderNum = gname = applicablepeople = OrderStartTime = orderEndtime = ordermoney = orderresiduedegree = PatientPhone = PatienSex = Attendant = PatienAge = ServiceTime = ServiceStopTime = PayType = null;
-        IsNursingPlan = isorderover = isorderrectrpt = isordercancel = isorderdispatch = isorderpay = isorderconfirm = isorderevaluation = false;
+        oid = Patientname = OrderNum = gname = applicablepeople = OrderStartTime = orderEndtime = ordermoney = orderresiduedegree = PatientPhone = PatientSex = Attendant = PatientAge = ServiceTime = ServiceStopTime = PayType = null;
+        IsNursingPlan = isorderover = isorderreceipt = isordercancel = isorderdispatch = isorderpay = isorderconfirm = isorderevaluation = false;
         // Each flag is false only when the value is exactly "0". Any other value, including
         // "false" or an empty string, reads as true.
         if (js["is_nursingplan"] != null)
@@ -522,7 +522,7 @@ public class GameFacade : MonoBehaviour
         }
         if (js["is_receipt"] != null)
         {
-            isorderrectrpt = string.Equals(js["is_receipt"].ToString(), "0") ? false : true;
+            isorderreceipt = string.Equals(js["is_receipt"].ToString(), "0") ? false : true;
         }
         if (js["is_cancel"] != null)
         {
@@ -556,7 +556,7 @@ public class GameFacade : MonoBehaviour
         {
             // Only "1" maps to male (男). Every other value, including missing-looking ones like an
             // empty string, becomes female (女).
-            PatienSex = string.Equals(js["sex"].ToString(), "1") ? "男" : "女";
+            PatientSex = string.Equals(js["sex"].ToString(), "1") ? "男" : "女";
         }
         if (js["order_aid"] != null)
         {
@@ -564,7 +564,7 @@ public class GameFacade : MonoBehaviour
         }
         if (js["age"] != null)
         {
-            PatienAge = js["age"].ToString();
+            PatientAge = js["age"].ToString();
         }
         if (js["service_time"] != null)
         {
@@ -583,9 +583,9 @@ public class GameFacade : MonoBehaviour
         // constructor, because all the values are positional.
         OrderInfo orderInfo = new OrderInfo(
         null, OrderNum, Patientname, OrderStartTime, orderEndtime
-        , ordermoney, isorderover, isorderrectrpt, isordercancel, isorderdispatch, isorderpay
-        , isorderconfirm, isorderevaluation, orderresiduedegree, PatientPhone, PatienAge
-        , PatienSex, Attendant, ServiceTime, oid, PayType, IsNursingPlan, ServiceStopTime, gname, applicablepeople);
+        , ordermoney, isorderover, isorderreceipt, isordercancel, isorderdispatch, isorderpay
+        , isorderconfirm, isorderevaluation, orderresiduedegree, PatientPhone, PatientAge
+        , PatientSex, Attendant, ServiceTime, oid, PayType, IsNursingPlan, ServiceStopTime, gname, applicablepeople);
         #endregion
 
         return orderInfo;

@@ -179,7 +179,7 @@ public class OrderInfoPanel : BasePanel
         ConfirmedOrderBtn.interactable = false;
         AcceptanceParent.gameObject.SetActive(false);
         AcceptedParent.gameObject.SetActive(false);
-        if (orderinfo.IsOrderRectrpt)//True 已经被接受
+        if (orderinfo.IsOrderReceipt)//True 已经被接受
         {
             // A finished, uncancelled order hides the confirmation box; any other shows it.
             Confirmationbox.SetActive(!(IsOrderState()&&!orderInfo.IsOrderCancel));
@@ -196,7 +196,7 @@ public class OrderInfoPanel : BasePanel
             CreatTimeTetx.text = orderinfo.OrderStartTime;
             PatientNameText.text = orderinfo.PatientName;
             PatientPhoneText.text = orderinfo.PatientPhone;
-            PatientInfoText.text = orderinfo.PatientName + "\n" + orderinfo.PatienSex + "\n" + orderinfo.PatienAge;
+            PatientInfoText.text = orderinfo.PatientName + "\n" + orderinfo.PatientSex + "\n" + orderinfo.PatientAge;
             nuringforwdTitle.text = IsOrderState()?"订单已经结束":"护理员正在前往中";
         }
         else
@@ -208,7 +208,7 @@ public class OrderInfoPanel : BasePanel
             AcceptanceCreatTimeTetx.text = orderinfo.OrderStartTime;
             AcceptancePatientNameText.text = orderinfo.PatientName;
             AcceptancePatientPhoneText.text = orderinfo.PatientPhone;
-            AcceptancePatientInfoText.text = orderinfo.PatientName + "\n" + orderinfo.PatienSex + "\n" + orderinfo.PatienAge;
+            AcceptancePatientInfoText.text = orderinfo.PatientName + "\n" + orderinfo.PatientSex + "\n" + orderinfo.PatientAge;
         }
     }
     /// <summary>

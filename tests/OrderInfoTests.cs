@@ -27,9 +27,9 @@ namespace Tests
             Assert.False(order.IsOrderPay);
             Assert.True(order.IsOrderOver);
             Assert.True(order.IsOrderCancel);
-            Assert.Equal("男", order.PatienSex);
+            Assert.Equal("男", order.PatientSex);
             Assert.Equal("180", order.OrderMoney);
-            Assert.Equal("女", facade.InitOrderInfo(Record("{\"sex\":\"2\"}")).PatienSex);
+            Assert.Equal("女", facade.InitOrderInfo(Record("{\"sex\":\"2\"}")).PatientSex);
             // An order with no carer yet, parsed after one with a carer, has none.
             Assert.Equal("5", facade.InitOrderInfo(Record("{\"order_aid\":5}")).Attendant);
             Assert.Null(facade.InitOrderInfo(Record("{\"order_aid\":null}")).Attendant);
