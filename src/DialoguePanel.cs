@@ -195,7 +195,7 @@ public class DialoguePanel : BasePanel {
 		if (!this.ChatboxNameList.Contains(fromId)) {
 			if (!this.RecentcontactsDic.ContainsKey(fromId)) {
 				this.RecentcontactsDic.Add(fromId, fromNick);
-				this._facade.SaveRamoveChatContacts(this.RecentcontactsDic);
+				this._facade.SaveRemoveChatContacts(this.RecentcontactsDic);
 			}
 			this.InitChatList(fromId, this.RecentcontactsDic[fromId]);
 		}
@@ -288,7 +288,7 @@ public class DialoguePanel : BasePanel {
 				this.ChatlistPool.RecycleObject(this.ChatlistPoolParent.GetChild(i).gameObject);
 			}
 			this.RecentcontactsDic.Clear();
-			this._facade.SaveRamoveChatContacts(this.RecentcontactsDic);
+			this._facade.SaveRemoveChatContacts(this.RecentcontactsDic);
 			this.ChatboxNameList.Clear();
 			return;
 		}
@@ -298,7 +298,7 @@ public class DialoguePanel : BasePanel {
 		}
 		this.RecentcontactsDic[yunxinID] = null;
 		this.RecentcontactsDic.Remove(yunxinID);
-		this._facade.SaveRamoveChatContacts(this.RecentcontactsDic);
+		this._facade.SaveRemoveChatContacts(this.RecentcontactsDic);
 		this.ChatboxNameList.Remove(yunxinID);
 	}
 

@@ -215,14 +215,14 @@ public class GameFacade : MonoBehaviour
     /// </summary>
     void Update()
     {
-        UpdaleManager();
+        UpdateManager();
     }
 
     /// <summary>
     /// Runs every frame. It assumes InitManager has finished, because a null manager here would
     /// throw each frame.
     /// </summary>
-    void UpdaleManager()
+    void UpdateManager()
     {
         uIManager.Update();
         netManager.Update();
@@ -362,7 +362,7 @@ public class GameFacade : MonoBehaviour
     /// 动态密码–登陆
     /// </summary>
     /// <param name="wWWForm"></param>
-    public void PhotoNumLogin(WWWForm wWWForm, LoginMode loginMode, string uphone)
+    public void PhoneNumberLogin(WWWForm wWWForm, LoginMode loginMode, string uphone)
     {
         playManager.PhotoNumberLogin(wWWForm, loginMode, uphone);
     }
@@ -405,7 +405,7 @@ public class GameFacade : MonoBehaviour
     /// <param name="TimeText">时间显示文本</param>
     /// <param name="Suffix">倒计时后缀</param>
     /// <returns></returns>
-    public IEnumerator CountDown(float TotalTime, string prefix = null, Text TimeText = null, string Suffix = null, Action action = null, int mumite = 0, int second = 0)
+    public IEnumerator CountDown(float TotalTime, string prefix = null, Text TimeText = null, string Suffix = null, Action action = null, int minute = 0, int second = 0)
     {
         // Ticks once per second and shows the remaining value after each wait. For example,
         // TotalTime 3 shows 2, 1, 0, -1, then runs the action when the value drops below zero.
@@ -599,11 +599,11 @@ public class GameFacade : MonoBehaviour
     /// </summary>
     /// <param name="accid"></param>
     /// <param name="token"></param>
-    public void InitYunXin(string accid, string token, Action<string> RecivedCallback, Action LoadHistoryMsgCallback, Action KickedoutCallback)
+    public void InitYunXin(string accid, string token, Action<string> ReceivedCallback, Action LoadHistoryMsgCallback, Action KickedoutCallback)
     {
         // Each call replaces the previous YunXinManager without quitting it first. Callers that
         // log in again should call QuitYunXin beforehand.
-        xinManager = new YunXinManager(accid, token, RecivedCallback, LoadHistoryMsgCallback, KickedoutCallback);
+        xinManager = new YunXinManager(accid, token, ReceivedCallback, LoadHistoryMsgCallback, KickedoutCallback);
     }
 
     /// <summary>
@@ -646,12 +646,12 @@ public class GameFacade : MonoBehaviour
     /// 查询当前的云信沟通信息
     /// </summary>
     /// <param name="accid"></param>
-    /// <param name="limt"></param>
+    /// <param name="limit"></param>
     /// <param name="callback"></param>
     /// <returns></returns>
-    public void LoadMessage(string accid, int limt, UnityAction<string> callback = null, UnityAction<string> EngMsg = null)
+    public void LoadMessage(string accid, int limit, UnityAction<string> callback = null, UnityAction<string> EndMsg = null)
     {
-        xinManager.LoadMessage(accid, limt, callback, EngMsg);
+        xinManager.LoadMessage(accid, limit, callback, EndMsg);
     }
 
     /// <param name="accountID"></param>
@@ -667,7 +667,7 @@ public class GameFacade : MonoBehaviour
     /// 保存移除聊天界面的名单
     /// </summary>
     /// <param name="directory"></param>
-    public void SaveRamoveChatContacts(System.Collections.Generic.Dictionary<string, string> directory)
+    public void SaveRemoveChatContacts(System.Collections.Generic.Dictionary<string, string> directory)
     {
         playManager.SaveRemoveChatContacts(directory);
     }

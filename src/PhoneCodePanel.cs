@@ -182,7 +182,7 @@ public class PhoneCodePanel : BasePanel
             StopCoroutine(CurrentCoroutine);
             WWWForm uForm = new WWWForm();
             uForm.AddField("uphone",_facade.playManager.CachePhoneNumber);
-            _facade.PhotoNumLogin(uForm, LoginMode.MOBILELANDING,_facade.playManager.CachePhoneNumber);
+            _facade.PhoneNumberLogin(uForm, LoginMode.MOBILELANDING,_facade.playManager.CachePhoneNumber);
         }
         else
         {

@@ -383,7 +383,7 @@ public class ShowChatPanel : MonoBehaviour
             if (!dialogue_Panel.RecentcontactsDic.ContainsKey(yunxinId))
             {
                 dialogue_Panel.RecentcontactsDic.Add(yunxinId, yunxinName);
-                dialogue_Panel.Facade.SaveRamoveChatContacts(dialogue_Panel.RecentcontactsDic);
+                dialogue_Panel.Facade.SaveRemoveChatContacts(dialogue_Panel.RecentcontactsDic);
             }
         }
     }
@@ -409,7 +409,7 @@ public class ShowChatPanel : MonoBehaviour
             if (!dialogue_Panel.RecentcontactsDic.ContainsKey(yunxinId))
             {
                 dialogue_Panel.RecentcontactsDic.Add(yunxinId, yunxinName);
-                dialogue_Panel.Facade.SaveRamoveChatContacts(dialogue_Panel.RecentcontactsDic);
+                dialogue_Panel.Facade.SaveRemoveChatContacts(dialogue_Panel.RecentcontactsDic);
             }
         }
     }
