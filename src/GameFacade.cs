@@ -316,7 +316,7 @@ public class GameFacade : MonoBehaviour
     /// </summary>
     public void HideLoading()
     {
-        uIManager.HideShowloading();
+        uIManager.HideLoading();
     }
 
     /// <summary>
@@ -443,7 +443,7 @@ public class GameFacade : MonoBehaviour
     /// <param name="str"></param>
     public void ShowMessage(string str)
     {
-        uIManager.ShowMessge(str);
+        uIManager.ShowMessage(str);
     }
 
     #region  Manager业务逻辑

@@ -16,7 +16,7 @@ public class UIManager : BaseManager
 
     internal DialoguePanel  dialoguePanel;
 
-    MessagePanel message;
+    MessagePanel messagePanel;
 
     public UIManager(GameFacade facade) : base(facade)
     {
@@ -156,15 +156,15 @@ public class UIManager : BaseManager
         }
     }
 
-    public void InitMessagePanel(MessagePanel message)
+    public void InitMessagePanel(MessagePanel messagePanel)
     {
-        this.message = message;
+        this.messagePanel = messagePanel;
         
     }
 
-    public void ShowMessge(string str)
+    public void ShowMessage(string str)
     {
-        message.ShowMessage(str);
+        messagePanel.ShowMessage(str);
     }
 
     /// <summary>
@@ -191,7 +191,7 @@ public class UIManager : BaseManager
         }
         loadingPanel.LoadingShow();
     }
-    public void HideShowloading()
+    public void HideLoading()
     {
         if (loadingPanel == null)
         {
