@@ -238,9 +238,9 @@ public class BasePanel : MonoBehaviour
     /// The cancel action is optional. Leaving it out stores null, so the dialog's cancel path must
     /// handle no callback.
     /// </summary>
-    public virtual void SetConfirmPanelInfo(string tisp, UnityAction unityAction ,UnityAction CancelAction = null)
+    public virtual void SetConfirmPanelInfo(string tips, UnityAction unityAction ,UnityAction CancelAction = null)
     {
-        ConfirmPanelTips = tisp;
+        ConfirmPanelTips = tips;
         ConfirmPanel_action = unityAction;
         ConfirmCancelPanel_action = CancelAction;
     }

@@ -21,7 +21,7 @@ public class MessagePanel: BasePanel
         text = transform.Find("img_Bg/Text").GetComponent<Text>();
         img_Bg = transform.Find("img_Bg").GetComponent<RectTransform>();
         imgBg = img_Bg.GetComponent<Button>();
-        imgBg.onClick.AddListener(new UnityAction(Hide));
+        imgBg.onClick.AddListener(Hide);
     }
     /// <summary>
     /// ShowMessageSync only stores the text, and Update shows it on the next frame on the main
@@ -44,9 +44,9 @@ public class MessagePanel: BasePanel
     /// <summary>
     /// 同步显示消息
     /// </summary>
-    public void ShowMessageSync(string mag)
+    public void ShowMessageSync(string msg)
     {
-        message = mag;
+        message = msg;
     }
     /// <summary>
     /// 展示消息
