@@ -14,8 +14,7 @@ public class UIPanelInfo : ISerializationCallbackReceiver
 
     public void OnAfterDeserialize()
     {
-        UIPanelType type = (UIPanelType)Enum.Parse(typeof(UIPanelType), panelTypeString);
-        panelType = type;
+        panelType = (UIPanelType)Enum.Parse(typeof(UIPanelType), panelTypeString);
     }
 
     public void OnBeforeSerialize()
