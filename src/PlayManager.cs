@@ -184,7 +184,7 @@ public class PlayManager : BaseManager
         else
         {
             facade.ShowMessage("账号/密码错误");
-            Debug.Log(get_uft8(return_info["msg"].ToString()));
+            Debug.Log(get_utf8(return_info["msg"].ToString()));
  
         }
     }
@@ -231,19 +231,19 @@ public class PlayManager : BaseManager
         {
             Debug.Log("获取用户信息返回值：" + callback);
             //解析用户信息
-            userInfo.UerName=unpackeddata["data"]["uname"]==null ? string.Empty:get_uft8(unpackeddata["data"]["uname"].ToString());
+            userInfo.UerName=unpackeddata["data"]["uname"]==null ? string.Empty:get_utf8(unpackeddata["data"]["uname"].ToString());
 
-            userInfo.YunXinToken= unpackeddata["data"]["token"] == null ? string.Empty : get_uft8(unpackeddata["data"]["token"].ToString());
+            userInfo.YunXinToken= unpackeddata["data"]["token"] == null ? string.Empty : get_utf8(unpackeddata["data"]["token"].ToString());
 
-            userInfo.RealName = unpackeddata["data"]["reality_uname"] == null ? string.Empty : get_uft8(unpackeddata["data"]["reality_uname"].ToString());
+            userInfo.RealName = unpackeddata["data"]["reality_uname"] == null ? string.Empty : get_utf8(unpackeddata["data"]["reality_uname"].ToString());
 
-            userInfo.UserAddress= unpackeddata["data"]["address"] == null ? string.Empty : get_uft8(unpackeddata["data"]["address"].ToString());
+            userInfo.UserAddress= unpackeddata["data"]["address"] == null ? string.Empty : get_utf8(unpackeddata["data"]["address"].ToString());
 
-            userInfo.UserPhone = unpackeddata["data"]["uphone"] == null ? string.Empty : get_uft8(unpackeddata["data"]["uphone"].ToString());
+            userInfo.UserPhone = unpackeddata["data"]["uphone"] == null ? string.Empty : get_utf8(unpackeddata["data"]["uphone"].ToString());
 
-            userInfo.YunXinAccid = unpackeddata["data"]["accid"] == null ? string.Empty : get_uft8(unpackeddata["data"]["accid"].ToString());
+            userInfo.YunXinAccid = unpackeddata["data"]["accid"] == null ? string.Empty : get_utf8(unpackeddata["data"]["accid"].ToString());
 
-            userInfo.Uid = unpackeddata["data"]["uid"] == null ? string.Empty : get_uft8(unpackeddata["data"]["uid"].ToString());
+            userInfo.Uid = unpackeddata["data"]["uid"] == null ? string.Empty : get_utf8(unpackeddata["data"]["uid"].ToString());
 
 
             BinarySerilize(userInfo, Application.persistentDataPath + filename);
@@ -263,7 +263,7 @@ public class PlayManager : BaseManager
         }
         else
         {
-            Debug.Log("登录失败" + get_uft8(unpackeddata["msg"].ToString()));
+            Debug.Log("登录失败" + get_utf8(unpackeddata["msg"].ToString()));
             facade.ShowMessage("登录失败");
         }
      
@@ -310,7 +310,7 @@ public class PlayManager : BaseManager
         else
         {
             facade.ShowMessage("验证码发送失败");
-            Debug.Log(get_uft8(unpackeddata["msg"].ToString()));
+            Debug.Log(get_utf8(unpackeddata["msg"].ToString()));
             VerificationResultCallback(false);
         }
     }
@@ -374,7 +374,7 @@ public class PlayManager : BaseManager
         {
      
             UserPasswordChange(false);
-            Debug.Log("修改密码失败：" + get_uft8(unpackeddata["msg"].ToString()));
+            Debug.Log("修改密码失败：" + get_utf8(unpackeddata["msg"].ToString()));
         }
     }
 

@@ -113,16 +113,15 @@ class Tools
     #endregion
     #region　编码转换
     /// <summary>
-    /// 设置uft8的编码
+    /// 设置utf8的编码
     /// </summary>
     /// <param name="unicodeString"></param>
     /// <returns></returns>
-    internal static string get_uft8(string unicodeString)
+    internal static string get_utf8(string unicodeString)
     {
         UTF8Encoding utf8 = new UTF8Encoding();
         byte[] encodedBytes = utf8.GetBytes(unicodeString);
-        string decodedString = utf8.GetString(encodedBytes);
-        return decodedString;
+        return utf8.GetString(encodedBytes);
     }
     #endregion
     #region　文件临时交移存
