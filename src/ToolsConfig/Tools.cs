@@ -39,20 +39,20 @@ class Tools
     /// </summary>
     internal static void TakePhoto(int maxSize = -1)
     {
-        NativeGallery.Permission permission = NativeGallery.GetImagesFromGallery((path) =>
+        NativeGallery.Permission permission = NativeGallery.GetImagesFromGallery((paths) =>
         {
-            Debug.Log("Image path: " + path);
-            if (path != null)
+            Debug.Log("Image path: " + paths);
+            if (paths != null)
             {
                 _takePhoto.Clear();
-                for (int i = 0; i < path.Length; i++)
+                for (int i = 0; i < paths.Length; i++)
                 {
-                    _takePhoto.Add(path[i]);
+                    _takePhoto.Add(paths[i]);
                     Debug.Log(_takePhoto[i]);
                 }
                 if (_takePhoto == null)
                 {
-                    Debug.Log("Couldn't load texture from " + path);
+                    Debug.Log("Couldn't load texture from " + paths);
                     return;
                 }
             }
