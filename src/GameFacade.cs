@@ -322,14 +322,14 @@ public class GameFacade : MonoBehaviour
     /// <summary>
     /// 提示网络当前状态的接口
     /// </summary>
-    /// <param name="callback"></param>
+    /// <param name="json"></param>
     /// <returns></returns>
-    internal bool ISReturnValue(string callback)
+    internal bool ISReturnValue(string json)
     {
         // Expects a JSON object with a "status" string. Any status containing "error" counts as
         // failure and its "msg" is logged. Input that is not JSON, or that lacks "status", makes
         // LitJson throw.
-        var js = JsonMapper.ToObject(callback);
+        var js = JsonMapper.ToObject(json);
         if (js["status"].ToString().Contains("error"))
         {
             Debug.LogError(js["msg"].ToString());
@@ -666,10 +666,10 @@ public class GameFacade : MonoBehaviour
     /// <summary>
     /// 保存移除聊天界面的名单
     /// </summary>
-    /// <param name="directory"></param>
-    public void SaveRemoveChatContacts(System.Collections.Generic.Dictionary<string, string> directory)
+    /// <param name="contacts"></param>
+    public void SaveRemoveChatContacts(System.Collections.Generic.Dictionary<string, string> contacts)
     {
-        playManager.SaveRemoveChatContacts(directory);
+        playManager.SaveRemoveChatContacts(contacts);
     }
 
     /// <summary>

@@ -122,8 +122,8 @@ public class UIManager : BaseManager
             return;
         }
         //判断一下栈里面是否有页面
-        BasePanel topPanel2 = panelStack.Peek();
-        topPanel2.OnResume();
+        BasePanel newTopPanel = panelStack.Peek();
+        newTopPanel.OnResume();
     }
 
     /// <summary>
