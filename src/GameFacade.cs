@@ -102,7 +102,7 @@ public class GameFacade : MonoBehaviour
     /// <summary>
     /// 是否收货
     /// </summary>
-    private bool isorderrectrpt;
+    private bool isorderreceipt;
     /// <summary>
     /// 是否取消订单
     /// </summary>
@@ -136,7 +136,7 @@ public class GameFacade : MonoBehaviour
     /// <summary>
     /// 病人性别
     /// </summary>
-    private string PatienSex;
+    private string PatientSex;
     /// <summary>
     /// 陪护姓名
     /// </summary>
@@ -144,7 +144,7 @@ public class GameFacade : MonoBehaviour
     /// <summary>
     /// 病人年龄
     /// </summary>
-    private string PatienAge;
+    private string PatientAge;
     /// <summary>
     /// 服务时间
     /// </summary>
@@ -215,14 +215,14 @@ public class GameFacade : MonoBehaviour
     /// </summary>
     void Update()
     {
-        UpdaleManager();
+        UpdateManager();
     }
 
     /// <summary>
     /// Runs every frame. It assumes InitManager has finished, because a null manager here would
     /// throw each frame.
     /// </summary>
-    void UpdaleManager()
+    void UpdateManager()
     {
         uIManager.Update();
         netManager.Update();
@@ -316,20 +316,20 @@ public class GameFacade : MonoBehaviour
     /// </summary>
     public void HideLoading()
     {
-        uIManager.HideShowloading();
+        uIManager.HideLoading();
     }
 
     /// <summary>
     /// 提示网络当前状态的接口
     /// </summary>
-    /// <param name="callback"></param>
+    /// <param name="json"></param>
     /// <returns></returns>
-    internal bool ISReturnValue(string callback)
+    internal bool ISReturnValue(string json)
     {
         // Expects a JSON object with a "status" string. Any status containing "error" counts as
         // failure and its "msg" is logged. Input that is not JSON, or that lacks "status", makes
         // LitJson throw.
-        var js = JsonMapper.ToObject(callback);
+        var js = JsonMapper.ToObject(json);
         if (js["status"].ToString().Contains("error"))
         {
             Debug.LogError(js["msg"].ToString());
@@ -362,7 +362,7 @@ public class GameFacade : MonoBehaviour
     /// 动态密码–登陆
     /// </summary>
     /// <param name="wWWForm"></param>
-    public void PhotoNumLogin(WWWForm wWWForm, LoginMode loginMode, string uphone)
+    public void PhoneNumberLogin(WWWForm wWWForm, LoginMode loginMode, string uphone)
     {
         playManager.PhotoNumberLogin(wWWForm, loginMode, uphone);
     }
@@ -405,7 +405,7 @@ public class GameFacade : MonoBehaviour
     /// <param name="TimeText">时间显示文本</param>
     /// <param name="Suffix">倒计时后缀</param>
     /// <returns></returns>
-    public IEnumerator CountDown(float TotalTime, string prefix = null, Text TimeText = null, string Suffix = null, Action action = null, int mumite = 0, int second = 0)
+    public IEnumerator CountDown(float TotalTime, string prefix = null, Text TimeText = null, string Suffix = null, Action action = null, int minute = 0, int second = 0)
     {
         // Ticks once per second and shows the remaining value after each wait. For example,
         // TotalTime 3 shows 2, 1, 0, -1, then runs the action when the value drops below zero.
@@ -443,7 +443,7 @@ public class GameFacade : MonoBehaviour
     /// <param name="str"></param>
     public void ShowMessage(string str)
     {
-        uIManager.ShowMessge(str);
+        uIManager.ShowMessage(str);
     }
 
     #region  Manager业务逻辑
@@ -476,8 +476,8 @@ public class GameFacade : MonoBehaviour
     /// <returns>OrderInfo</returns>
     public OrderInfo InitOrderInfo(JsonData js)
     {
-        oid = Patientname = OrderNum = gname = applicablepeople = OrderStartTime = orderEndtime = ordermoney = orderresiduedegree = PatientPhone = PatienSex = Attendant = PatienAge = ServiceTime = ServiceStopTime = PayType = null;
-        IsNursingPlan = isorderover = isorderrectrpt = isordercancel = isorderdispatch = isorderpay = isorderconfirm = isorderevaluation = false;
+        oid = Patientname = OrderNum = gname = applicablepeople = OrderStartTime = orderEndtime = ordermoney = orderresiduedegree = PatientPhone = PatientSex = Attendant = PatientAge = ServiceTime = ServiceStopTime = PayType = null;
+        IsNursingPlan = isorderover = isorderreceipt = isordercancel = isorderdispatch = isorderpay = isorderconfirm = isorderevaluation = false;
         // Each flag is false only when the value is exactly "0". Any other value, including
         // "false" or an empty string, reads as true.
         if (js["is_nursingplan"] != null)
@@ -522,7 +522,7 @@ public class GameFacade : MonoBehaviour
         }
         if (js["is_receipt"] != null)
         {
-            isorderrectrpt = string.Equals(js["is_receipt"].ToString(), "0") ? false : true;
+            isorderreceipt = string.Equals(js["is_receipt"].ToString(), "0") ? false : true;
         }
         if (js["is_cancel"] != null)
         {
@@ -556,7 +556,7 @@ public class GameFacade : MonoBehaviour
         {
             // Only "1" maps to male (男). Every other value, including missing-looking ones like an
             // empty string, becomes female (女).
-            PatienSex = string.Equals(js["sex"].ToString(), "1") ? "男" : "女";
+            PatientSex = string.Equals(js["sex"].ToString(), "1") ? "男" : "女";
         }
         if (js["order_aid"] != null)
         {
@@ -564,7 +564,7 @@ public class GameFacade : MonoBehaviour
         }
         if (js["age"] != null)
         {
-            PatienAge = js["age"].ToString();
+            PatientAge = js["age"].ToString();
         }
         if (js["service_time"] != null)
         {
@@ -583,9 +583,9 @@ public class GameFacade : MonoBehaviour
         // constructor, because all the values are positional.
         OrderInfo orderInfo = new OrderInfo(
         null, OrderNum, Patientname, OrderStartTime, orderEndtime
-        , ordermoney, isorderover, isorderrectrpt, isordercancel, isorderdispatch, isorderpay
-        , isorderconfirm, isorderevaluation, orderresiduedegree, PatientPhone, PatienAge
-        , PatienSex, Attendant, ServiceTime, oid, PayType, IsNursingPlan, ServiceStopTime, gname, applicablepeople);
+        , ordermoney, isorderover, isorderreceipt, isordercancel, isorderdispatch, isorderpay
+        , isorderconfirm, isorderevaluation, orderresiduedegree, PatientPhone, PatientAge
+        , PatientSex, Attendant, ServiceTime, oid, PayType, IsNursingPlan, ServiceStopTime, gname, applicablepeople);
         #endregion
 
         return orderInfo;
@@ -599,11 +599,11 @@ public class GameFacade : MonoBehaviour
     /// </summary>
     /// <param name="accid"></param>
     /// <param name="token"></param>
-    public void InitYunXin(string accid, string token, Action<string> RecivedCallback, Action LoadHistoryMsgCallback, Action KickedoutCallback)
+    public void InitYunXin(string accid, string token, Action<string> ReceivedCallback, Action LoadHistoryMsgCallback, Action KickedoutCallback)
     {
         // Each call replaces the previous YunXinManager without quitting it first. Callers that
         // log in again should call QuitYunXin beforehand.
-        xinManager = new YunXinManager(accid, token, RecivedCallback, LoadHistoryMsgCallback, KickedoutCallback);
+        xinManager = new YunXinManager(accid, token, ReceivedCallback, LoadHistoryMsgCallback, KickedoutCallback);
     }
 
     /// <summary>
@@ -646,12 +646,12 @@ public class GameFacade : MonoBehaviour
     /// 查询当前的云信沟通信息
     /// </summary>
     /// <param name="accid"></param>
-    /// <param name="limt"></param>
+    /// <param name="limit"></param>
     /// <param name="callback"></param>
     /// <returns></returns>
-    public void LoadMessage(string accid, int limt, UnityAction<string> callback = null, UnityAction<string> EngMsg = null)
+    public void LoadMessage(string accid, int limit, UnityAction<string> callback = null, UnityAction<string> EndMsg = null)
     {
-        xinManager.LoadMessage(accid, limt, callback, EngMsg);
+        xinManager.LoadMessage(accid, limit, callback, EndMsg);
     }
 
     /// <param name="accountID"></param>
@@ -666,10 +666,10 @@ public class GameFacade : MonoBehaviour
     /// <summary>
     /// 保存移除聊天界面的名单
     /// </summary>
-    /// <param name="directory"></param>
-    public void SaveRamoveChatContacts(System.Collections.Generic.Dictionary<string, string> directory)
+    /// <param name="contacts"></param>
+    public void SaveRemoveChatContacts(System.Collections.Generic.Dictionary<string, string> contacts)
     {
-        playManager.SaveRemoveChatContacts(directory);
+        playManager.SaveRemoveChatContacts(contacts);
     }
 
     /// <summary>

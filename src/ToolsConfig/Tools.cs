@@ -39,20 +39,20 @@ class Tools
     /// </summary>
     internal static void TakePhoto(int maxSize = -1)
     {
-        NativeGallery.Permission permission = NativeGallery.GetImagesFromGallery((path) =>
+        NativeGallery.Permission permission = NativeGallery.GetImagesFromGallery((paths) =>
         {
-            Debug.Log("Image path: " + path);
-            if (path != null)
+            Debug.Log("Image path: " + paths);
+            if (paths != null)
             {
                 _takePhoto.Clear();
-                for (int i = 0; i < path.Length; i++)
+                for (int i = 0; i < paths.Length; i++)
                 {
-                    _takePhoto.Add(path[i]);
+                    _takePhoto.Add(paths[i]);
                     Debug.Log(_takePhoto[i]);
                 }
                 if (_takePhoto == null)
                 {
-                    Debug.Log("Couldn't load texture from " + path);
+                    Debug.Log("Couldn't load texture from " + paths);
                     return;
                 }
             }
@@ -113,16 +113,15 @@ class Tools
     #endregion
     #region　编码转换
     /// <summary>
-    /// 设置uft8的编码
+    /// 设置utf8的编码
     /// </summary>
     /// <param name="unicodeString"></param>
     /// <returns></returns>
-    internal static string get_uft8(string unicodeString)
+    internal static string get_utf8(string unicodeString)
     {
         UTF8Encoding utf8 = new UTF8Encoding();
         byte[] encodedBytes = utf8.GetBytes(unicodeString);
-        string decodedString = utf8.GetString(encodedBytes);
-        return decodedString;
+        return utf8.GetString(encodedBytes);
     }
     #endregion
     #region　文件临时交移存
