@@ -364,7 +364,7 @@ public class GameFacade : MonoBehaviour
     /// <param name="wWWForm"></param>
     public void PhotoNumLogin(WWWForm wWWForm, LoginMode loginMode, string uphone)
     {
-        playManager.PhotoNumberLogin(wWWForm, loginMode, uphone);
+        playManager.PhoneNumberLogin(wWWForm, loginMode, uphone);
     }
 
     /// <summary>

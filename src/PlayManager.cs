@@ -15,9 +15,9 @@ public class PlayManager : BaseManager
     private string chatfilename = ".dat";//保存用的聊天记录
 
     private string UserLoginURL="user/user_login";//账号密码登录
-    private string SendPhotoCode="user/user_sendSmsCode";//发送验证码
+    private string SendPhoneCode="user/user_sendSmsCode";//发送验证码
     private string PasswordChangeURL = "user/user_pwdupdate";//修改密码
-    private string ChangePhotoNum = "user/user_bindphone";//改绑手机号
+    private string ChangePhoneNum = "user/user_bindphone";//改绑手机号
 
     private string UserInfoQueryURL = "user/user_find";//用户信息查询
 
@@ -126,7 +126,7 @@ public class PlayManager : BaseManager
     /// <summary>
     /// 手机号登录界面
     /// </summary>
-    public void  PhotoNumberLogin(WWWForm wWWForm,LoginMode mode,string uphone)
+    public void  PhoneNumberLogin(WWWForm wWWForm,LoginMode mode,string uphone)
     {
         loginMode = mode;
         if (string.Equals(CachePhoneNumber,uphone))
@@ -153,7 +153,7 @@ public class PlayManager : BaseManager
                 AccountPasswordLoginCallback(callback);
                 break;
             case LoginMode.MOBILELANDING:
-                PhotoNumberLoginCallback(callback);
+                PhoneNumberLoginCallback(callback);
                 break;
             default:
                 break;
@@ -192,7 +192,7 @@ public class PlayManager : BaseManager
     /// <summary>
     /// 手机号登录回调函数
     /// </summary>
-    private void PhotoNumberLoginCallback(string callback)
+    private void PhoneNumberLoginCallback(string callback)
     {
         if (facade.ISReturnValue(callback))
         {
@@ -281,7 +281,7 @@ public class PlayManager : BaseManager
     public void SendPhoneVerificationCode(WWWForm wWWForm,int VerificationID,Action <bool>action)
     {
         wWWForm.AddField("templateid", VerificationID);
-        facade.OnNetworkAccess(SendPhotoCode, wWWForm, VerificationCodeCallback,true);
+        facade.OnNetworkAccess(SendPhoneCode, wWWForm, VerificationCodeCallback,true);
 
         if (action != null)
         {
