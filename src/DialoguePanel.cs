@@ -226,7 +226,7 @@ public class DialoguePanel : BasePanel {
 		this.ClearChatMessageList();
 		this.RecentcontactsDic = new Dictionary<string, string>();
 		if (File.Exists(Application.persistentDataPath + "/" + this._facade.playManager.userInfo.YunXinAccid + ".dat")) {
-			this.chatRecord = this._facade.playManager.BinaryDeSerilize<User.UserInfo.ChatRecord>(Application.persistentDataPath + "/" + this._facade.playManager.userInfo.YunXinAccid + ".dat");
+			this.chatRecord = this._facade.playManager.JsonDeserialize<User.UserInfo.ChatRecord>(Application.persistentDataPath + "/" + this._facade.playManager.userInfo.YunXinAccid + ".dat");
 			this.RecentcontactsDic = this.chatRecord.RecentContactID ?? this.RecentcontactsDic;
 			if (this.RecentcontactsDic != null) {
 				using (Dictionary<string, string>.Enumerator enumerator = this.RecentcontactsDic.GetEnumerator()) {
@@ -336,7 +336,7 @@ public class DialoguePanel : BasePanel {
 			this.PromptMessagepool.RecycleObject(this.PromptMessagepoolParent.GetChild(i).gameObject);
 		}
 		this._facade.playManager.userInfo.NoticeMsgCount = this.NoticeMsgCount;
-		this._facade.playManager.BinarySerilize<User.UserInfo.UserInfo>(this._facade.playManager.userInfo, Application.persistentDataPath + "/userinfo.dat");
+		this._facade.playManager.JsonSerialize<User.UserInfo.UserInfo>(this._facade.playManager.userInfo, Application.persistentDataPath + "/userinfo.dat");
 	}
 
 	private void eliminateChatMeaasge() {

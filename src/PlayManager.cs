@@ -57,7 +57,7 @@ public class PlayManager : BaseManager
             Debug.Log(Application.persistentDataPath + filename);
             //反序列化文件
 
-            userInfo = BinaryDeSerilize<UserInfo>(Application.persistentDataPath + filename);
+            userInfo = JsonDeserialize<UserInfo>(Application.persistentDataPath + filename);
 
             wwwform= new WWWForm();
             wwwform.AddField("uphone", userInfo.UserPhone);
@@ -246,9 +246,9 @@ public class PlayManager : BaseManager
             userInfo.Uid = unpackeddata["data"]["uid"] == null ? string.Empty : get_uft8(unpackeddata["data"]["uid"].ToString());
 
 
-            BinarySerilize(userInfo, Application.persistentDataPath + filename);
+            JsonSerialize(userInfo, Application.persistentDataPath + filename);
 
-            userInfo = BinaryDeSerilize<UserInfo>(Application.persistentDataPath + filename);
+            userInfo = JsonDeserialize<UserInfo>(Application.persistentDataPath + filename);
             Debug.Log("用户名：" + userInfo.UerName + "\n" +
                 "真实姓名：" + userInfo.RealName + "\n" +
                 "用户地址：" + userInfo.UserAddress + "\n" +
@@ -275,7 +275,7 @@ public class PlayManager : BaseManager
     public void SaveRemoveChatContacts(Dictionary<string,string> directory)
     {
         chatRecord.RecentContactID = directory;
-        BinarySerilize(chatRecord, Application.persistentDataPath + "/" + userInfo.YunXinAccid+ chatfilename);
+        JsonSerialize(chatRecord, Application.persistentDataPath + "/" + userInfo.YunXinAccid+ chatfilename);
     }
 
     public void SendPhoneVerificationCode(WWWForm wWWForm,int VerificationID,Action <bool>action)
@@ -382,15 +382,15 @@ public class PlayManager : BaseManager
     /// 对象序列化
     /// </summary>
     /// <typeparam name="T"></typeparam>
-    /// <param name="serilizeClass">被序列化的类</param>
+    /// <param name="serializeObject">被序列化的类</param>
     /// <param name="savePath"> 保存路径</param>
-    public void BinarySerilize<T>(T serilizeClass,string savePath) where T:class,new()
+    public void JsonSerialize<T>(T serializeObject,string savePath) where T:class,new()
     {
 
         //保存路径
         FileStream fileStream = new FileStream(savePath, FileMode.Create, FileAccess.ReadWrite,FileShare.ReadWrite);
         //将对象转换为Json数据
-        byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(serilizeClass));
+        byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(serializeObject));
         fileStream.Write(bytes, 0, bytes.Length);
         //关闭写入  
         fileStream.Close();
@@ -402,7 +402,7 @@ public class PlayManager : BaseManager
     /// <typeparam name="T"></typeparam>
     /// <param name="readPath"></param>
     /// <returns></returns>
-    public T BinaryDeSerilize<T>(string readPath) where T:class, new()
+    public T JsonDeserialize<T>(string readPath) where T:class, new()
     {
         T info = JsonConvert.DeserializeObject<T>(File.ReadAllText(readPath, Encoding.UTF8));//反序列化获得保存的数据
 
