@@ -170,16 +170,16 @@ public class PlayManager : BaseManager
         if (facade.ISReturnValue(callback))
         {
             Debug.Log(callback);
-            WWWForm word = new WWWForm();
+            WWWForm form = new WWWForm();
             typeID= return_info["data"]["typeid"].ToString();
-            word.AddField("uphone", CachePhoneNumber);
+            form.AddField("uphone", CachePhoneNumber);
 
-            word.AddField("upwd", CacheUserPassword);
-            word.AddField("typeid", typeID);
-            word.AddField("type", "user");
+            form.AddField("upwd", CacheUserPassword);
+            form.AddField("typeid", typeID);
+            form.AddField("type", "user");
 
 
-            facade.OnNetworkAccess(UserInfoQueryURL, word, UserInfoGet,true);
+            facade.OnNetworkAccess(UserInfoQueryURL, form, UserInfoGet,true);
         }
         else
         {
@@ -207,11 +207,11 @@ public class PlayManager : BaseManager
                 typeID = post_callback["data"]["info"]["typeid"].ToString();
             }
             Debug.Log(typeID);
-            WWWForm word = new WWWForm();
-            word.AddField("typeid", typeID);
-            word.AddField("uphone", CachePhoneNumber);
-            word.AddField("type", "user");
-            facade.OnNetworkAccess(UserInfoQueryURL, word,UserInfoGet,true);
+            WWWForm form = new WWWForm();
+            form.AddField("typeid", typeID);
+            form.AddField("uphone", CachePhoneNumber);
+            form.AddField("type", "user");
+            facade.OnNetworkAccess(UserInfoQueryURL, form,UserInfoGet,true);
         }
         else
         {
@@ -272,9 +272,9 @@ public class PlayManager : BaseManager
     /// <summary>
     /// 保存登录移除记录
     /// </summary>
-    public void SaveRemoveChatContacts(Dictionary<string,string> directory)
+    public void SaveRemoveChatContacts(Dictionary<string,string> contacts)
     {
-        chatRecord.RecentContactID = directory;
+        chatRecord.RecentContactID = contacts;
         JsonSerialize(chatRecord, Application.persistentDataPath + "/" + userInfo.YunXinAccid+ chatfilename);
     }
 
