@@ -41,8 +41,7 @@ public class LeadView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         rect = transform.GetComponent<ScrollRect>();
         RectTransform _rectWidth = this.GetComponent<RectTransform>();
         //对组件进行宽高设置
-        float tempWidth = content.transform.childCount * _rectWidth.rect.width;
-        content.sizeDelta = new Vector2(tempWidth, _rectWidth.rect.height);
+        content.sizeDelta = new Vector2(content.transform.childCount * _rectWidth.rect.width, _rectWidth.rect.height);
         //计算位置列表
         float horizontalLength = content.rect.width - _rectWidth.rect.width;
         for (int i = 0; i < rect.content.transform.childCount; i++)

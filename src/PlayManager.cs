@@ -404,9 +404,7 @@ public class PlayManager : BaseManager
     /// <returns></returns>
     public T JsonDeserialize<T>(string readPath) where T:class, new()
     {
-        T info = JsonConvert.DeserializeObject<T>(File.ReadAllText(readPath, Encoding.UTF8));//反序列化获得保存的数据
-
-        return info;
+        return JsonConvert.DeserializeObject<T>(File.ReadAllText(readPath, Encoding.UTF8));//反序列化获得保存的数据
     }
 
     /// <summary>
