@@ -39,7 +39,7 @@ public class ForgetAgainPanel : BasePanel {
 		this.btn_Back.onClick.AddListener(delegate {
 			this._uIManager.PopPanel();
 		} );
-		this.Btn_Done.onClick.AddListener(new UnityAction(this.OnClickChangePasswordBtn));
+		this.Btn_Done.onClick.AddListener(this.OnClickChangePasswordBtn);
 	}
 
 	private void OnClickChangePasswordBtn() {
@@ -48,7 +48,7 @@ public class ForgetAgainPanel : BasePanel {
 			WWWForm form = new WWWForm();
 			form.AddField("uphone", this._facade.playManager.CachePhoneNumber);
 			form.AddField("unewpwd", this.InputField_PasswordAgain.text);
-			this._facade.ChangeUserPassword(form, new Action<bool>(this.ModificationResult));
+			this._facade.ChangeUserPassword(form, this.ModificationResult);
 		} else {
 			Debug.Log("请输入一致密码");
 			this._facade.ShowMessage("请输入一致密码");
@@ -59,7 +59,7 @@ public class ForgetAgainPanel : BasePanel {
 		if (callback) {
 			Debug.Log("修改密码成功");
 			this._facade.ShowMessage("修改成功");
-			this._uIManager.PushPanel(UIPanelType.PhoneLoginPanel, null, null, null, null, true, null);
+			this._uIManager.PushPanel(UIPanelType.PhoneLoginPanel);
 		} else {
 			Debug.Log("修改密码失败");
 			this._facade.ShowMessage("修改失败");

@@ -181,7 +181,7 @@ public class PhoneLoginPanel : BasePanel
         WWWForm uForm = new WWWForm();
         uForm.AddField("uphone",phoneInput.text);
 
-        _facade.SendPhoneVerificationCode(uForm, 9714489, new Action<bool>(SendPhoneVerificationCallback));
+        _facade.SendPhoneVerificationCode(uForm, 9714489, SendPhoneVerificationCallback);
         _facade.playManager.CachePhoneNumber = phoneInput.text;
     }
 
