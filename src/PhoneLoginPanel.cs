@@ -123,7 +123,7 @@ public class PhoneLoginPanel : BasePanel
          
         
         //点击进入密码登陆界面响应事件
-        ChangePasswordLogin_btn.onClick.AddListener(ChangePasswodLoad);
+        ChangePasswordLogin_btn.onClick.AddListener(ChangePasswordLoad);
         phoneinput_pass = transform.Find(head + "Password/InputField_PhoneNumber").GetComponent<InputField>();
         passwordinput_pass = transform.Find(head + "Password/InputField_Password").GetComponent<InputField>();
         Load_btn = transform.Find(head + "Password/Btn_Login").GetComponent<Button>();
@@ -135,9 +135,9 @@ public class PhoneLoginPanel : BasePanel
         // after a password was typed wipes that password.
         phoneinput_pass.onEndEdit.AddListener(PasswordPanelInput);
         Load_btn.onClick.AddListener(PasswordPanelLoad);
-        // Both switch buttons share ChangePasswodLoad, which flips IsChangeLogin, so each tap
+        // Both switch buttons share ChangePasswordLoad, which flips IsChangeLogin, so each tap
         // swaps which of the two subpanels is active.
-        ChangePhoneLogin_btn.onClick.AddListener(ChangePasswodLoad);
+        ChangePhoneLogin_btn.onClick.AddListener(ChangePasswordLoad);
         
         // When the toggle is off, the Background image shows and the password appears as plain
         // text. When it is on, the image is hidden and the field is set to Password. ForceLabelUpdate
@@ -189,9 +189,9 @@ public class PhoneLoginPanel : BasePanel
     /// On success the code screen is pushed on top of this one, which is then paused rather than
     /// exited.
     /// </summary>
-    private void SendPhoneVerificationCallback(bool action)
+    private void SendPhoneVerificationCallback(bool isSend)
     {
-        if (action)
+        if (isSend)
         {
             _facade.ShowMessage("验证码发送成功");
             _uIManager.PushPanel(UIPanelType.PhoneCodePanel);
@@ -203,14 +203,14 @@ public class PhoneLoginPanel : BasePanel
         }
     }
 
-    void ChangePasswodLoad()
+    void ChangePasswordLoad()
     {
         IsChangeLogin = !IsChangeLogin;
         passloadpanel.SetActive(IsChangeLogin);
         Phoneloadpanel.SetActive(!IsChangeLogin);
     }
 
-    private void PasswordPanelInput(string callbakc)
+    private void PasswordPanelInput(string callback)
     {
         passwordinput_pass.Select();
         passwordinput_pass.text = string.Empty;
