@@ -53,10 +53,10 @@ public class ForgetCodePanel : BasePanel
             // Stays disabled until CountDownEnd re-enables it, so only one resend can run per
             // countdown.
             btn_Time.interactable = false;
-            WWWForm from = new WWWForm();
-            from.AddField("uphone", _facade.playManager.CachePhoneNumber);
+            WWWForm form = new WWWForm();
+            form.AddField("uphone", _facade.playManager.CachePhoneNumber);
             Debug.Log(_facade.playManager.CachePhoneNumber);
-            _facade.SendPhoneVerificationCode(from, 9714490);
+            _facade.SendPhoneVerificationCode(form, 9714490);
             // The handle is kept so OnPause, OnExit and a successful check can stop this
             // countdown.
             CurrentCoroutine = StartCoroutine(_facade.CountDown(60, "重新发送(", Txt_Time, "s)", CountDownEnd));

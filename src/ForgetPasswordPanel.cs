@@ -10,7 +10,7 @@ public class ForgetPasswordPanel : BasePanel
 {
     #region 界面组件
     internal CanvasGroup group;
-    internal InputField phoneInputfiled;
+    internal InputField phoneInputField;
     internal Button GetForgetCode;
     internal Button btn_back;
     #endregion
@@ -22,14 +22,14 @@ public class ForgetPasswordPanel : BasePanel
     private void Awake()
     {
         group = GetComponent<CanvasGroup>();
-        phoneInputfiled = transform.Find(head + "InputField_ForgetPhoneNumber").GetComponent<InputField>();
+        phoneInputField = transform.Find(head + "InputField_ForgetPhoneNumber").GetComponent<InputField>();
         GetForgetCode = transform.Find(head + "Btn_GetForgetCode").GetComponent<Button>();
         btn_back = transform.Find(head + "Btn_Back").GetComponent<Button>();
-        phoneInputfiled.onValueChanged.AddListener(a =>
+        phoneInputField.onValueChanged.AddListener(a =>
         {
             // The button is enabled only at eleven or more characters; the length is the only
             // check made.
-            GetForgetCode.interactable = phoneInputfiled.text.ToCharArray().Length >= 11 ? true : false;
+            GetForgetCode.interactable = phoneInputField.text.ToCharArray().Length >= 11 ? true : false;
         });
         GetForgetCode.onClick.AddListener(OnClickForgetCode);
         btn_back.onClick.AddListener(() => { _uIManager.PopPanel(); });
@@ -38,11 +38,11 @@ public class ForgetPasswordPanel : BasePanel
     private void OnClickForgetCode()
     {
         Debug.Log("发送验证码");      
-        WWWForm from = new WWWForm();
-        from.AddField("uphone", phoneInputfiled.text);
+        WWWForm form = new WWWForm();
+        form.AddField("uphone", phoneInputField.text);
         // Cached here because the code screen reads this number for its display and for resending.
-        _facade.playManager.CachePhoneNumber =  phoneInputfiled.text;
-        _facade.SendPhoneVerificationCode(from, 9714490,WhetherSend);
+        _facade.playManager.CachePhoneNumber =  phoneInputField.text;
+        _facade.SendPhoneVerificationCode(form, 9714490,WhetherSend);
     }
     private void WhetherSend(bool isSend)
     {
@@ -65,8 +65,8 @@ public class ForgetPasswordPanel : BasePanel
     {
         base.OnEnter();
         // Each entry starts with an empty field; OnResume keeps the text.
-        phoneInputfiled.text = string.Empty;
-        phoneInputfiled.Select();
+        phoneInputField.text = string.Empty;
+        phoneInputField.Select();
         transform.DOLocalMoveX(0, 0.2f).OnComplete(() => { group.blocksRaycasts = true; });
     }
     public override void OnPause()
