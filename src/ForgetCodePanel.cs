@@ -124,10 +124,10 @@ public class ForgetCodePanel : BasePanel
             VerificationCode(callback);
         }
     }
-    private void VerificationCode(string call)
+    private void VerificationCode(string code)
     {
         Debug.Log("验证");
-        _facade.VerificationCodeVerification(call, CheckVerificationCode);
+        _facade.VerificationCodeVerification(code, CheckVerificationCode);
     }
     private void CheckVerificationCode(bool check)
     {

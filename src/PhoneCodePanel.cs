@@ -165,10 +165,10 @@ public class PhoneCodePanel : BasePanel
 
     }
 
-    private void VerificationCode(string call)
+    private void VerificationCode(string code)
     {
-        Debug.Log("验证：" + call);
-        _facade.VerificationCodeVerification(call,CheckVerificationCode);
+        Debug.Log("验证：" + code);
+        _facade.VerificationCodeVerification(code,CheckVerificationCode);
     }
     
     /// <summary>
