@@ -22,14 +22,14 @@ public class LeadView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
 
     private float startDragHorizontal;
     private List<float> posList = new List<float>();
-    private LeadPanel btnSkip;
+    private LeadPanel leadPanel;
 
     private bool stopMove = true;
     private RectTransform canvasRect;
 
     private void Awake()
     {
-        btnSkip = transform.parent.GetComponent<LeadPanel>();
+        leadPanel = transform.parent.GetComponent<LeadPanel>();
         canvasRect = GameObject.Find("Canvas").GetComponent<RectTransform>();
     }
 
@@ -39,17 +39,17 @@ public class LeadView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         yield return new WaitForEndOfFrame();
         layoutGroup.cellSize = new Vector2(canvasRect.rect.width, canvasRect.rect.height);
         rect = transform.GetComponent<ScrollRect>();
-        RectTransform _rectWidth = this.GetComponent<RectTransform>();
+        RectTransform viewRect = this.GetComponent<RectTransform>();
         //对组件进行宽高设置
-        content.sizeDelta = new Vector2(content.transform.childCount * _rectWidth.rect.width, _rectWidth.rect.height);
+        content.sizeDelta = new Vector2(content.transform.childCount * viewRect.rect.width, viewRect.rect.height);
         //计算位置列表
-        float horizontalLength = content.rect.width - _rectWidth.rect.width;
+        float horizontalLength = content.rect.width - viewRect.rect.width;
         for (int i = 0; i < rect.content.transform.childCount; i++)
         {
             // Each page gets a normalized scroll position. Example: 3 pages 1080 wide give
             // horizontalLength 2160 and positions 0, 0.5 and 1. A single page divides 0 by 0,
             // giving NaN.
-            posList.Add(_rectWidth.rect.width * i / horizontalLength);
+            posList.Add(viewRect.rect.width * i / horizontalLength);
 
         }
         //刚开始显示第一个页面
@@ -93,11 +93,11 @@ public class LeadView : MonoBehaviour, IBeginDragHandler, IEndDragHandler
         float offset = Mathf.Abs(posList[index] - _currentHorizontal);
         for (int i = 1; i < posList.Count; i++)
         {
-            float temp = Mathf.Abs(posList[i] - _currentHorizontal);
-            if (temp < offset)
+            float distance = Mathf.Abs(posList[i] - _currentHorizontal);
+            if (distance < offset)
             {
                 index = i;
-                offset = temp;
+                offset = distance;
             }
         }
         SetPageIndex(index);
