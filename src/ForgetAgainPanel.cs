@@ -55,8 +55,8 @@ public class ForgetAgainPanel : BasePanel {
 		}
 	}
 
-	private void ModificationResult(bool callback) {
-		if (callback) {
+	private void ModificationResult(bool isModified) {
+		if (isModified) {
 			Debug.Log("修改密码成功");
 			this._facade.ShowMessage("修改成功");
 			this._uIManager.PushPanel(UIPanelType.PhoneLoginPanel);
