@@ -15,9 +15,9 @@ public class PlayManager : BaseManager
     private string chatfilename = ".dat";//保存用的聊天记录
 
     private string UserLoginURL="user/user_login";//账号密码登录
-    private string SendPhotoCode="user/user_sendSmsCode";//发送验证码
+    private string SendPhoneCode="user/user_sendSmsCode";//发送验证码
     private string PasswordChangeURL = "user/user_pwdupdate";//修改密码
-    private string ChangePhotoNum = "user/user_bindphone";//改绑手机号
+    private string ChangePhoneNum = "user/user_bindphone";//改绑手机号
 
     private string UserInfoQueryURL = "user/user_find";//用户信息查询
 
@@ -57,7 +57,7 @@ public class PlayManager : BaseManager
             Debug.Log(Application.persistentDataPath + filename);
             //反序列化文件
 
-            userInfo = BinaryDeSerilize<UserInfo>(Application.persistentDataPath + filename);
+            userInfo = JsonDeserialize<UserInfo>(Application.persistentDataPath + filename);
 
             wwwform= new WWWForm();
             wwwform.AddField("uphone", userInfo.UserPhone);
@@ -126,7 +126,7 @@ public class PlayManager : BaseManager
     /// <summary>
     /// 手机号登录界面
     /// </summary>
-    public void  PhotoNumberLogin(WWWForm wWWForm,LoginMode mode,string uphone)
+    public void  PhoneNumberLogin(WWWForm wWWForm,LoginMode mode,string uphone)
     {
         loginMode = mode;
         if (string.Equals(CachePhoneNumber,uphone))
@@ -153,7 +153,7 @@ public class PlayManager : BaseManager
                 AccountPasswordLoginCallback(callback);
                 break;
             case LoginMode.MOBILELANDING:
-                PhotoNumberLoginCallback(callback);
+                PhoneNumberLoginCallback(callback);
                 break;
             default:
                 break;
@@ -170,16 +170,16 @@ public class PlayManager : BaseManager
         if (facade.ISReturnValue(callback))
         {
             Debug.Log(callback);
-            WWWForm word = new WWWForm();
+            WWWForm form = new WWWForm();
             typeID= return_info["data"]["typeid"].ToString();
-            word.AddField("uphone", CachePhoneNumber);
+            form.AddField("uphone", CachePhoneNumber);
 
-            word.AddField("upwd", CacheUserPassword);
-            word.AddField("typeid", typeID);
-            word.AddField("type", "user");
+            form.AddField("upwd", CacheUserPassword);
+            form.AddField("typeid", typeID);
+            form.AddField("type", "user");
 
 
-            facade.OnNetworkAccess(UserInfoQueryURL, word, UserInfoGet,true);
+            facade.OnNetworkAccess(UserInfoQueryURL, form, UserInfoGet,true);
         }
         else
         {
@@ -192,7 +192,7 @@ public class PlayManager : BaseManager
     /// <summary>
     /// 手机号登录回调函数
     /// </summary>
-    private void PhotoNumberLoginCallback(string callback)
+    private void PhoneNumberLoginCallback(string callback)
     {
         if (facade.ISReturnValue(callback))
         {
@@ -207,11 +207,11 @@ public class PlayManager : BaseManager
                 typeID = post_callback["data"]["info"]["typeid"].ToString();
             }
             Debug.Log(typeID);
-            WWWForm word = new WWWForm();
-            word.AddField("typeid", typeID);
-            word.AddField("uphone", CachePhoneNumber);
-            word.AddField("type", "user");
-            facade.OnNetworkAccess(UserInfoQueryURL, word,UserInfoGet,true);
+            WWWForm form = new WWWForm();
+            form.AddField("typeid", typeID);
+            form.AddField("uphone", CachePhoneNumber);
+            form.AddField("type", "user");
+            facade.OnNetworkAccess(UserInfoQueryURL, form,UserInfoGet,true);
         }
         else
         {
@@ -246,9 +246,9 @@ public class PlayManager : BaseManager
             userInfo.Uid = unpackeddata["data"]["uid"] == null ? string.Empty : get_utf8(unpackeddata["data"]["uid"].ToString());
 
 
-            BinarySerilize(userInfo, Application.persistentDataPath + filename);
+            JsonSerialize(userInfo, Application.persistentDataPath + filename);
 
-            userInfo = BinaryDeSerilize<UserInfo>(Application.persistentDataPath + filename);
+            userInfo = JsonDeserialize<UserInfo>(Application.persistentDataPath + filename);
             Debug.Log("用户名：" + userInfo.UerName + "\n" +
                 "真实姓名：" + userInfo.RealName + "\n" +
                 "用户地址：" + userInfo.UserAddress + "\n" +
@@ -272,16 +272,16 @@ public class PlayManager : BaseManager
     /// <summary>
     /// 保存登录移除记录
     /// </summary>
-    public void SaveRemoveChatContacts(Dictionary<string,string> directory)
+    public void SaveRemoveChatContacts(Dictionary<string,string> contacts)
     {
-        chatRecord.RecentContactID = directory;
-        BinarySerilize(chatRecord, Application.persistentDataPath + "/" + userInfo.YunXinAccid+ chatfilename);
+        chatRecord.RecentContactID = contacts;
+        JsonSerialize(chatRecord, Application.persistentDataPath + "/" + userInfo.YunXinAccid+ chatfilename);
     }
 
     public void SendPhoneVerificationCode(WWWForm wWWForm,int VerificationID,Action <bool>action)
     {
         wWWForm.AddField("templateid", VerificationID);
-        facade.OnNetworkAccess(SendPhotoCode, wWWForm, VerificationCodeCallback,true);
+        facade.OnNetworkAccess(SendPhoneCode, wWWForm, VerificationCodeCallback,true);
 
         if (action != null)
         {
@@ -382,15 +382,15 @@ public class PlayManager : BaseManager
     /// 对象序列化
     /// </summary>
     /// <typeparam name="T"></typeparam>
-    /// <param name="serilizeClass">被序列化的类</param>
+    /// <param name="serializeObject">被序列化的类</param>
     /// <param name="savePath"> 保存路径</param>
-    public void BinarySerilize<T>(T serilizeClass,string savePath) where T:class,new()
+    public void JsonSerialize<T>(T serializeObject,string savePath) where T:class,new()
     {
 
         //保存路径
         FileStream fileStream = new FileStream(savePath, FileMode.Create, FileAccess.ReadWrite,FileShare.ReadWrite);
         //将对象转换为Json数据
-        byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(serilizeClass));
+        byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(serializeObject));
         fileStream.Write(bytes, 0, bytes.Length);
         //关闭写入  
         fileStream.Close();
@@ -402,11 +402,9 @@ public class PlayManager : BaseManager
     /// <typeparam name="T"></typeparam>
     /// <param name="readPath"></param>
     /// <returns></returns>
-    public T BinaryDeSerilize<T>(string readPath) where T:class, new()
+    public T JsonDeserialize<T>(string readPath) where T:class, new()
     {
-        T info = JsonConvert.DeserializeObject<T>(File.ReadAllText(readPath, Encoding.UTF8));//反序列化获得保存的数据
-
-        return info;
+        return JsonConvert.DeserializeObject<T>(File.ReadAllText(readPath, Encoding.UTF8));//反序列化获得保存的数据
     }
 
     /// <summary>
