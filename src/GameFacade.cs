@@ -620,26 +620,26 @@ public class GameFacade : MonoBehaviour
     /// <summary>
     /// 发送沟通信息到指定对象
     /// </summary>
-    /// <param name="someoneName"></param>
+    /// <param name="accid"></param>
     /// <param name="message"></param>
-    public void SendMessgeToSomeOne(string someoneName, string message)
+    public void SendMessageToSomeOne(string accid, string message)
     {
         if (xinManager != null)
         {
-            xinManager.SendMessgeToSomeOne(someoneName, message);
+            xinManager.SendMessageToSomeOne(accid, message);
         }
     }
 
     /// <summary>
     /// 发送图片到沟通界面
     /// </summary>
-    /// <param name="someoneName"></param>
+    /// <param name="accid"></param>
     /// <param name="Imgpath"></param>
-    public void SendPhotoToSomeOne(string someoneName, string Imgpath)
+    public void SendPhotoToSomeOne(string accid, string Imgpath)
     {
         // Unlike the text send, this does not check xinManager, so it throws before InitYunXin has
         // run. The same applies to LoadMessage and QueryMsglogByCustomCondition.
-        xinManager.SendPhotoToSomeOne(someoneName, Imgpath);
+        xinManager.SendPhotoToSomeOne(accid, Imgpath);
     }
 
     /// <summary>

@@ -370,7 +370,7 @@ public class ShowChatPanel : MonoBehaviour
         if (!string.IsNullOrEmpty(UserInputField.text))
 
         {
-            dialogue_Panel.Facade.SendMessgeToSomeOne(yunxinId, UserInputField.text);
+            dialogue_Panel.Facade.SendMessageToSomeOne(yunxinId, UserInputField.text);
             // The sent text is shown locally at once with the current local time instead of
             // waiting for a server echo.
             MessageTransmitShow(rightSmall, UserInputField.text);

@@ -43,7 +43,7 @@ public sealed class YunXinManager {
     /// </summary>
     /// <param name="accid"></param>
     /// <param name="message"></param>
-    public void SendMessgeToSomeOne(string accid,string message)
+    public void SendMessageToSomeOne(string accid,string message)
     {
         // Text is only sent once UserAccount is set. Otherwise the call does nothing and reports
         // nothing.
