@@ -649,9 +649,9 @@ public class GameFacade : MonoBehaviour
     /// <param name="limit"></param>
     /// <param name="callback"></param>
     /// <returns></returns>
-    public void LoadMessage(string accid, int limit, UnityAction<string> callback = null, UnityAction<string> EndMsg = null)
+    public void LoadMessage(string accid, int limit, UnityAction<string> callback = null, UnityAction<string> Endmsg = null)
     {
-        xinManager.LoadMessage(accid, limit, callback, EndMsg);
+        xinManager.LoadMessage(accid, limit, callback, Endmsg);
     }
 
     /// <param name="accountID"></param>
