@@ -156,7 +156,9 @@ namespace Tests
         /// <summary>Opens the station page and waits for its introduction pictures.</summary>
         static void OpenStation(Phone phone, string tap, string name, int pictures)
         {
-            phone.Do("tap " + tap);
+            // The reply comes before the next frame, as on a busy phone: the page's Start must still come first.
+            Assert.Null(Host.Player.Tap(tap));
+            System.Threading.Thread.Sleep(300);
             phone.Until(() => phone.Text(ShopContent + "desBg/name") == name && phone.Top == "NursingShopInfoPanel"
                 && Active(phone, ShopContent).Skip(2).Count(r => r.GetComponent<RawImage>().texture != null) == pictures, 10, name + " page");
         }

@@ -164,9 +164,9 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The player loop. The host calls Tick once a frame: main-thread work posted by other threads
-    /// (finished web requests, SDK callbacks), Start, Update, Invoke timers, coroutines, tweens,
-    /// then end-of-frame coroutines.
+    /// The player loop. The host calls Tick once a frame: Start of the behaviours made since the last
+    /// frame, main-thread work posted by other threads (finished web requests, SDK callbacks), Start
+    /// of those that work made, Update, Invoke timers, coroutines, tweens, then end-of-frame coroutines.
     /// </summary>
     public static class Engine
     {
@@ -268,11 +268,10 @@ namespace UnityEngine
         public static void Tick()
         {
             Time.Advance();
+            StartWaiting();
             while (mainThread.TryDequeue(out var action)) Safe(action);
 
-            var live = behaviours.ToArray();
-            foreach (var mb in live)
-                if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled) Lifecycle.Start(mb);
+            var live = StartWaiting();
             foreach (var mb in live)
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Lifecycle.Call(mb, "Update");
 
@@ -286,6 +285,14 @@ namespace UnityEngine
             foreach (var mb in live)
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Lifecycle.Call(mb, "LateUpdate");
             RunCoroutines(true);
+        }
+
+        static MonoBehaviour[] StartWaiting()
+        {
+            var live = behaviours.ToArray();
+            foreach (var mb in live)
+                if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled) Lifecycle.Start(mb);
+            return live;
         }
 
         /// <summary>An immediate-mode GUI event (GUI y runs downward) for every OnGUI.</summary>
