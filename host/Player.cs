@@ -127,9 +127,14 @@ namespace Host
             return null;
         }
 
-        /// <summary>Shrunk to nothing, or slid out of the screen: sideways by a screen's width, or above or below it.</summary>
-        static bool OffScreen(Transform t) => t.localScale.x == 0 ||
-            Mathf.Abs(t.localPosition.x) >= Screen.width || t is RectTransform r && Mathf.Abs(t.localPosition.y) >= (Screen.height + r.rect.height) / 2;
+        /// <summary>Shrunk to nothing, or slid out of the screen: sideways by a screen's width, or above or below it.
+        /// A ScrollRect's content is not judged by its position, since it moves only inside its viewport.</summary>
+        static bool OffScreen(Transform t) => t.localScale.x == 0 || !IsScrollContent(t) &&
+            (Mathf.Abs(t.localPosition.x) >= Screen.width || t is RectTransform r && Mathf.Abs(t.localPosition.y) >= (Screen.height + r.rect.height) / 2);
+
+        /// <summary>The content of a ScrollRect: under its viewport, or right under it when it has none.</summary>
+        static bool IsScrollContent(Transform t) => t.parent != null && (t.parent.GetComponent<ScrollRect>()?.content == t ||
+            t.parent.parent != null && t.parent.parent.GetComponent<ScrollRect>()?.content == t);
 
         static PointerEventData Pointer(GameObject go) => new PointerEventData() { pointerPress = go, position = new Vector2(Screen.width / 2, Screen.height / 2) };
 

@@ -178,6 +178,7 @@ namespace Tests
             phone.Do("tap " + Shop + "Title/back");
             phone.Shows("HomePanel");
 
+            phone.Until(() => phone.Find(Featured).transform.localPosition.x <= -1125, 10, "the featured strip moved on");
             OpenStation(phone, Main + "Selectivecare/Scroll View/Viewport/Content/SelectiveNursingItem#3", "浦东颐和护理站", 1);
             Assert.Equal("服务浦东新区各街道，开展'互联网+护理服务'，提供导尿管护理、伤口换药等上门服务。", phone.Text(ShopContent + "desBg/des"));
             phone.Do("tap " + Shop + "Title/back");
